@@ -123,7 +123,7 @@ public class Cards : MonoBehaviour
 
         // Playlist folders are read from a fixed folder on the drive that holds the system
         // directory.
-        currentDirectory = $"{rootDrive}SyteTo\\Mingo\\MingoPlaylists\\";
+        currentDirectory = $"{rootDrive}SyteTo/Mingo/MingoPlaylists/";
     }
     void Start()
     {
@@ -247,7 +247,7 @@ public class Cards : MonoBehaviour
         if(x == 0) { return; }
 
         adPaths1 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         // The pattern "*.*3" picks files whose extension ends in 3. The rule checked below is that
         // the file at position i (in the order returned) has track number i+1, so song numbers
         // line up with the positions that card layouts index.
@@ -275,7 +275,7 @@ public class Cards : MonoBehaviour
 
         if(x == 0) { return; }
         adPaths2 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths2 = Directory.GetFiles(finalDirectory, "*.*3").Select(Path.GetFullPath).ToArray();
 
         for (int i =0; i < adPaths2.Length; i++)
@@ -300,7 +300,7 @@ public class Cards : MonoBehaviour
         }
 
         adPaths3 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths3 = Directory.GetFiles(finalDirectory, "*.*3").Select(Path.GetFullPath).ToArray();
 
         
@@ -324,7 +324,7 @@ public class Cards : MonoBehaviour
         if(x == 0) { return; }
      
         adPaths4 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths4 = Directory.GetFiles(finalDirectory, "*.*3").Select(Path.GetFullPath).ToArray();
  
         for (int i =0; i < adPaths4.Length; i++)
@@ -347,7 +347,7 @@ public class Cards : MonoBehaviour
         if(x == 0) { return; }
 
         adPaths5 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths5 = Directory.GetFiles(finalDirectory, "*.*3").Select(Path.GetFullPath).ToArray();
 
         for (int i =0; i < adPaths5.Length; i++)
@@ -370,7 +370,7 @@ public class Cards : MonoBehaviour
         if(x == 0) { return; }
 
         adPaths6 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths6 = Directory.GetFiles(finalDirectory, "*.*3").Select(Path.GetFullPath).ToArray();
 
         for (int i =0; i < adPaths6.Length; i++)
@@ -393,7 +393,7 @@ public class Cards : MonoBehaviour
         if(x == 0) { return; }
 
         adPaths7 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths7 = Directory.GetFiles(finalDirectory, "*.*3").Select(Path.GetFullPath).ToArray();
 
         for (int i =0; i < adPaths7.Length; i++)
@@ -416,7 +416,7 @@ public class Cards : MonoBehaviour
         if(x == 0) { return; }
      
         adPaths8 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths8 = Directory.GetFiles(finalDirectory, "*.*3").Select(Path.GetFullPath).ToArray();
  
         for (int i =0; i < adPaths8.Length; i++)
@@ -439,7 +439,7 @@ public class Cards : MonoBehaviour
         if(x == 0) { return; }
 
         adPaths9 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths9 = Directory.GetFiles(finalDirectory, "*.*3").Select(Path.GetFullPath).ToArray();
 
         for (int i =0; i < adPaths9.Length; i++)
@@ -462,7 +462,7 @@ public class Cards : MonoBehaviour
         if(x == 0) { return; }
 
         adPaths10 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths10 = Directory.GetFiles(finalDirectory, "*.*3").Select(Path.GetFullPath).ToArray();
 
         for (int i =0; i < adPaths10.Length; i++)
@@ -546,7 +546,7 @@ public class Cards : MonoBehaviour
         for(j =0; j < NumOfGames-1; j+=2)            // -1 acctually 2 games j +2 to be used
         {
             // The card file is reopened for each pair so reading starts again from the top.
-            strReader = new StreamReader($"{rootDrive}SyteTo\\SystemFiles\\Mingo\\Cards\\CardSaver.csv");
+            strReader = new StreamReader($"{rootDrive}SyteTo/SystemFiles/Mingo/Cards/CardSaver.csv");
             // Skips the first numb1-1 lines, which assumes line n of the file holds card n. For
             // numb1 = 5, four lines are skipped.
             for(i = 1; i < numb1; ++i)                          // skipping to the number we want to print
@@ -666,7 +666,7 @@ public class Cards : MonoBehaviour
         byte[] bytes = image.EncodeToPNG();
         // Card number and both game numbers go into the file name, so different game pairs do not
         // overwrite each other; the same card and pair do.
-        var dstPath = $"{rootDrive}SyteTo\\Mingo\\MingoCards\\Card_" + g + "_Game_" + GN1 + "&" + GN2 + ".png";
+        var dstPath = $"{rootDrive}SyteTo/Mingo/MingoCards/Card_" + g + "_Game_" + GN1 + "&" + GN2 + ".png";
         FileStream fs = System.IO.File.Open(dstPath, FileMode.Create);
         BinaryWriter writer = new BinaryWriter(fs);
         writer.Write(bytes);

@@ -62,7 +62,7 @@ public class CardsSingle : MonoBehaviour
         numbChosen1 = false;
         numbChosen2 = false;
         CreateButton.SetActive(false);
-        currentDirectory = rootDrive + "SyteTo\\Mingo\\MingoPlaylists\\";
+        currentDirectory = rootDrive + "SyteTo/Mingo/MingoPlaylists/";
     }
 
     // Start is called before the first frame update
@@ -133,7 +133,7 @@ public class CardsSingle : MonoBehaviour
         }
 
         adPaths1 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         // Index in this list is the song number used by the card sheet, so the file order must
         // stay stable between printing and tag clean-up. "*.*3" and "*.*4" match any extension
         // ending in 3 or 4, such as mp3 or mp4. Union drops duplicates, so on a case-insensitive
@@ -149,7 +149,7 @@ public class CardsSingle : MonoBehaviour
         }
 
         adPaths2 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths2 = (Directory.GetFiles(finalDirectory, "*.*3").Union(Directory.GetFiles(finalDirectory, "*.*4")).Union(Directory.GetFiles(finalDirectory, "*.avi")).Union(Directory.GetFiles(finalDirectory, "*.AVI")).Select(Path.GetFullPath).ToArray());
     }
     public void OnChooseSource3(TMP_Dropdown DropDown)
@@ -161,7 +161,7 @@ public class CardsSingle : MonoBehaviour
         }
 
         adPaths3 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths3 = (Directory.GetFiles(finalDirectory, "*.*3").Union(Directory.GetFiles(finalDirectory, "*.*4")).Union(Directory.GetFiles(finalDirectory, "*.avi")).Union(Directory.GetFiles(finalDirectory, "*.AVI")).Select(Path.GetFullPath).ToArray());
     }
     public void OnChooseSource4(TMP_Dropdown DropDown)
@@ -173,7 +173,7 @@ public class CardsSingle : MonoBehaviour
         }
 
         adPaths4 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths4 = (Directory.GetFiles(finalDirectory, "*.*3").Union(Directory.GetFiles(finalDirectory, "*.*4")).Union(Directory.GetFiles(finalDirectory, "*.avi")).Union(Directory.GetFiles(finalDirectory, "*.AVI")).Select(Path.GetFullPath).ToArray());
     }
     public void OnChooseSource5(TMP_Dropdown DropDown)
@@ -185,7 +185,7 @@ public class CardsSingle : MonoBehaviour
         }
 
         adPaths5 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths5 = (Directory.GetFiles(finalDirectory, "*.*3").Union(Directory.GetFiles(finalDirectory, "*.*4")).Union(Directory.GetFiles(finalDirectory, "*.avi")).Union(Directory.GetFiles(finalDirectory, "*.AVI")).Select(Path.GetFullPath).ToArray());
     }
     public void OnChooseSource6(TMP_Dropdown DropDown)
@@ -197,7 +197,7 @@ public class CardsSingle : MonoBehaviour
         }
 
         adPaths6 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths6 = (Directory.GetFiles(finalDirectory, "*.*3").Union(Directory.GetFiles(finalDirectory, "*.*4")).Union(Directory.GetFiles(finalDirectory, "*.avi")).Union(Directory.GetFiles(finalDirectory, "*.AVI")).Select(Path.GetFullPath).ToArray());
     }
     public void OnChooseSource7(TMP_Dropdown DropDown)
@@ -210,7 +210,7 @@ public class CardsSingle : MonoBehaviour
 
 
         adPaths7 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths7 = (Directory.GetFiles(finalDirectory, "*.*3").Union(Directory.GetFiles(finalDirectory, "*.*4")).Union(Directory.GetFiles(finalDirectory, "*.avi")).Union(Directory.GetFiles(finalDirectory, "*.AVI")).Select(Path.GetFullPath).ToArray());
     }
     public void OnChooseSource8(TMP_Dropdown DropDown)
@@ -223,7 +223,7 @@ public class CardsSingle : MonoBehaviour
 
 
         adPaths8 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths8 = (Directory.GetFiles(finalDirectory, "*.*3").Union(Directory.GetFiles(finalDirectory, "*.*4")).Union(Directory.GetFiles(finalDirectory, "*.avi")).Union(Directory.GetFiles(finalDirectory, "*.AVI")).Select(Path.GetFullPath).ToArray());
     }
     public void OnChooseSource9(TMP_Dropdown DropDown)
@@ -236,7 +236,7 @@ public class CardsSingle : MonoBehaviour
 
 
         adPaths9 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths9 = (Directory.GetFiles(finalDirectory, "*.*3").Union(Directory.GetFiles(finalDirectory, "*.*4")).Union(Directory.GetFiles(finalDirectory, "*.avi")).Union(Directory.GetFiles(finalDirectory, "*.AVI")).Select(Path.GetFullPath).ToArray());
     }
     public void OnChooseSource10(TMP_Dropdown DropDown)
@@ -249,7 +249,7 @@ public class CardsSingle : MonoBehaviour
 
 
         adPaths10 = null;
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         adPaths10 = (Directory.GetFiles(finalDirectory, "*.*3").Union(Directory.GetFiles(finalDirectory, "*.*4")).Union(Directory.GetFiles(finalDirectory, "*.avi")).Union(Directory.GetFiles(finalDirectory, "*.AVI")).Select(Path.GetFullPath).ToArray());
     }
 
@@ -327,7 +327,7 @@ public class CardsSingle : MonoBehaviour
         {
             // The sheet is reopened for each game so every game starts from the first row and
             // prints the same card layouts.
-            strReader = new StreamReader(rootDrive + "SyteTo\\SystemFiles\\Mingo\\Cards\\CardSaver.csv");
+            strReader = new StreamReader(rootDrive + "SyteTo/SystemFiles/Mingo/Cards/CardSaver.csv");
             //Go to last known card position
             for (int num = 1; num < numb1; num++)
             {
@@ -467,7 +467,7 @@ public class CardsSingle : MonoBehaviour
 
         // The name is built from the card and game numbers. For example, card 12 of game 3 gives
         // Card_12_Game_3_Single.png. Saving the same pair again overwrites the earlier file.
-        FileStream file = System.IO.File.Open(rootDrive + "SyteTo\\Mingo\\MingoCards\\Card_" + g.ToString() + "_Game_" + GN1 + "_Single.png", FileMode.Create);
+        FileStream file = System.IO.File.Open(rootDrive + "SyteTo/Mingo/MingoCards/Card_" + g.ToString() + "_Game_" + GN1 + "_Single.png", FileMode.Create);
         BinaryWriter file1 = new BinaryWriter(file);
         file1.Write(bytes);
         file.Close();

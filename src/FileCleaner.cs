@@ -45,7 +45,7 @@ public class FileCleaner : MonoBehaviour
     }
     void Start()
     {
-        currentDirectory = rootDrive + "SyteTo\\Mingo\\MingoPlaylists\\";
+        currentDirectory = rootDrive + "SyteTo/Mingo/MingoPlaylists/";
         if (errorText != null)
         { errorText.text = ""; }
         CleanButton.SetActive(false);
@@ -99,7 +99,7 @@ public class FileCleaner : MonoBehaviour
         adPaths1 = null;
         // Option 0 of the dropdown is a placeholder that returns early, so folder options are
         // offset by one. Dropdown index 1 maps to directories[0].
-        finalDirectory = currentDirectory + directories[x - 1] + "\\";
+        finalDirectory = currentDirectory + directories[x - 1] + "/";
         // The pattern "*.*3" matches any extension ending in 3, such as .mp3. The order of this
         // array sets the track numbers written later.
         adPaths1 = Directory.GetFiles(finalDirectory, "*.*3").Select(Path.GetFullPath).ToArray();//sets source directory for selected player data type.
@@ -274,7 +274,7 @@ public class FileCleaner : MonoBehaviour
             dirr.Save();
             // The new name always ends in .mp3, whatever the file's original extension was.
             string newFileName = PopupArtist.text + " - " + PopupTitle.text + ".mp3";//sets standard naming convention for file
-            new FileInfo(currentPath).Rename(newFileName);//renames the file to the new name in the same directory.
+            RenameFile(currentPath, newFileName);//renames the file to the new name in the same directory.
             PopupText.text = "";
             currentPath = "";
             PopupTitle.text = "";
@@ -295,8 +295,7 @@ public class FileCleaner : MonoBehaviour
     public void RenameFile(string filePath, string newName)
     {
         var fInfo = new FileInfo(filePath);//creates instance of file
-        // Joining with a backslash assumes Windows paths.
-        fInfo.MoveTo(fInfo.Directory.FullName + '\\' + newName);//attempt to rename file
+        fInfo.MoveTo(fInfo.Directory.FullName + '/' + newName);//attempt to rename file
     }
 
     //tool for setting names of clean folders for all media up to the number of files needed for round 1

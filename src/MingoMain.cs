@@ -1353,10 +1353,10 @@ public class MingoMain : MonoBehaviour
     // vSync is turned off so that the 30 fps cap below takes effect.
     QualitySettings.vSyncCount = 0;
     Application.targetFrameRate = 30;
-    string path = this.rootDrive + "SyteTo\\";
-    string str1 = this.rootDrive + "SyteTo\\Mingo";
-    string str2 = this.rootDrive + "SyteTo\\Mingo\\Images";
-    string str3 = this.rootDrive + "SyteTo\\Mingo\\MingoPlaylists";
+    string path = this.rootDrive + "SyteTo/";
+    string str1 = this.rootDrive + "SyteTo/Mingo";
+    string str2 = this.rootDrive + "SyteTo/Mingo/Images";
+    string str3 = this.rootDrive + "SyteTo/Mingo/MingoPlaylists";
     if (!Directory.Exists(path))
       Directory.CreateDirectory(path);
     if (!Directory.Exists(str1))
@@ -1368,8 +1368,8 @@ public class MingoMain : MonoBehaviour
     // Scaled time stays frozen until PlayGame, so fades and waits cannot run before a game starts.
     Time.timeScale = 0.0f;
     this.LoadLogo();
-    this.currentDirectory = this.rootDrive + "SyteTo\\Mingo\\MingoPlaylists\\";
-    this.imageDirectory = this.rootDrive + "SyteTo\\Mingo\\Images\\";
+    this.currentDirectory = this.rootDrive + "SyteTo/Mingo/MingoPlaylists/";
+    this.imageDirectory = this.rootDrive + "SyteTo/Mingo/Images/";
     this.directories = new List<string>();
     this.adDirectories = new List<string>();
     this.black = (Color) new Color32((byte) 0, (byte) 0, (byte) 0, byte.MaxValue);
@@ -1442,7 +1442,7 @@ public class MingoMain : MonoBehaviour
   private void Start()
   {
     this.mingoOn = true;
-    this.strReader = new StreamReader(this.rootDrive + "SyteTo\\SystemFiles\\Mingo\\Cards\\CardSaver.csv");
+    this.strReader = new StreamReader(this.rootDrive + "SyteTo/SystemFiles/Mingo/Cards/CardSaver.csv");
     this.strReader.DiscardBufferedData();
     this.strReader.BaseStream.Seek(0L, SeekOrigin.Begin);
     // Reads 1001 lines, indices 0-1000. Card numbers 1-1000 are then read at index n - 1. If the
@@ -1609,7 +1609,7 @@ public class MingoMain : MonoBehaviour
       this.ResumeBtn.gameObject.SetActive(false);
       this.PauseBtn.gameObject.SetActive(false);
       this.StartBtn.gameObject.SetActive(false);
-      this.finalDirectory = this.currentDirectory + this.directories[index - 1] + "\\";
+      this.finalDirectory = this.currentDirectory + this.directories[index - 1] + "/";
       // The "*.*3" mask matches any file whose extension ends in 3.
       this.adPaths = ((IEnumerable<string>) Directory.GetFiles(this.finalDirectory, "*.*3")).Select<string, string>(new Func<string, string>(Path.GetFileName)).ToArray<string>();
       // The listing is read a second time so this copy keeps directory order while adPaths is
@@ -1649,7 +1649,7 @@ public class MingoMain : MonoBehaviour
     PlayerPrefs.SetInt("mingo_myAdDropDownValue", index);
     this.errorText.text = "";
     this.imagePaths = (string[]) null;
-    string path = this.imageDirectory + this.adDirectories[index - 1] + "\\";
+    string path = this.imageDirectory + this.adDirectories[index - 1] + "/";
     // Extensions are matched case-insensitively. Note that EndsWith("jpg") also matches any name
     // ending in those letters, with or without a dot.
     this.imagePaths = ((IEnumerable<string>) Directory.GetFiles(path, "*.*").Where<string>((Func<string, bool>) (file => file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("png")))).Select<string, string>(new Func<string, string>(Path.GetFullPath)).ToArray<string>();
@@ -2128,7 +2128,7 @@ public class MingoMain : MonoBehaviour
   /// </summary>
   private void LoadLogo()
   {
-    string[] array1 = ((IEnumerable<string>) Directory.GetFiles(this.rootDrive + "SyteTo\\BusinessLogo\\", "*.*").Where<string>((Func<string, bool>) (file => file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("png")))).Select<string, string>(new Func<string, string>(Path.GetFullPath)).ToArray<string>();
+    string[] array1 = ((IEnumerable<string>) Directory.GetFiles(this.rootDrive + "SyteTo/BusinessLogo/", "*.*").Where<string>((Func<string, bool>) (file => file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("png")))).Select<string, string>(new Func<string, string>(Path.GetFullPath)).ToArray<string>();
     this.Screen2LogoImage.gameObject.SetActive(false);
     this.miniLogoImage.gameObject.SetActive(false);
     if (array1.Length != 0 && File.Exists(array1[0]))

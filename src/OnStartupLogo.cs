@@ -29,7 +29,7 @@ public class OnStartupLogo : MonoBehaviour
         // The folder must exist, since GetFiles throws when it does not. The match is
         // case-insensitive and on the name's ending only, and GetFiles gives no fixed order, so
         // which file counts as first is not fixed.
-        string[] fileEntries = Directory.GetFiles(rootDrive + @"SyteTo\BusinessLogo\", "*.*")
+        string[] fileEntries = Directory.GetFiles(rootDrive + @"SyteTo/BusinessLogo/", "*.*")
                      .Where(file => file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("png"))
                      .Select(Path.GetFullPath)
                      .ToArray();

@@ -28,8 +28,8 @@ public class PixelateNav : MonoBehaviour
     void Start()
     {
         //Settings root drive directory.
-        string PixelateDir = rootDrive + "SyteTo\\Pixelate";
-        string PixelateGameFilesDir = rootDrive + "SyteTo\\Pixelate\\GameFiles";
+        string PixelateDir = rootDrive + "SyteTo/Pixelate";
+        string PixelateGameFilesDir = rootDrive + "SyteTo/Pixelate/GameFiles";
 
         //If the directory doesn't exist, then create it.
         if (!Directory.Exists(PixelateDir)) {
@@ -46,7 +46,7 @@ public class PixelateNav : MonoBehaviour
     }
 
     private void LoadLogo() {
-        logoDirectory = rootDrive + "SyteTo\\BusinessLogo\\";
+        logoDirectory = rootDrive + "SyteTo/BusinessLogo/";
         // The BusinessLogo folder must exist, because GetFiles throws otherwise. Only the first
         // match is used.
         string[] fileEntries = Directory.GetFiles(logoDirectory, "*.*")

@@ -166,12 +166,12 @@ public class PixelateRoundMaker : MonoBehaviour
         // Six fields with no question text; the image stands in for the question.
         submission = new string[] { CategoryText, AnswerAText, AnswerBText, AnswerCText, AnswerDText, CorrectAnswerText };  //String array of the content
         content.AppendLine(string.Join("|", submission));       //Combine the content in a pipe-deliminated manner - easier for reading.
-        Directory.CreateDirectory(rootDrive + "SyteTo\\Pixelate\\GameFiles\\" + GameNameText);  //Create a directory in the DocsRoot
+        Directory.CreateDirectory(rootDrive + "SyteTo/Pixelate/GameFiles/" + GameNameText);  //Create a directory in the DocsRoot
         // Saved as question number plus extension, e.g. "3" + ".png" gives "3.png" beside "3.txt".
         // Overwrite is on, so reusing a number replaces the image.
-        File.Copy(imgLocation, rootDrive + "SyteTo\\Pixelate\\GameFiles\\" + GameNameText + "\\" + QuestionNumberText + imgExtension, true);      //Copy the selected image to the Pixelate game file folder.
+        File.Copy(imgLocation, rootDrive + "SyteTo/Pixelate/GameFiles/" + GameNameText + "/" + QuestionNumberText + imgExtension, true);      //Copy the selected image to the Pixelate game file folder.
         // File.CreateText overwrites an existing file of the same name.
-        StreamWriter writer = File.CreateText(rootDrive + "SyteTo\\Pixelate\\GameFiles\\" + GameNameText + "\\" + QuestionNumberText + ".txt");   //Write in the content
+        StreamWriter writer = File.CreateText(rootDrive + "SyteTo/Pixelate/GameFiles/" + GameNameText + "/" + QuestionNumberText + ".txt");   //Write in the content
         writer.WriteLine(content);      //Write the line in the stringbuilder
         writer.Close();                 //Close the write
         // Only runs after both files are written.

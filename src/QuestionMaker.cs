@@ -136,10 +136,10 @@ public class QuestionMaker : MonoBehaviour
         // Content already ends with a line break; WriteLine below adds one more.
         content.AppendLine(string.Join("|", submission));                      //Append the submission in a pipe-deliminated format.
         // CreateDirectory does nothing if the folder already exists.
-        Directory.CreateDirectory(rootDrive + "SyteTo\\Trivia\\GameFiles\\" + GameNameText); //Create a directory in the DocsRoot
+        Directory.CreateDirectory(rootDrive + "SyteTo/Trivia/GameFiles/" + GameNameText); //Create a directory in the DocsRoot
         // The question number becomes the file name, so submitting the same number again
         // overwrites that question.
-        StreamWriter writer = File.CreateText(rootDrive + "SyteTo\\Trivia\\GameFiles\\" + GameNameText + "\\" + QuestionNumberText + ".txt");    //Create the file
+        StreamWriter writer = File.CreateText(rootDrive + "SyteTo/Trivia/GameFiles/" + GameNameText + "/" + QuestionNumberText + ".txt");    //Create the file
         writer.WriteLine(content);  //Write in the content
         writer.Close();             //Close the writer
     }

@@ -23,9 +23,9 @@ public class TriviaNav : MonoBehaviour
 
     void Start()
     {
-        string path = rootDrive + "SyteTo\\Trivia";
-        string path2 = rootDrive + "SyteTo\\Trivia\\GameFiles";
-        string path3 = rootDrive + "SyteTo\\Trivia\\AudioGameFiles";
+        string path = rootDrive + "SyteTo/Trivia";
+        string path2 = rootDrive + "SyteTo/Trivia/GameFiles";
+        string path3 = rootDrive + "SyteTo/Trivia/AudioGameFiles";
         // Creates the Trivia folder tree on first run so later file access finds it.
         if (!Directory.Exists(path))
         {
@@ -45,7 +45,7 @@ public class TriviaNav : MonoBehaviour
     }
     void LoadLogo()
     {
-        logoDirectory = rootDrive + "SyteTo\\BusinessLogo\\";
+        logoDirectory = rootDrive + "SyteTo/BusinessLogo/";
         // A missing logo folder yields an empty list and falls back to the default logo.
         var imagesList = !Directory.Exists(logoDirectory)
             ? new string[0]

@@ -1,0 +1,58 @@
+using TMPro;
+using Unity.Netcode;
+using Unity.Netcode.Transports.UTP;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MingoHost
+{
+    /// <summary>The bingo screen: MingoMain with the network objects its scene holds.</summary>
+    public static class MingoMainScreen
+    {
+        public static void Build(Screen s)
+        {
+            // Network objects of the scene: the manager with its transport, the server and its messaging.
+            var manager = s.Add<NetworkManager>();
+            manager.NetworkConfig.NetworkTransport = manager.gameObject.AddComponent<UnityTransport>();
+            var server = s.Add<ServerBehaviour>();
+            server.gameObject.AddComponent<NetworkObject>();
+            s.Add<MessageTest>("Messaging", server.transform);
+            s.Add<CustomNetworkDiscoveryHud>();
+            s.Add<ButtonRelay>();
+
+            var main = s.Add<MingoMain>();
+            main.BoxesColor = Cells(s, "BoxesColor");
+            main.Screen2BoxesColor = Cells(s, "Screen2BoxesColor");
+            main.Boxes = s.Many<TMP_Text>("Boxes", 24);
+            main.miniBoxes = s.Many<TMP_Text>("miniBoxes", 24);
+            main.TextLinePrefab = s.Prefab<TextMeshProUGUI>("TextLinePrefab");
+            main.ExcludeLinePrefab = s.Prefab<TextMeshProUGUI>("ExcludeLinePrefab");
+            s.Fill();
+            foreach (RawImage image in new[] { main.screenTwoAdImage, main.miniAdImage, main.Screen2LogoImage, main.miniLogoImage,
+                         main.SolidBGImage, main.BGPreviewImage, main.TiledBGPreviewImage })
+                image.gameObject.AddComponent<AspectRatioFitter>();
+
+            // What the scene joins to the screen's controls.
+            main.myDropDown.onValueChanged.AddListener(_ => main.OnChooseSource());
+            main.myAdDropDown.onValueChanged.AddListener(_ => main.OnChooseAds());
+            main.StartBtn.onClick.AddListener(main.PlayGame);
+            main.PauseBtn.onClick.AddListener(main.Pause);
+            main.ResumeBtn.onClick.AddListener(main.Resume);
+            main.BingoBtn.onClick.AddListener(main.OnBingo);
+            main.ReloadListBtn.onClick.AddListener(main.ReloadList);
+            main.SubmitCardBtn.onClick.AddListener(main.StartCheckCard);
+        }
+
+        /// <summary>The 5x5 grid: cells "0" to "24" ("24" the free centre), each an image with its box text.</summary>
+        static GameObject[] Cells(Screen s, string name)
+        {
+            GameObject[] cells = s.Many<GameObject>(name, 25);
+            foreach (GameObject cell in cells)
+            {
+                cell.AddComponent<Image>();
+                s.Add<TextMeshProUGUI>("Text", cell.transform);
+            }
+            return cells;
+        }
+    }
+}

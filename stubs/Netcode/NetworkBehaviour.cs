@@ -1,0 +1,65 @@
+// Stand-in for Netcode for GameObjects' NetworkBehaviour, NetworkObject, NetworkTransport and the RPC
+// attributes and parameters (Unity.Netcode). RPC methods are plain methods here: nothing generates
+// code, so an RPC runs where it is called.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Unity.Netcode
+{
+    public abstract class NetworkBehaviour : MonoBehaviour
+    {
+        internal NetworkManager spawnedBy;
+
+        public NetworkManager NetworkManager => NetworkManager.Singleton;
+        public bool IsServer => NetworkManager && NetworkManager.IsServer;
+        public bool IsClient => NetworkManager && NetworkManager.IsClient;
+        public bool IsHost => NetworkManager && NetworkManager.IsHost;
+        public bool IsSpawned => !ReferenceEquals(spawnedBy, null) && spawnedBy.Holds(this);
+        public NetworkObject NetworkObject => GetComponentsInParent<NetworkObject>(true).FirstOrDefault();
+        /// <summary>Scene objects belong to the server (client 0).</summary>
+        public ulong OwnerClientId => NetworkObject ? NetworkObject.OwnerClientId : 0UL;
+        public bool IsOwner => NetworkManager && OwnerClientId == NetworkManager.LocalClientId;
+
+        public virtual void OnNetworkSpawn() { }
+        public virtual void OnNetworkDespawn() { }
+
+        /// <summary>One that comes alive while the network runs (a scene loaded later) is spawned at the next frame.</summary>
+        internal override void OnEnabled()
+        {
+            base.OnEnabled();
+            NetworkManager m = NetworkManager.Singleton;
+            if (m && m.IsListening && !IsSpawned)
+                Player.nextFrame.Add(() =>
+                {
+                    if (this && gameObject.activeInHierarchy && m && m.IsListening) m.Spawn(this);
+                });
+        }
+
+        internal override void DestroyComponent()
+        {
+            if (IsSpawned) spawnedBy.Despawn(this);
+            base.DestroyComponent();
+        }
+    }
+
+    public class NetworkObject : MonoBehaviour
+    {
+        public bool IsSpawned { get; internal set; }
+        public ulong OwnerClientId { get; internal set; }
+    }
+
+    /// <summary>Base of the transports Netcode can use (the project uses UnityTransport).</summary>
+    public abstract class NetworkTransport : MonoBehaviour { }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public abstract class RpcAttribute : Attribute { }
+    public class ServerRpcAttribute : RpcAttribute { public bool RequireOwnership = true; }
+    public class ClientRpcAttribute : RpcAttribute { }
+
+    public struct ClientRpcParams { public ClientRpcSendParams Send; }
+    public struct ClientRpcSendParams { public IReadOnlyList<ulong> TargetClientIds; }
+    public struct ServerRpcParams { public ServerRpcReceiveParams Receive; }
+    public struct ServerRpcReceiveParams { public ulong SenderClientId; }
+}

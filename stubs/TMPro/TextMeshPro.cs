@@ -1,0 +1,33 @@
+// Stand-in for TextMeshPro (TMPro): TMP_Text and TextMeshProUGUI, TMP_InputField and TMP_Dropdown on
+// the shared UI stand-ins.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public enum TextAlignmentOptions { Left = 513, Center = 514, Right = 516, TopLeft = 257, Top = 258, Midline = 4610 }
+
+    public abstract class TMP_Text : Graphic
+    {
+        public virtual string text { get; set; } = "";
+        public Color outlineColor { get; set; }
+        public void SetText(string sourceText) => text = sourceText;
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TMP_InputField : InputFieldBase { }
+
+    public class TMP_Dropdown : DropdownBase<TMP_Dropdown.OptionData, TMP_Text>
+    {
+        public class OptionData
+        {
+            public string text { get; set; }
+            public OptionData() { }
+            public OptionData(string text) { this.text = text; }
+        }
+        protected override OptionData Option(string text) => new OptionData(text);
+        protected override string TextOf(OptionData option) => option.text;
+        protected override void Show(TMP_Text caption, string text) => caption.text = text;
+    }
+}

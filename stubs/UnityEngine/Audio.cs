@@ -1,0 +1,67 @@
+// Stand-in for Unity's audio: an AudioClip holds a decoded MP3's length; an AudioSource's time runs
+// while it plays, on the simulated clock (scaled time, so it stops while the game is paused).
+using System;
+
+namespace UnityEngine
+{
+    public enum AudioType { UNKNOWN = 0, MPEG = 13, WAV = 20, OGGVORBIS = 14 }
+
+    public class AudioClip : Object
+    {
+        public float length { get; internal set; }
+        public int samples { get; internal set; }
+        public int channels { get; internal set; }
+        public int frequency { get; internal set; }
+
+        /// <summary>Decodes an MP3 file (NLayer) to learn its real length.</summary>
+        internal static AudioClip FromMp3(string path)
+        {
+            using (var mpeg = new NLayer.MpegFile(path))
+            {
+                var buffer = new float[16384];
+                long total = 0;
+                int read;
+                while ((read = mpeg.ReadSamples(buffer, 0, buffer.Length)) > 0) total += read;
+                int perChannel = (int)(total / Math.Max(1, mpeg.Channels));
+                return new AudioClip
+                {
+                    name = System.IO.Path.GetFileNameWithoutExtension(path),
+                    channels = mpeg.Channels,
+                    frequency = mpeg.SampleRate,
+                    samples = perChannel,
+                    length = perChannel / (float)mpeg.SampleRate,
+                };
+            }
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        float position, startedAt;
+        bool playing, paused;
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool isPlaying
+        {
+            get
+            {
+                if (playing && clip && time >= clip.length && !loop) { playing = false; position = 0f; }
+                return playing;
+            }
+        }
+        public float time
+        {
+            get
+            {
+                float t = playing ? position + (Time.time - startedAt) : position;
+                return clip && loop && clip.length > 0 ? t % clip.length : clip ? Math.Min(t, clip.length) : t;
+            }
+            set { position = value; startedAt = Time.time; }
+        }
+        public void Play() { if (!paused) position = 0f; paused = false; startedAt = Time.time; playing = clip; }
+        public void Pause() { if (!playing) return; position = time; playing = false; paused = true; }
+        public void UnPause() { if (paused) { paused = false; startedAt = Time.time; playing = true; } }
+        public void Stop() { playing = paused = false; position = 0f; }
+    }
+}
