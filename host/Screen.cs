@@ -78,6 +78,13 @@ namespace MingoHost
         public static object Get(object owner, string field) =>
             SerializedFields(owner.GetType()).First(f => f.Name == field).GetValue(owner);
 
+        /// <summary>A serialized field of the script, or else the object of that name on the script's
+        /// screen (a button that passes itself).</summary>
+        public static object Named(MonoBehaviour script, string name, Type type) =>
+            SerializedFields(script.GetType()).Any(f => f.Name == name) ? Get(script, name)
+            : script.transform.root.gameObject.GetComponentsInChildren(type, true).FirstOrDefault(c => c.name == name)
+              ?? throw new ArgumentException("no " + name + " on " + script.GetType().Name + "'s screen");
+
         /// <summary>Fills every empty serialized reference of the screen's scripts.</summary>
         public void Fill()
         {

@@ -22,6 +22,13 @@ namespace MingoHost
         public static readonly Dictionary<string, Action<Screen>> Screens = new Dictionary<string, Action<Screen>>
         {
             ["MingoMain"] = MingoMainScreen.Build,
+            ["MingoClient"] = MingoClientScreen.Build,
+            ["ClientStartup"] = MingoClientScreen.BuildTablet,
+            ["CustomNetworkDiscoveryHud"] = CustomNetworkDiscoveryHudScreen.Build,
+            ["Redirect"] = RedirectScreen.Build,
+            ["CustomSceneManager"] = CustomSceneManagerScreen.Build,
+            ["ClientBehaviour"] = ClientBehaviourScreen.Build,
+            ["TestScript"] = TestScriptScreen.Build,
         };
 
         readonly TextWriter output;
@@ -128,7 +135,7 @@ namespace MingoHost
             {
                 Type type = method.GetParameters()[0].ParameterType;
                 args = new[] { type == typeof(string) ? arg
-                    : typeof(UnityEngine.Object).IsAssignableFrom(type) ? Screen.Get(script, arg)
+                    : typeof(UnityEngine.Object).IsAssignableFrom(type) ? Screen.Named(script, arg, type)
                     : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) };
             }
             try { method.Invoke(script, args); }
@@ -158,6 +165,8 @@ namespace MingoHost
                     Describe(state, owner + "." + f.Name, value);
                 }
             }
+            // The scenes open, by name: the screens opened and the scenes the code loads.
+            state["SceneManager.scenes"] = string.Join(" | ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
             return state;
         }
 
@@ -213,6 +222,7 @@ namespace MingoHost
                     var fitter = r.GetComponent<AspectRatioFitter>();
                     return "image " + size + (fitter ? ", aspect " + fitter.aspectRatio.ToString("0.###", CultureInfo.InvariantCulture) : "");
                 case Image i: return "#" + ColorUtility.ToHtmlStringRGBA(i.color);
+                case CharacterController cc: return "at " + cc.transform.position;
                 case AudioSource a: return (a.isPlaying ? "playing " : "stopped ") + (a.clip ? a.clip.name + " at " + a.time.ToString("0.0", CultureInfo.InvariantCulture) + " s" : "");
                 case Transform t when t.childCount > 0 || t.GetComponents<Component>().Length == 1:
                     return t.childCount + " lines" + (t.childCount == 0 ? "" : ": " + string.Join(" | ",

@@ -18,35 +18,26 @@ public class CustomNetworkDiscovery : NetworkDiscovery<DiscoveryBroadcastData, D
 
     /// <summary>
     /// Waits one frame so the host's ServerBehaviour has started the server, then takes the role the
-    /// NetworkManager has. A discovery already started by someone else is left alone.
+    /// NetworkManager has. A tablet broadcasts at once, then the HUD's ReconnectDelay rebroadcasts every
+    /// 5 s until an answer sets ConnectionMade; once the HUD undoes the connection, it searches again.
     /// </summary>
     private IEnumerator Start()
     {
         yield return null;
         // Fetched here, not in Awake: the HUD's RequireComponent adds this component before the HUD.
         m_Hud = GetComponent<CustomNetworkDiscoveryHud>();
-        if (IsRunning)
-        {
-            yield break;
-        }
-
-        if (NetworkManager.Singleton != null && NetworkManager.Singleton.IsServer)
+        if (NetworkManager.Singleton.IsServer)
         {
             StartServer();
             yield break;
         }
 
         StartClient();
-        // The HUD's ReconnectDelay rebroadcasts every 5 s until a connection is made; once the
-        // connection is undone, the search starts again.
         while (IsClient)
         {
-            if (!m_Hud.ConnectionMade && !(NetworkManager.Singleton != null && NetworkManager.Singleton.IsClient))
-            {
-                ClientBroadcast(new DiscoveryBroadcastData());
-                yield return m_Hud.StartCoroutine("ReconnectDelay");
-            }
-            yield return null;
+            ClientBroadcast(new DiscoveryBroadcastData());
+            yield return m_Hud.StartCoroutine("ReconnectDelay");
+            yield return new WaitUntil(() => !m_Hud.ConnectionMade);
         }
     }
 

@@ -1,7 +1,9 @@
 // Stand-in for Netcode's community NetworkDiscovery<TBroadCast, TResponse> base class
 // (Unity.Netcode): a client sends a broadcast message, a server answers it. Here it is UDP on this
 // machine only: the "broadcast" goes to DiscoveryAddress (127.0.0.1 by default; any address not on
-// loopback is refused), port Port. The socket is polled in Update without blocking.
+// loopback is refused), port Port. The socket is polled in Update without blocking, except that the
+// first Update after a broadcast waits up to 250 ms of real time for an answer (the simulated clock may
+// run much faster than real time, and the server may be another start on this machine).
 // Wire format: one type byte (1 = broadcast, client -> server; 2 = response, server -> the broadcast's
 // source), then the message as its NetworkSerialize writes it with MessageWriter (see Serialization.cs).
 using System;
@@ -22,6 +24,7 @@ namespace Unity.Netcode
         public string DiscoveryAddress = "127.0.0.1";
 
         UdpClient socket;
+        bool awaitingAnswer;
 
         public bool IsRunning => socket != null;
         public bool IsServer { get; private set; }
@@ -46,6 +49,7 @@ namespace Unity.Netcode
             }
             if (!TryAddress(out IPAddress address)) return;
             Send(BroadcastMessage, broadCast, new IPEndPoint(address, Port));
+            awaitingAnswer = true;
         }
 
         protected abstract bool ProcessBroadcast(IPEndPoint sender, TBroadCast broadCast, out TResponse response);
@@ -96,6 +100,11 @@ namespace Unity.Netcode
 
         void Update()
         {
+            if (awaitingAnswer && socket != null)
+            {
+                awaitingAnswer = false;
+                try { socket.Client.Poll(250_000, SelectMode.SelectRead); } catch (SocketException) { }
+            }
             while (socket != null && socket.Available > 0)
             {
                 IPEndPoint sender = new IPEndPoint(IPAddress.Any, 0);

@@ -13,9 +13,10 @@ namespace Unity.Netcode
         internal NetworkManager spawnedBy;
 
         public NetworkManager NetworkManager => NetworkManager.Singleton;
-        public bool IsServer => NetworkManager && NetworkManager.IsServer;
-        public bool IsClient => NetworkManager && NetworkManager.IsClient;
-        public bool IsHost => NetworkManager && NetworkManager.IsHost;
+        /// <summary>A remote client's copy (see RemoteClients) is a client, not the server.</summary>
+        public bool IsServer => NetworkManager && NetworkManager.IsServer && !RemoteClients.IsCopy(this);
+        public bool IsClient => RemoteClients.IsCopy(this) ? RemoteClients.CopyConnected(this) : NetworkManager && NetworkManager.IsClient;
+        public bool IsHost => NetworkManager && NetworkManager.IsHost && !RemoteClients.IsCopy(this);
         public bool IsSpawned => !ReferenceEquals(spawnedBy, null) && spawnedBy.Holds(this);
         public NetworkObject NetworkObject => GetComponentsInParent<NetworkObject>(true).FirstOrDefault();
         /// <summary>Scene objects belong to the server (client 0).</summary>
@@ -40,6 +41,7 @@ namespace Unity.Netcode
         internal override void DestroyComponent()
         {
             if (IsSpawned) spawnedBy.Despawn(this);
+            RemoteClients.Leave(this);
             base.DestroyComponent();
         }
     }

@@ -1,7 +1,8 @@
 // Stand-in for Netcode for GameObjects' NetworkManager, NetworkConfig and NetworkSceneManager
 // (Unity.Netcode): plain and in-process. Starting sets the roles and spawns the scene's
 // NetworkBehaviours; nothing crosses a network. Remote clients are simulated with
-// ConnectRemoteClient / DisconnectRemoteClient, and RPCs sent by another machine with InvokeRpc.
+// ConnectRemoteClient / DisconnectRemoteClient, and RPCs sent by another machine with InvokeRpc, or
+// played by a remote client's copies of the server's NetworkBehaviours (RemoteClients.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,6 +89,7 @@ namespace Unity.Netcode
             foreach (NetworkBehaviour b in FindObjectsOfType<NetworkBehaviour>()) Spawn(b);
             // A host is its own client 0; a client counts as connected at once (no server is simulated).
             if (client) Raise(OnClientConnectedCallback, LocalClientId);
+            if (server) RemoteClients.ConnectWaiting();
             return true;
         }
 
@@ -164,7 +166,7 @@ namespace Unity.Netcode
 
         internal void Spawn(NetworkBehaviour b)
         {
-            if (!b || b.IsSpawned) return;
+            if (!b || b.IsSpawned || RemoteClients.IsCopy(b)) return;
             spawned.Add(b);
             b.spawnedBy = this;
             NetworkObject no = b.NetworkObject;

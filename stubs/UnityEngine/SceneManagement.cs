@@ -59,7 +59,7 @@ namespace UnityEngine.SceneManagement
             }
             var scene = new Scene { handle = nextHandle++, sceneName = sceneName };
             loaded.Add(scene);
-            Scene previous = GetActiveScene();
+            Scene previous = active;
             active = scene;
             if (builders.TryGetValue(sceneName, out Action build)) build();
             else Debug.Log("Scene '" + sceneName + "' opened (the start builds no screen for it).");

@@ -1,0 +1,22 @@
+using Unity.Netcode;
+using Unity.Netcode.Transports.UTP;
+using UnityEngine;
+
+namespace MingoHost
+{
+    /// <summary>The network test scene: NetworkManager with its transport, TestScript with its address
+    /// field and text, and a player (PlayerController on a CharacterController).</summary>
+    public static class TestScriptScreen
+    {
+        public static void Build(Screen s)
+        {
+            var manager = s.Add<NetworkManager>();
+            var transport = manager.gameObject.AddComponent<UnityTransport>();
+            manager.NetworkConfig.NetworkTransport = transport;
+            Screen.Set(s.Add<TestScript>(), "transport", transport);
+            var player = s.Add<PlayerController>();
+            Screen.Set(player, "cController", player.gameObject.AddComponent<CharacterController>());
+            s.Fill();
+        }
+    }
+}
