@@ -120,6 +120,7 @@ namespace NAudio.Wave
             public int ChannelModeExtension => frame.ChannelExtension;
             public bool IsCopyrighted => frame.Copyright;
             public bool HasCrc => frame.CrcPresent;
+            // A Layer III frame whose CRC fails reads as all zero bits: a frame of silence.
             public bool IsCorrupted => corrupted;
 
             public NLayer.MpegVersion Version
@@ -194,7 +195,7 @@ namespace NAudio.Wave
             /// <summary>The next bitCount bits, most significant first; -1 past the frame's end.</summary>
             public int ReadBits(int bitCount)
             {
-                if (bitCount < 0 || bitCount > 31) throw new ArgumentOutOfRangeException(nameof(bitCount));
+                if (bitCount < 0 || bitCount > 32) throw new ArgumentOutOfRangeException(nameof(bitCount));
                 if (bit + bitCount > end) return -1;
                 if (corrupted) { bit += bitCount; return 0; }
                 int value = 0;
