@@ -22,6 +22,13 @@ namespace MingoHost
         public static readonly Dictionary<string, Action<Screen>> Screens = new Dictionary<string, Action<Screen>>
         {
             ["MingoMain"] = MingoMainScreen.Build,
+            ["QuestionMaker"] = QuestionMakerScreen.Build,
+            ["PixelateRoundMaker"] = PixelateRoundMakerScreen.Build,
+            ["TriviaNav"] = TriviaNavScreen.Build,
+            ["PixelateNav"] = PixelateNavScreen.Build,
+            ["OnStartupLogo"] = OnStartupLogoScreen.Build,
+            ["SelectablesControl"] = SelectablesControlScreen.Build,
+            ["tempTest"] = TempTestScreen.Build,
         };
 
         readonly TextWriter output;
@@ -158,6 +165,9 @@ namespace MingoHost
                     Describe(state, owner + "." + f.Name, value);
                 }
             }
+            // Where the keyboard focus is (the EventSystem's selected object), by its name.
+            var events = UnityEngine.Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>();
+            if (events && events.currentSelectedGameObject) state["EventSystem.selected"] = events.currentSelectedGameObject.name;
             return state;
         }
 
