@@ -22,6 +22,8 @@ namespace MingoHost
         public static readonly Dictionary<string, Action<Screen>> Screens = new Dictionary<string, Action<Screen>>
         {
             ["MingoMain"] = MingoMainScreen.Build,
+            ["FileCleaner"] = FileCleanerScreen.Build,
+            ["AudioClipper"] = AudioClipperScreen.Build,
         };
 
         readonly TextWriter output;
@@ -59,7 +61,7 @@ namespace MingoHost
                     case "call": Call(words[1], words.Length > 2 ? words[2] : null); Player.Frame(); break;
                     case "type": ((InputFieldBase)Field(words[1])).Type(words.Length > 2 ? words[2] : ""); Player.Frame(); break;
                     case "pick": Pick(Field(words[1]), int.Parse(words[2])); Player.Frame(); break;
-                    case "set": ((Toggle)Field(words[1])).isOn = words[2] == "on"; Player.Frame(); break;
+                    case "set": if (Field(words[1]) is Slider slider) slider.value = float.Parse(words[2], CultureInfo.InvariantCulture); else ((Toggle)Field(words[1])).isOn = words[2] == "on"; Player.Frame(); break;
                     case "key":
                         Input.Press(line.Trim().Split(' ').Skip(1).Select(k => Enum.Parse<KeyCode>(k, true)).ToArray());
                         Player.Frame();
@@ -158,6 +160,8 @@ namespace MingoHost
                     Describe(state, owner + "." + f.Name, value);
                 }
             }
+            // The object that has the keyboard focus (Tab moves it).
+            if (UnityEngine.Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>()?.currentSelectedGameObject is GameObject focus && focus) state["selected"] = focus.name;
             return state;
         }
 

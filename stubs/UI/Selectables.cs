@@ -148,9 +148,10 @@ namespace UnityEngine.UI
         public void ActivateInputField() => isFocused = true;
         public void DeactivateInputField() { if (!isFocused) return; isFocused = false; onEndEdit.Invoke(current); }
         public void OnPointerClick(PointerEventData eventData) { Select(); ActivateInputField(); }
-        /// <summary>What a user does: focus the field, type the text, leave it.</summary>
+        /// <summary>What a user does: click the field (it stays selected), type the text, leave it.</summary>
         public void Type(string input)
         {
+            Select();
             ActivateInputField();
             text = input;
             DeactivateInputField();
