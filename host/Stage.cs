@@ -29,6 +29,8 @@ namespace MingoHost
             ["OnStartupLogo"] = OnStartupLogoScreen.Build,
             ["SelectablesControl"] = SelectablesControlScreen.Build,
             ["tempTest"] = TempTestScreen.Build,
+            ["FileCleaner"] = FileCleanerScreen.Build,
+            ["AudioClipper"] = AudioClipperScreen.Build,
         };
 
         readonly TextWriter output;
@@ -66,7 +68,7 @@ namespace MingoHost
                     case "call": Call(words[1], words.Length > 2 ? words[2] : null); Player.Frame(); break;
                     case "type": ((InputFieldBase)Field(words[1])).Type(words.Length > 2 ? words[2] : ""); Player.Frame(); break;
                     case "pick": Pick(Field(words[1]), int.Parse(words[2])); Player.Frame(); break;
-                    case "set": ((Toggle)Field(words[1])).isOn = words[2] == "on"; Player.Frame(); break;
+                    case "set": if (Field(words[1]) is Slider slider) slider.value = float.Parse(words[2], CultureInfo.InvariantCulture); else ((Toggle)Field(words[1])).isOn = words[2] == "on"; Player.Frame(); break;
                     case "key":
                         Input.Press(line.Trim().Split(' ').Skip(1).Select(k => Enum.Parse<KeyCode>(k, true)).ToArray());
                         Player.Frame();

@@ -26,7 +26,11 @@ namespace MingoTests
         public Run()
         {
             Folder = Path.Combine(Path.GetTempPath(), "mingo-" + Guid.NewGuid().ToString("N"));
-            CopyTree(Path.Combine(RepoRoot(), "SyteTo"), Path.Combine(Folder, "SyteTo"));
+            // The shipped data only (what a fresh clone holds), whatever runs of the start left beside it.
+            Directory.CreateDirectory(PathOf("SyteTo/SystemFiles/Mingo/Cards"));
+            Directory.CreateDirectory(PathOf("SyteTo/BusinessLogo"));
+            Directory.CreateDirectory(PathOf("SyteTo/Mingo/MingoCards"));
+            File.Copy(Path.Combine(RepoRoot(), "SyteTo/SystemFiles/Mingo/Cards/CardSaver.csv"), PathOf("SyteTo/SystemFiles/Mingo/Cards/CardSaver.csv"));
             Environment.CurrentDirectory = Folder;
             Restart();
             Application.logMessageReceived += OnLog;
@@ -67,13 +71,6 @@ namespace MingoTests
             string dir = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(dir, "SyteTo"))) dir = Path.GetDirectoryName(dir);
             return dir;
-        }
-
-        static void CopyTree(string from, string to)
-        {
-            Directory.CreateDirectory(to);
-            foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-            foreach (string dir in Directory.GetDirectories(from)) CopyTree(dir, Path.Combine(to, Path.GetFileName(dir)));
         }
     }
 
