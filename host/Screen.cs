@@ -75,8 +75,17 @@ namespace MingoHost
         public static void Set(object owner, string field, object value) =>
             SerializedFields(owner.GetType()).First(f => f.Name == field).SetValue(owner, value);
 
-        public static object Get(object owner, string field) =>
-            SerializedFields(owner.GetType()).First(f => f.Name == field).GetValue(owner);
+        public static object Get(object owner, string field)
+        {
+            // "FIELD/CHILD/...": a part inside a field's object that no field names (a game panel's
+            // dropdown), as its control, or the object when it has none.
+            int slash = field.IndexOf('/');
+            if (slash < 0) return SerializedFields(owner.GetType()).First(f => f.Name == field).GetValue(owner);
+            object of = Get(owner, field.Substring(0, slash));
+            Transform part = ((of as Component)?.transform ?? (of as GameObject)?.transform)?.Find(field.Substring(slash + 1))
+                ?? throw new ArgumentException("no " + field);
+            return (object)part.GetComponent<Selectable>() ?? part.gameObject;
+        }
 
         /// <summary>Fills every empty serialized reference of the screen's scripts.</summary>
         public void Fill()

@@ -22,6 +22,9 @@ namespace MingoHost
         public static readonly Dictionary<string, Action<Screen>> Screens = new Dictionary<string, Action<Screen>>
         {
             ["MingoMain"] = MingoMainScreen.Build,
+            ["Cards"] = CardsScreen.Build,
+            ["CardsSingle"] = CardsSingleScreen.Build,
+            ["CardChecker"] = CardCheckerScreen.Build,
         };
 
         readonly TextWriter output;
