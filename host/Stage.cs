@@ -31,6 +31,9 @@ namespace MingoHost
             ["tempTest"] = TempTestScreen.Build,
             ["FileCleaner"] = FileCleanerScreen.Build,
             ["AudioClipper"] = AudioClipperScreen.Build,
+            ["Cards"] = CardsScreen.Build,
+            ["CardsSingle"] = CardsSingleScreen.Build,
+            ["CardChecker"] = CardCheckerScreen.Build,
         };
 
         readonly TextWriter output;
