@@ -57,9 +57,9 @@ namespace MingoHost
                         Player.Frame();
                         break;
                     case "call": Call(words[1], words.Length > 2 ? words[2] : null); Player.Frame(); break;
-                    case "type": ((InputFieldBase)Field(words[1])).Type(words.Length > 2 ? words[2] : ""); Player.Frame(); break;
+                    case "type": Typed(Field(words[1])).Type(words.Length > 2 ? words[2] : ""); Player.Frame(); break;
                     case "pick": Pick(Field(words[1]), int.Parse(words[2])); Player.Frame(); break;
-                    case "set": ((Toggle)Field(words[1])).isOn = words[2] == "on"; Player.Frame(); break;
+                    case "set": Set(Field(words[1]), words[2]); Player.Frame(); break;
                     case "key":
                         Input.Press(line.Trim().Split(' ').Skip(1).Select(k => Enum.Parse<KeyCode>(k, true)).ToArray());
                         Player.Frame();
@@ -106,6 +106,16 @@ namespace MingoHost
         {
             int dot = path.IndexOf('.');
             return Screen.Get(Script(path.Substring(0, dot)), path.Substring(dot + 1));
+        }
+
+        /// <summary>An input field, or the one a control holds (a colour picker's hex field).</summary>
+        static InputFieldBase Typed(object field) => field as InputFieldBase ?? ((Component)field).GetComponentInChildren<InputFieldBase>(true);
+
+        /// <summary>A toggle on or off, or a slider to a value.</summary>
+        static void Set(object control, string value)
+        {
+            if (control is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+            else ((Toggle)control).isOn = value == "on";
         }
 
         static void Pick(object dropdown, int option)
@@ -211,8 +221,10 @@ namespace MingoHost
                 case RawImage r:
                     string size = r.texture ? r.texture.width + "x" + r.texture.height : "no image";
                     var fitter = r.GetComponent<AspectRatioFitter>();
-                    return "image " + size + (fitter ? ", aspect " + fitter.aspectRatio.ToString("0.###", CultureInfo.InvariantCulture) : "");
+                    return "image " + size + (fitter ? ", aspect " + fitter.aspectRatio.ToString("0.###", CultureInfo.InvariantCulture) : "")
+                        + (r.uvRect.x != 0 || r.uvRect.y != 0 ? FormattableString.Invariant($", scrolled {r.uvRect.x:0.###} {r.uvRect.y:0.###}") : "");
                 case Image i: return "#" + ColorUtility.ToHtmlStringRGBA(i.color);
+                case FlexibleColorPicker p: return "picker #" + ColorUtility.ToHtmlStringRGB(p.color);
                 case AudioSource a: return (a.isPlaying ? "playing " : "stopped ") + (a.clip ? a.clip.name + " at " + a.time.ToString("0.0", CultureInfo.InvariantCulture) + " s" : "");
                 case Transform t when t.childCount > 0 || t.GetComponents<Component>().Length == 1:
                     return t.childCount + " lines" + (t.childCount == 0 ? "" : ": " + string.Join(" | ",

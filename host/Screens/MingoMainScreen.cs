@@ -28,6 +28,7 @@ namespace MingoHost
             main.TextLinePrefab = s.Prefab<TextMeshProUGUI>("TextLinePrefab");
             main.ExcludeLinePrefab = s.Prefab<TextMeshProUGUI>("ExcludeLinePrefab");
             s.Fill();
+            MingoSettings.Join(s, main);
             foreach (RawImage image in new[] { main.screenTwoAdImage, main.miniAdImage, main.Screen2LogoImage, main.miniLogoImage,
                          main.SolidBGImage, main.BGPreviewImage, main.TiledBGPreviewImage })
                 image.gameObject.AddComponent<AspectRatioFitter>();
