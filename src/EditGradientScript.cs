@@ -1261,6 +1261,7 @@ public class EditGradientScript : MonoBehaviour {
 			case "4":
 
 				ColorTog4.isOn = true;
+				ColorTog5.isOn = false; // live fifth and sixth colours are dropped, as cases "2" and "3" drop the next one
 				
 				Color load4color1;
 				if (ColorUtility.TryParseHtmlString("#" + GradientDetails[1], out load4color1))
@@ -1299,6 +1300,7 @@ public class EditGradientScript : MonoBehaviour {
 			case "5":
 
 				ColorTog5.isOn = true;
+				ColorTog6.isOn = false; // a live sixth colour is dropped, as cases "2" and "3" drop the next one
 				
 				Color load5color1;
 				if (ColorUtility.TryParseHtmlString("#" + GradientDetails[1], out load5color1))

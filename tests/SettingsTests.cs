@@ -87,15 +87,16 @@ namespace MingoTests
         {
             using (var run = new Run())
             {
-                run.Do("open MingoMain", "set EditGradientScript.ColorTog3 on",
+                run.Do("open MingoMain", "set EditGradientScript.ColorTog4 on",
                     "type EditGradientScript.ColorPicker1 FF0000", "call EditGradientScript.OnColorChange 1",
-                    "type EditGradientScript.ColorPicker3 0000FF", "call EditGradientScript.OnColorChange 3",
-                    "set EditGradientScript.ColorSlider2 0.7",
+                    "type EditGradientScript.ColorPicker4 0000FF", "call EditGradientScript.OnColorChange 4",
+                    "set EditGradientScript.ColorSlider2 0.5",
                     "type EditGradientScript.PresetNumberInput 2", "call EditGradientScript.CheckPresetIsClear",
                     "call EditGradientScript.ApplyGradient");
-                Assert.Equal("hidden", run["EditGradientScript.Cover3"]);
-                Assert.Equal("\"0.700\"", run["EditGradientScript.SliderReadout2"]);
-                Assert.Equal("3/FF0000/FFFFFF/0000FF/0/0.7/1", PlayerPrefs.GetString("SavedGradient2"));
+                Assert.Equal("on", run["EditGradientScript.ColorTog3"]);
+                Assert.Equal("hidden", run["EditGradientScript.Cover4"]);
+                Assert.Equal("\"0.500\"", run["EditGradientScript.SliderReadout2"]);
+                Assert.Equal("4/FF0000/FFFFFF/FFFFFF/0000FF/0/0.5/0.666/1", PlayerPrefs.GetString("SavedGradient2"));
                 Assert.Equal("hidden", run["EditGradientScript.GradientPresetLineCover2"]);
                 var live = (Texture2D)Field<RawImage>("EditGradientScript.GradientExample").texture;
                 Assert.Equal(Color.red, live.GetPixel(0, 0));
@@ -107,11 +108,12 @@ namespace MingoTests
                 run.Do("open MingoMain");
                 Assert.Equal("image 500x75", run["EditGradientScript.PresetGradient2"]);
                 Assert.Equal("hidden", run["EditGradientScript.GradientPresetLineCover2"]);
-                Assert.Equal("on", run["EditGradientScript.ColorTog3"]);
-                run.Do("set EditGradientScript.ColorTog3 off", "call EditGradientScript.LoadLiveGradientFromPreset 2");
-                Assert.Equal("on", run["EditGradientScript.ColorTog3"]);
-                Assert.Equal("0.7", run["EditGradientScript.ColorSlider2"]);
-                Assert.Equal(Color.blue, Field<Button>("EditGradientScript.EditColorBtn3").GetComponent<Image>().color);
+                Assert.Equal("on", run["EditGradientScript.ColorTog4"]);
+                run.Do("set EditGradientScript.ColorTog6 on", "call EditGradientScript.LoadLiveGradientFromPreset 2");
+                Assert.Equal("off", run["EditGradientScript.ColorTog5"]);
+                Assert.Equal("0.5", run["EditGradientScript.ColorSlider2"]);
+                Assert.Equal(Color.blue, Field<Button>("EditGradientScript.EditColorBtn4").GetComponent<Image>().color);
+                Assert.Equal(4, PlayerPrefs.GetInt("OnCount"));
                 run.Do("call EditGradientScript.DeleteGradientPreset 2");
                 Assert.False(PlayerPrefs.HasKey("SavedGradient2"));
                 Assert.Equal("shown", run["EditGradientScript.GradientPresetLineCover2"]);
