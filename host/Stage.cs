@@ -180,7 +180,7 @@ namespace MingoHost
                 case IFormattable n when value.GetType().IsPrimitive: return n.ToString(null, CultureInfo.InvariantCulture);
                 case UnityEngine.Object o when !o: return null;
                 case GameObject go: return Shown(go) + Extra(go);
-                case Component c: return Component(c) + (c.gameObject.activeInHierarchy ? "" : " (hidden)");
+                case Component c: return Component(c) + (c is Behaviour on && !on.enabled ? " (disabled)" : "") + (c.gameObject.activeInHierarchy ? "" : " (hidden)");
                 default: return null;
             }
         }
@@ -213,6 +213,7 @@ namespace MingoHost
                     var fitter = r.GetComponent<AspectRatioFitter>();
                     return "image " + size + (fitter ? ", aspect " + fitter.aspectRatio.ToString("0.###", CultureInfo.InvariantCulture) : "");
                 case Image i: return "#" + ColorUtility.ToHtmlStringRGBA(i.color);
+                case ParticleSystem p: return p.isPlaying ? "playing" : "stopped";
                 case AudioSource a: return (a.isPlaying ? "playing " : "stopped ") + (a.clip ? a.clip.name + " at " + a.time.ToString("0.0", CultureInfo.InvariantCulture) + " s" : "");
                 case Transform t when t.childCount > 0 || t.GetComponents<Component>().Length == 1:
                     return t.childCount + " lines" + (t.childCount == 0 ? "" : ": " + string.Join(" | ",

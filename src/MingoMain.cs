@@ -4765,17 +4765,17 @@ public class MingoMain : MonoBehaviour
   }
 
   /// <summary>
-  /// Persists the playlist order, song lookup and ad order, "/"-separated. A file name containing
-  /// "/" would split wrongly on restore.
+  /// Persists the playlist order (file names, "/"-separated), and the song lookup and ad order (full
+  /// paths, which hold "/", so "|"-separated).
   /// </summary>
   private void SaveState()
   {
     PlayerPrefs.SetString("mingo_adPaths", string.Join("/", this.adPaths));
-    PlayerPrefs.SetString("mingo_adPaths2b", string.Join("/", this.adPaths2b));
+    PlayerPrefs.SetString("mingo_adPaths2b", string.Join("|", this.adPaths2b));
     PlayerPrefs.SetString("mingo_finalDirectory", this.finalDirectory);
     // With no ad folder, an empty string is saved. On restore, it splits into one empty entry
     // rather than null.
-    PlayerPrefs.SetString("mingo_imagePaths", string.Join("/", this.imagePaths ?? new string[0]));
+    PlayerPrefs.SetString("mingo_imagePaths", string.Join("|", this.imagePaths ?? new string[0]));
   }
 
   /// <summary>
@@ -4850,8 +4850,8 @@ public class MingoMain : MonoBehaviour
   public void RecoverSave()
   {
     this.adPaths = PlayerPrefs.GetString("mingo_adPaths").Split('/');
-    this.adPaths2b = PlayerPrefs.GetString("mingo_adPaths2b").Split('/');
-    this.imagePaths = PlayerPrefs.GetString("mingo_imagePaths").Split('/');
+    this.adPaths2b = PlayerPrefs.GetString("mingo_adPaths2b").Split('|');
+    this.imagePaths = PlayerPrefs.GetString("mingo_imagePaths").Split('|');
     foreach (string str in PlayerPrefs.GetString("mingo_played").Split('/'))
     {
       uint index = Convert.ToUInt32(str);

@@ -16,7 +16,7 @@ namespace MingoHost
             manager.NetworkConfig.NetworkTransport = manager.gameObject.AddComponent<UnityTransport>();
             var server = s.Add<ServerBehaviour>();
             server.gameObject.AddComponent<NetworkObject>();
-            s.Add<MessageTest>("Messaging", server.transform);
+            var messaging = s.Add<MessageTest>("Messaging", server.transform);
             s.Add<CustomNetworkDiscoveryHud>();
             s.Add<ButtonRelay>();
 
@@ -27,7 +27,12 @@ namespace MingoHost
             main.miniBoxes = s.Many<TMP_Text>("miniBoxes", 24);
             main.TextLinePrefab = s.Prefab<TextMeshProUGUI>("TextLinePrefab");
             main.ExcludeLinePrefab = s.Prefab<TextMeshProUGUI>("ExcludeLinePrefab");
+            // The exit panel that Escape shows (MessageTest) is the screen's own, hidden until then.
+            main.ExitConfirm = messaging.ExitConfirm = s.Object("ExitConfirm");
+            main.ExitConfirm.SetActive(false);
             s.Fill();
+            // The celebration sound asset of the scene (silence of the stand-in), longer than the 12 s it plays.
+            main.BingoSound.clip = AudioClip.Create("BingoSound", 44100 * 14, 2, 44100, false);
             foreach (RawImage image in new[] { main.screenTwoAdImage, main.miniAdImage, main.Screen2LogoImage, main.miniLogoImage,
                          main.SolidBGImage, main.BGPreviewImage, main.TiledBGPreviewImage })
                 image.gameObject.AddComponent<AspectRatioFitter>();

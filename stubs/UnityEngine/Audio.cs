@@ -13,6 +13,10 @@ namespace UnityEngine
         public int channels { get; internal set; }
         public int frequency { get; internal set; }
 
+        /// <summary>A clip of that many samples per channel (silence here), as a scene's audio asset.</summary>
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = lengthSamples / (float)frequency };
+
         /// <summary>Decodes an MP3 file (NLayer) to learn its real length.</summary>
         internal static AudioClip FromMp3(string path)
         {

@@ -49,7 +49,8 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
-            if (go) go.transform.root.gameObject.SetScene(SceneManager.dontDestroyScene);
+            // As in Unity, only a root object is kept across loads; a child stays with its scene.
+            if (go && go.transform.parent == null) go.SetScene(SceneManager.dontDestroyScene);
         }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null);
