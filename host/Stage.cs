@@ -128,12 +128,17 @@ namespace MingoHost
             {
                 Type type = method.GetParameters()[0].ParameterType;
                 args = new[] { type == typeof(string) ? arg
-                    : typeof(UnityEngine.Object).IsAssignableFrom(type) ? Screen.Get(script, arg)
+                    : typeof(UnityEngine.Object).IsAssignableFrom(type) ? Named(script, arg, type)
                     : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) };
             }
             try { method.Invoke(script, args); }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
         }
+
+        /// <summary>A field of the script by that name, or else an object shown on screen by that name (a button the scene joins).</summary>
+        static object Named(MonoBehaviour script, string name, Type type) =>
+            Screen.SerializedFields(script.GetType()).Any(f => f.Name == name) ? Screen.Get(script, name)
+            : (object)GameObject.Find(name)?.GetComponent(type) ?? throw new ArgumentException("no " + name + " on screen");
 
         /// <summary>The screen's state: each script's serialized fields, described.</summary>
         public static Dictionary<string, string> State()

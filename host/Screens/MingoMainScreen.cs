@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using Unity.Netcode;
 using Unity.Netcode.Transports.UTP;
@@ -23,8 +24,9 @@ namespace MingoHost
             var main = s.Add<MingoMain>();
             main.BoxesColor = Cells(s, "BoxesColor");
             main.Screen2BoxesColor = Cells(s, "Screen2BoxesColor");
-            main.Boxes = s.Many<TMP_Text>("Boxes", 24);
-            main.miniBoxes = s.Many<TMP_Text>("miniBoxes", 24);
+            // The song cells' texts are the grids' box texts (CheckCard reads a marked cell's text back).
+            main.Boxes = main.BoxesColor.Take(24).Select(cell => cell.GetComponentInChildren<TMP_Text>(true)).ToArray();
+            main.miniBoxes = main.Screen2BoxesColor.Take(24).Select(cell => cell.GetComponentInChildren<TMP_Text>(true)).ToArray();
             main.TextLinePrefab = s.Prefab<TextMeshProUGUI>("TextLinePrefab");
             main.ExcludeLinePrefab = s.Prefab<TextMeshProUGUI>("ExcludeLinePrefab");
             // The exit panel that Escape shows (MessageTest) is the screen's own, hidden until then.
@@ -46,6 +48,19 @@ namespace MingoHost
             main.BingoBtn.onClick.AddListener(main.OnBingo);
             main.ReloadListBtn.onClick.AddListener(main.ReloadList);
             main.SubmitCardBtn.onClick.AddListener(main.StartCheckCard);
+
+            // Winner steering: the toggles' object names that ToggleListener6 and the saved settings
+            // compare, their changes (the minimum until the settings joins), and the exclusion buttons.
+            main.PreviousWinNerfTgl.name = "LastWinnerNerfTgl";
+            main.AllWinNerfTgl.name = "AllWinnerNerfTgl";
+            main.Reducer.onValueChanged.AddListener(_ => main.ToggleListener4());
+            main.PreviousWinNerfTgl.onValueChanged.AddListener(_ => main.ToggleListener6(main.PreviousWinNerfTgl));
+            main.AllWinNerfTgl.onValueChanged.AddListener(_ => main.ToggleListener6(main.AllWinNerfTgl));
+            foreach (string name in new[] { "AddBtn", "RemoveBtn", "ClearAllBtn" })
+            {
+                var button = (Button)s.Create(typeof(Button), name, main.CardRangeArea.transform);
+                button.onClick.AddListener(() => main.SubmitInput6(button));
+            }
         }
 
         /// <summary>The 5x5 grid: cells "0" to "24" ("24" the free centre), each an image with its box text.</summary>
