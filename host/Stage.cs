@@ -150,12 +150,17 @@ namespace MingoHost
             {
                 Type type = method.GetParameters()[0].ParameterType;
                 args = new[] { type == typeof(string) ? arg
-                    : typeof(UnityEngine.Object).IsAssignableFrom(type) ? Screen.Get(script, arg)
+                    : typeof(UnityEngine.Object).IsAssignableFrom(type) ? Named(script, arg, type)
                     : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) };
             }
             try { method.Invoke(script, args); }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
         }
+
+        /// <summary>A field of the script by that name, or else an object shown on screen by that name (a button the scene joins).</summary>
+        static object Named(MonoBehaviour script, string name, Type type) =>
+            Screen.SerializedFields(script.GetType()).Any(f => f.Name == name.Split('/')[0]) ? Screen.Get(script, name)
+            : (object)GameObject.Find(name)?.GetComponent(type) ?? throw new ArgumentException("no " + name + " on screen");
 
         /// <summary>The screen's state: each script's serialized fields, described.</summary>
         public static Dictionary<string, string> State()
@@ -205,7 +210,7 @@ namespace MingoHost
                 case IFormattable n when value.GetType().IsPrimitive: return n.ToString(null, CultureInfo.InvariantCulture);
                 case UnityEngine.Object o when !o: return null;
                 case GameObject go: return Shown(go) + Extra(go);
-                case Component c: return Component(c) + (c.gameObject.activeInHierarchy ? "" : " (hidden)");
+                case Component c: return Component(c) + (c is Behaviour on && !on.enabled ? " (disabled)" : "") + (c.gameObject.activeInHierarchy ? "" : " (hidden)");
                 default: return null;
             }
         }
@@ -240,6 +245,7 @@ namespace MingoHost
                         + (r.uvRect.x != 0 || r.uvRect.y != 0 ? FormattableString.Invariant($", scrolled {r.uvRect.x:0.###} {r.uvRect.y:0.###}") : "");
                 case Image i: return "#" + ColorUtility.ToHtmlStringRGBA(i.color);
                 case FlexibleColorPicker p: return "picker #" + ColorUtility.ToHtmlStringRGB(p.color);
+                case ParticleSystem p: return p.isPlaying ? "playing" : "stopped";
                 case AudioSource a: return (a.isPlaying ? "playing " : "stopped ") + (a.clip ? a.clip.name + " at " + a.time.ToString("0.0", CultureInfo.InvariantCulture) + " s" : "");
                 case Transform t when t.childCount > 0 || t.GetComponents<Component>().Length == 1:
                     return t.childCount + " lines" + (t.childCount == 0 ? "" : ": " + string.Join(" | ",
