@@ -29,6 +29,18 @@ namespace MingoHost
             ["CustomSceneManager"] = CustomSceneManagerScreen.Build,
             ["ClientBehaviour"] = ClientBehaviourScreen.Build,
             ["TestScript"] = TestScriptScreen.Build,
+            ["QuestionMaker"] = QuestionMakerScreen.Build,
+            ["PixelateRoundMaker"] = PixelateRoundMakerScreen.Build,
+            ["TriviaNav"] = TriviaNavScreen.Build,
+            ["PixelateNav"] = PixelateNavScreen.Build,
+            ["OnStartupLogo"] = OnStartupLogoScreen.Build,
+            ["SelectablesControl"] = SelectablesControlScreen.Build,
+            ["tempTest"] = TempTestScreen.Build,
+            ["FileCleaner"] = FileCleanerScreen.Build,
+            ["AudioClipper"] = AudioClipperScreen.Build,
+            ["Cards"] = CardsScreen.Build,
+            ["CardsSingle"] = CardsSingleScreen.Build,
+            ["CardChecker"] = CardCheckerScreen.Build,
         };
 
         readonly TextWriter output;
@@ -64,9 +76,9 @@ namespace MingoHost
                         Player.Frame();
                         break;
                     case "call": Call(words[1], words.Length > 2 ? words[2] : null); Player.Frame(); break;
-                    case "type": ((InputFieldBase)Field(words[1])).Type(words.Length > 2 ? words[2] : ""); Player.Frame(); break;
+                    case "type": Typed(Field(words[1])).Type(words.Length > 2 ? words[2] : ""); Player.Frame(); break;
                     case "pick": Pick(Field(words[1]), int.Parse(words[2])); Player.Frame(); break;
-                    case "set": ((Toggle)Field(words[1])).isOn = words[2] == "on"; Player.Frame(); break;
+                    case "set": Set(Field(words[1]), words[2]); Player.Frame(); break;
                     case "key":
                         Input.Press(line.Trim().Split(' ').Skip(1).Select(k => Enum.Parse<KeyCode>(k, true)).ToArray());
                         Player.Frame();
@@ -115,6 +127,16 @@ namespace MingoHost
             return Screen.Get(Script(path.Substring(0, dot)), path.Substring(dot + 1));
         }
 
+        /// <summary>An input field, or the one a control holds (a colour picker's hex field).</summary>
+        static InputFieldBase Typed(object field) => field as InputFieldBase ?? ((Component)field).GetComponentInChildren<InputFieldBase>(true);
+
+        /// <summary>A toggle on or off, or a slider to a value.</summary>
+        static void Set(object control, string value)
+        {
+            if (control is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+            else ((Toggle)control).isOn = value == "on";
+        }
+
         static void Pick(object dropdown, int option)
         {
             if (dropdown is TMP_Dropdown tmp) tmp.value = option;
@@ -135,12 +157,19 @@ namespace MingoHost
             {
                 Type type = method.GetParameters()[0].ParameterType;
                 args = new[] { type == typeof(string) ? arg
-                    : typeof(UnityEngine.Object).IsAssignableFrom(type) ? Screen.Named(script, arg, type)
+                    : typeof(UnityEngine.Object).IsAssignableFrom(type) ? Named(script, arg, type)
                     : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) };
             }
             try { method.Invoke(script, args); }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
         }
+
+        /// <summary>A field of the script by that name, or else an object shown on screen by that name (a button the scene joins),
+        /// first on the script's own screen.</summary>
+        static object Named(MonoBehaviour script, string name, Type type) =>
+            Screen.SerializedFields(script.GetType()).Any(f => f.Name == name.Split('/')[0]) ? Screen.Get(script, name)
+            : (object)(script.transform.root.gameObject.GetComponentsInChildren(type, true).FirstOrDefault(c => c.name == name)
+                ?? GameObject.Find(name)?.GetComponent(type)) ?? throw new ArgumentException("no " + name + " on screen");
 
         /// <summary>The screen's state: each script's serialized fields, described.</summary>
         public static Dictionary<string, string> State()
@@ -167,6 +196,9 @@ namespace MingoHost
             }
             // The scenes open, by name: the screens opened and the scenes the code loads.
             state["SceneManager.scenes"] = string.Join(" | ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+            // Where the keyboard focus is (the EventSystem's selected object), by its name.
+            var events = UnityEngine.Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>();
+            if (events && events.currentSelectedGameObject) state["EventSystem.selected"] = events.currentSelectedGameObject.name;
             return state;
         }
 
@@ -189,7 +221,7 @@ namespace MingoHost
                 case IFormattable n when value.GetType().IsPrimitive: return n.ToString(null, CultureInfo.InvariantCulture);
                 case UnityEngine.Object o when !o: return null;
                 case GameObject go: return Shown(go) + Extra(go);
-                case Component c: return Component(c) + (c.gameObject.activeInHierarchy ? "" : " (hidden)");
+                case Component c: return Component(c) + (c is Behaviour on && !on.enabled ? " (disabled)" : "") + (c.gameObject.activeInHierarchy ? "" : " (hidden)");
                 default: return null;
             }
         }
@@ -220,9 +252,12 @@ namespace MingoHost
                 case RawImage r:
                     string size = r.texture ? r.texture.width + "x" + r.texture.height : "no image";
                     var fitter = r.GetComponent<AspectRatioFitter>();
-                    return "image " + size + (fitter ? ", aspect " + fitter.aspectRatio.ToString("0.###", CultureInfo.InvariantCulture) : "");
+                    return "image " + size + (fitter ? ", aspect " + fitter.aspectRatio.ToString("0.###", CultureInfo.InvariantCulture) : "")
+                        + (r.uvRect.x != 0 || r.uvRect.y != 0 ? FormattableString.Invariant($", scrolled {r.uvRect.x:0.###} {r.uvRect.y:0.###}") : "");
                 case Image i: return "#" + ColorUtility.ToHtmlStringRGBA(i.color);
                 case CharacterController cc: return "at " + cc.transform.position;
+                case FlexibleColorPicker p: return "picker #" + ColorUtility.ToHtmlStringRGB(p.color);
+                case ParticleSystem p: return p.isPlaying ? "playing" : "stopped";
                 case AudioSource a: return (a.isPlaying ? "playing " : "stopped ") + (a.clip ? a.clip.name + " at " + a.time.ToString("0.0", CultureInfo.InvariantCulture) + " s" : "");
                 case Transform t when t.childCount > 0 || t.GetComponents<Component>().Length == 1:
                     return t.childCount + " lines" + (t.childCount == 0 ? "" : ": " + string.Join(" | ",

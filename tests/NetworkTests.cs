@@ -177,7 +177,7 @@ namespace MingoTests
                 Assert.Equal("MainScene", run["SceneManager.scenes"]);
 
                 run.Restart();
-                run.Do("open MingoMain", "open Redirect", "wait 0.1");
+                run.Do("open TestScript", "call TestScript.StartHost", "open Redirect", "wait 0.1");
                 Assert.True(Manager.IsServer);
                 Assert.Equal("MainScene", run["SceneManager.scenes"]);
 

@@ -1,6 +1,3 @@
-using Unity.Netcode;
-using Unity.Netcode.Transports.UTP;
-
 namespace MingoHost
 {
     /// <summary>
@@ -12,8 +9,7 @@ namespace MingoHost
     {
         public static void Build(Screen s)
         {
-            var manager = s.Add<NetworkManager>();
-            manager.NetworkConfig.NetworkTransport = manager.gameObject.AddComponent<UnityTransport>();
+            RedirectScreen.Manager();
             s.Add<CustomNetworkDiscoveryHud>();
             s.Fill();
         }

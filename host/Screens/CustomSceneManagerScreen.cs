@@ -4,7 +4,7 @@ namespace MingoHost
 {
     /// <summary>
     /// A scene with CustomSceneManager and its Back button, which passes itself to UnloadThisScene.
-    /// It loads scenes through the running server's NetworkManager (the bingo screen's).
+    /// It loads scenes through the running server's NetworkManager (one kept from an earlier scene).
     /// </summary>
     public static class CustomSceneManagerScreen
     {

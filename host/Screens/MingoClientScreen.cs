@@ -21,7 +21,9 @@ namespace MingoHost
 
         static void Tablet(Screen s, bool remote)
         {
+            // The bingo screen is the host's machine: the tablet's own scene changes do not close it.
             if (!Object.FindObjectOfType<MingoMain>()) SceneManager.Open("MingoMain", LoadSceneMode.Additive);
+            Object.DontDestroyOnLoad(Object.FindObjectOfType<MingoMain>().transform.root.gameObject);
             var hostServer = Object.FindObjectOfType<ServerBehaviour>();
             var hostMessaging = Object.FindObjectOfType<MessageTest>();
 

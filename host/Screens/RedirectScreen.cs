@@ -1,5 +1,6 @@
 using Unity.Netcode;
 using Unity.Netcode.Transports.UTP;
+using UnityEngine;
 
 namespace MingoHost
 {
@@ -8,9 +9,17 @@ namespace MingoHost
     {
         public static void Build(Screen s)
         {
-            var manager = s.Add<NetworkManager>();
-            manager.NetworkConfig.NetworkTransport = manager.gameObject.AddComponent<UnityTransport>();
+            Manager();
             s.Add<Redirect>();
+        }
+
+        /// <summary>A NetworkManager with its transport on a root object of its own, as Netcode wants
+        /// it, so it is kept across scene loads.</summary>
+        public static NetworkManager Manager()
+        {
+            var manager = new GameObject("NetworkManager").AddComponent<NetworkManager>();
+            manager.NetworkConfig.NetworkTransport = manager.gameObject.AddComponent<UnityTransport>();
+            return manager;
         }
     }
 }

@@ -1,5 +1,3 @@
-using Unity.Netcode;
-using Unity.Netcode.Transports.UTP;
 using UnityEngine;
 
 namespace MingoHost
@@ -10,10 +8,7 @@ namespace MingoHost
     {
         public static void Build(Screen s)
         {
-            var manager = s.Add<NetworkManager>();
-            var transport = manager.gameObject.AddComponent<UnityTransport>();
-            manager.NetworkConfig.NetworkTransport = transport;
-            Screen.Set(s.Add<TestScript>(), "transport", transport);
+            Screen.Set(s.Add<TestScript>(), "transport", RedirectScreen.Manager().NetworkConfig.NetworkTransport);
             var player = s.Add<PlayerController>();
             Screen.Set(player, "cController", player.gameObject.AddComponent<CharacterController>());
             s.Fill();
