@@ -152,6 +152,9 @@ namespace MingoTests
                     run.Do("open CustomNetworkDiscoveryHud", "wait 0.1");
                     var from = new IPEndPoint(IPAddress.Any, 0);
                     Assert.Equal(new byte[] { 1 }, server.Receive(ref from));
+                    run.Do("wait 5");
+                    Assert.Equal("\"Rechecking for Server...\"", run["CustomNetworkDiscoveryHud.errorText"]);
+                    Assert.Equal(new byte[] { 1 }, server.Receive(ref from));
                     byte[] name = Encoding.UTF8.GetBytes("Venue");
                     var reply = new MemoryStream();
                     reply.WriteByte(2);
@@ -169,7 +172,7 @@ namespace MingoTests
         }
 
         [Fact]
-        public void SceneChanges_RedirectLoadsMainScene_SceneManagerLoadsAdditivelyAndUnloadsTheButtonsScene()
+        public void SceneChanges_RedirectLoadsMainScene_ScenesLoadAdditivelyAndButtonsUnloadTheirScene()
         {
             using (var run = new Run())
             {
@@ -181,11 +184,14 @@ namespace MingoTests
                 Assert.True(Manager.IsServer);
                 Assert.Equal("MainScene", run["SceneManager.scenes"]);
 
-                run.Do("open CustomSceneManager", "call CustomSceneManager.LoadThisScene CustomSceneManager");
-                Assert.Equal("CustomSceneManager | CustomSceneManager", run["SceneManager.scenes"]);
-                run.Do("call CustomSceneManager#2.UnloadThisScene Back");
+                // A tool scene loads beside the menu and its button unloads it; the menu's Back unloads the menu.
+                run.Do("open CustomSceneManager", "call CustomSceneManager.LoadThisScene AudioClipper");
+                Assert.Equal("CustomSceneManager | AudioClipper", run["SceneManager.scenes"]);
+                run.Do("call AudioClipper.SceneUnLoader PlayBtn");
                 Assert.Equal("CustomSceneManager", run["SceneManager.scenes"]);
-                Assert.Single(UnityEngine.Object.FindObjectsOfType<CustomSceneManager>());
+                run.Do("call CustomSceneManager.LoadThisScene PixelateRoundMaker", "call CustomSceneManager.UnloadThisScene Back");
+                Assert.Equal("PixelateRoundMaker", run["SceneManager.scenes"]);
+                Assert.Empty(UnityEngine.Object.FindObjectsOfType<CustomSceneManager>());
             }
         }
 

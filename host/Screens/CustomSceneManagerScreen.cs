@@ -3,7 +3,7 @@ using UnityEngine.UI;
 namespace MingoHost
 {
     /// <summary>
-    /// A scene with CustomSceneManager and its Back button, which passes itself to UnloadThisScene.
+    /// A menu scene with CustomSceneManager and its Back button, which passes itself to UnloadThisScene.
     /// It loads scenes through the running server's NetworkManager (one kept from an earlier scene).
     /// </summary>
     public static class CustomSceneManagerScreen
