@@ -26,7 +26,6 @@ namespace Unity.Netcode
         UdpClient socket;
         bool awaitingAnswer;
 
-        public bool IsRunning => socket != null;
         public bool IsServer { get; private set; }
         public bool IsClient { get; private set; }
 

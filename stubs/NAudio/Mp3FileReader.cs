@@ -4,7 +4,6 @@
 // Frames (ReadNextFrame, Mp3Frame.RawData), TotalTime, CurrentTime and Read() work as NAudio's;
 // Read() gives 32-bit IEEE float samples at the file's sample rate and channel count.
 using System;
-using System.IO;
 using NLayer;
 
 namespace NAudio.Wave
@@ -15,12 +14,6 @@ namespace NAudio.Wave
         /// <summary>Opens an MP3 file.</summary>
         public Mp3FileReader(string mp3FileName)
             : base(mp3FileName, CreateFrameDecompressor)
-        {
-        }
-
-        /// <summary>Reads an MP3 from a stream, which is left open.</summary>
-        public Mp3FileReader(Stream inputStream)
-            : base(inputStream, CreateFrameDecompressor)
         {
         }
 

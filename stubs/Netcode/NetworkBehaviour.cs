@@ -3,7 +3,6 @@
 // code, so an RPC runs where it is called.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace Unity.Netcode
@@ -16,12 +15,7 @@ namespace Unity.Netcode
         /// <summary>A remote client's copy (see RemoteClients) is a client, not the server.</summary>
         public bool IsServer => NetworkManager && NetworkManager.IsServer && !RemoteClients.IsCopy(this);
         public bool IsClient => RemoteClients.IsCopy(this) ? RemoteClients.CopyConnected(this) : NetworkManager && NetworkManager.IsClient;
-        public bool IsHost => NetworkManager && NetworkManager.IsHost && !RemoteClients.IsCopy(this);
         public bool IsSpawned => !ReferenceEquals(spawnedBy, null) && spawnedBy.Holds(this);
-        public NetworkObject NetworkObject => GetComponentsInParent<NetworkObject>(true).FirstOrDefault();
-        /// <summary>Scene objects belong to the server (client 0).</summary>
-        public ulong OwnerClientId => NetworkObject ? NetworkObject.OwnerClientId : 0UL;
-        public bool IsOwner => NetworkManager && OwnerClientId == NetworkManager.LocalClientId;
 
         public virtual void OnNetworkSpawn() { }
         public virtual void OnNetworkDespawn() { }
@@ -46,11 +40,7 @@ namespace Unity.Netcode
         }
     }
 
-    public class NetworkObject : MonoBehaviour
-    {
-        public bool IsSpawned { get; internal set; }
-        public ulong OwnerClientId { get; internal set; }
-    }
+    public class NetworkObject : MonoBehaviour { }
 
     /// <summary>Base of the transports Netcode can use (the project uses UnityTransport).</summary>
     public abstract class NetworkTransport : MonoBehaviour { }
@@ -62,6 +52,5 @@ namespace Unity.Netcode
 
     public struct ClientRpcParams { public ClientRpcSendParams Send; }
     public struct ClientRpcSendParams { public IReadOnlyList<ulong> TargetClientIds; }
-    public struct ServerRpcParams { public ServerRpcReceiveParams Receive; }
-    public struct ServerRpcReceiveParams { public ulong SenderClientId; }
+    public struct ServerRpcParams { }
 }

@@ -136,8 +136,7 @@ namespace Unity.Netcode
 
         /// <summary>Stand-in only: runs the RPC method rpcName of target as if it arrived from
         /// senderClientId. Arguments are converted to the parameter types where they convert; missing
-        /// trailing ones take their defaults, and a ServerRpcParams one carries the sender. An
-        /// exception in the RPC is logged, as a received RPC's would be.</summary>
+        /// trailing ones take their defaults. An exception in the RPC is logged, as a received RPC's would be.</summary>
         public object InvokeRpc(NetworkBehaviour target, string rpcName, ulong senderClientId, params object[] args)
         {
             MethodInfo method = null;
@@ -150,9 +149,7 @@ namespace Unity.Netcode
             for (int i = 0; i < ps.Length; i++)
             {
                 Type pt = ps[i].ParameterType;
-                if (pt == typeof(ServerRpcParams))
-                    call[i] = new ServerRpcParams { Receive = new ServerRpcReceiveParams { SenderClientId = senderClientId } };
-                else if (args != null && i < args.Length)
+                if (args != null && i < args.Length)
                     call[i] = args[i] == null || pt.IsInstanceOfType(args[i]) ? args[i] : Convert.ChangeType(args[i], pt);
                 else if (ps[i].HasDefaultValue && ps[i].DefaultValue != null)
                     call[i] = ps[i].DefaultValue;
@@ -169,8 +166,6 @@ namespace Unity.Netcode
             if (!b || b.IsSpawned || RemoteClients.IsCopy(b)) return;
             spawned.Add(b);
             b.spawnedBy = this;
-            NetworkObject no = b.NetworkObject;
-            if (no) no.IsSpawned = true;
             try { b.OnNetworkSpawn(); } catch (Exception ex) { Debug.LogException(ex, b); }
         }
 
@@ -179,8 +174,6 @@ namespace Unity.Netcode
             if (!Holds(b)) return;
             try { b.OnNetworkDespawn(); } catch (Exception ex) { Debug.LogException(ex, b); }
             spawned.RemoveAll(s => ReferenceEquals(s, b));
-            NetworkObject no = b.NetworkObject;
-            if (no && !spawned.Any(s => ReferenceEquals(s.NetworkObject, no))) no.IsSpawned = false;
         }
 
         /// <summary>By reference: UnityEngine.Object equality takes all destroyed objects as equal.</summary>

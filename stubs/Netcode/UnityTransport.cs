@@ -11,7 +11,6 @@ namespace Unity.Netcode.Transports.UTP
         {
             public string Address;
             public ushort Port;
-            public string ServerListenAddress;
         }
 
         public ConnectionAddressData ConnectionData = new ConnectionAddressData { Address = "127.0.0.1", Port = 7777 };
@@ -20,7 +19,6 @@ namespace Unity.Netcode.Transports.UTP
         {
             ConnectionData.Address = ipv4Address;
             ConnectionData.Port = port;
-            if (listenAddress != null) ConnectionData.ServerListenAddress = listenAddress;
         }
     }
 }

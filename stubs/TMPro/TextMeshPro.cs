@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { Left = 513, Center = 514, Right = 516, TopLeft = 257, Top = 258, Midline = 4610 }
+    public enum TextAlignmentOptions { }
 
     public abstract class TMP_Text : Graphic
     {
@@ -23,7 +23,6 @@ namespace TMPro
         public class OptionData
         {
             public string text { get; set; }
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
         protected override OptionData Option(string text) => new OptionData(text);

@@ -1,5 +1,5 @@
 // Stand-in for Unity.Collections: the scripts only import the namespace; this gives it a type.
 namespace Unity.Collections
 {
-    public enum Allocator { Invalid, None, Temp, TempJob, Persistent }
+    public enum Allocator { }
 }

@@ -35,7 +35,6 @@ namespace Unity.Networking.Transport
         internal IPAddress address;
         public ushort Port { get; set; }
         public static NetworkEndpoint AnyIpv4 => new NetworkEndpoint { address = IPAddress.Any };
-        public static NetworkEndpoint LoopbackIpv4 => new NetworkEndpoint { address = IPAddress.Loopback };
         public override string ToString() => (address ?? IPAddress.Any) + ":" + Port;
     }
 

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
     }
 
     public class Image : Graphic
@@ -32,8 +31,6 @@ namespace UnityEngine.UI
 
     public class AspectRatioFitter : Behaviour
     {
-        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
-        public AspectMode aspectMode { get; set; }
         public float aspectRatio { get; set; } = 1f;
     }
 
@@ -50,8 +47,6 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-        /// <summary>What a click on the button does (nothing when it can't be pressed).</summary>
-        public void Press() { if (IsInteractable()) onClick.Invoke(); }
     }
 
     public class Toggle : Selectable
@@ -108,8 +103,6 @@ namespace UnityEngine.UI
         }
         public void SetValueWithoutNotify(int input) { current = Fit(input); RefreshShownValue(); }
         public void AddOptions(List<string> texts) { options.AddRange(texts.Select(Option)); RefreshShownValue(); }
-        public void AddOptions(List<TOption> added) { options.AddRange(added); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); current = 0; RefreshShownValue(); }
         public void RefreshShownValue()
         {
             if (captionText) Show(captionText, options.Count > current ? TextOf(options[current]) : "");
@@ -121,7 +114,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text { get; set; }
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
         protected override OptionData Option(string text) => new OptionData(text);
@@ -130,14 +122,13 @@ namespace UnityEngine.UI
     }
 
     /// <summary>What the legacy and the TextMeshPro input fields share: text, its events, leaving the field.</summary>
-    public abstract class InputFieldBase : Selectable, IPointerClickHandler
+    public abstract class InputFieldBase : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
         public class SubmitEvent : UnityEvent<string> { }
         string current = "";
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
         public bool isFocused { get; private set; }
         public string text
         {
@@ -163,15 +154,10 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
     }
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-    }
-    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
     public class EventSystem : Behaviour
     {

@@ -4,18 +4,15 @@ using System;
 
 namespace UnityEngine
 {
-    public enum AudioType { UNKNOWN = 0, MPEG = 13, WAV = 20, OGGVORBIS = 14 }
+    public enum AudioType { MPEG = 13 }
 
     public class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int samples { get; internal set; }
-        public int channels { get; internal set; }
-        public int frequency { get; internal set; }
 
         /// <summary>A clip of that many samples per channel (silence here), as a scene's audio asset.</summary>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = lengthSamples / (float)frequency };
+            new AudioClip { name = name, length = lengthSamples / (float)frequency };
 
         /// <summary>Decodes an MP3 file (NLayer) to learn its real length.</summary>
         internal static AudioClip FromMp3(string path)
@@ -30,9 +27,6 @@ namespace UnityEngine
                 return new AudioClip
                 {
                     name = System.IO.Path.GetFileNameWithoutExtension(path),
-                    channels = mpeg.Channels,
-                    frequency = mpeg.SampleRate,
-                    samples = perChannel,
                     length = perChannel / (float)mpeg.SampleRate,
                 };
             }
@@ -65,7 +59,6 @@ namespace UnityEngine
         }
         public void Play() { if (!paused) position = 0f; paused = false; startedAt = Time.time; playing = clip; }
         public void Pause() { if (!playing) return; position = time; playing = false; paused = true; }
-        public void UnPause() { if (paused) { paused = false; startedAt = Time.time; playing = true; } }
         public void Stop() { playing = paused = false; position = 0f; }
     }
 }

@@ -22,8 +22,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
         internal static void EndFrame() { down.Clear(); up.Clear(); }
         internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); }

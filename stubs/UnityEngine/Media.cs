@@ -7,15 +7,13 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public class Texture2D : Texture
@@ -97,8 +95,6 @@ namespace UnityEngine
         /// <summary>The stand-in renderer clears the target to the background colour and draws nothing else.</summary>
         public void Render() { if (targetTexture != null) targetTexture.pixel = backgroundColor; }
     }
-
-    public class Shader : Object { }
 
     public class Material : Object
     {

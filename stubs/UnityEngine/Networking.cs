@@ -36,7 +36,7 @@ namespace UnityEngine.Networking
                 error = "Error decoding audio: " + ex.Message;
             }
             isDone = true;
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             op.Complete();
             return op;
         }
@@ -44,10 +44,7 @@ namespace UnityEngine.Networking
         public void Dispose() { }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public static class UnityWebRequestMultimedia
     {

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().Name + ")";
         public override int GetHashCode() => id;
         public override bool Equals(object other) => other is Object o ? ReferenceEquals(this, o) : other == null && !Alive(this);
@@ -38,7 +37,6 @@ namespace UnityEngine
             if (t > 0f) { Player.After(t, () => Destroy(obj)); return; }
             Player.pendingDestroy.Add(obj);
         }
-        public static void DestroyImmediate(Object obj) => DestroyNow(obj);
         internal static void DestroyNow(Object obj)
         {
             if (!Alive(obj)) return;
@@ -53,17 +51,7 @@ namespace UnityEngine
             if (go && go.transform.parent == null) go.SetScene(SceneManager.dontDestroyScene);
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Instantiate((Object)original, null);
-            GameObject go = copy is Component c ? c.gameObject : copy as GameObject;
-            go.transform.position = position;
-            go.transform.rotation = rotation;
-            return copy;
-        }
         public static Object Instantiate(Object original, Transform parent)
         {
             GameObject source = original is Component c ? c.gameObject : (GameObject)original;
@@ -74,20 +62,14 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
             GameObject.all.Where(g => Alive(g) && (includeInactive || g.activeInHierarchy))
                 .SelectMany(g => g.components).Where(c => Alive(c)).OfType<T>().ToArray();
-        public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
@@ -102,7 +84,6 @@ namespace UnityEngine
         bool active = true;
         internal Scene sceneOf;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -113,9 +94,7 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => Alive(this) && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public Scene scene => transform.root.gameObject.sceneOf;
@@ -156,7 +135,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => Alive(c) && type.IsInstanceOfType(c));
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => Alive(c)).OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -164,7 +142,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
                 .SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
-        public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
         public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
         public T[] GetComponentsInParent<T>(bool includeInactive)
         {
@@ -175,15 +152,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) => all.FirstOrDefault(g => Alive(g) && g.activeInHierarchy && g.name == name);
-        public static GameObject FindWithTag(string tag) => all.FirstOrDefault(g => Alive(g) && g.activeInHierarchy && g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => all.Where(g => Alive(g) && g.activeInHierarchy && g.tag == tag).ToArray();
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (Component c in components.ToList())
-                if (c is MonoBehaviour m) m.CallMessage(methodName, value == null ? null : new[] { value });
-        }
 
         internal void DestroyTree()
         {
@@ -207,20 +175,13 @@ namespace UnityEngine
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
-        public string tag { get => owner.tag; set => owner.tag = value; }
-        public bool CompareTag(string t) => owner.CompareTag(t);
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
         public T[] GetComponentsInParent<T>() => owner.GetComponentsInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive) => owner.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
 
         internal virtual void DestroyComponent()
         {
@@ -274,24 +235,16 @@ namespace UnityEngine
         internal Transform parentInternal;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition { get; set; }
-        public Vector3 localScale { get; set; } = Vector3.one;
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Quaternion rotation { get => localRotation; set => localRotation = value; }
         public Vector3 position
         {
             get => parentInternal == null ? localPosition : parentInternal.position + localPosition;
             set => localPosition = parentInternal == null ? value : value - parentInternal.position;
         }
         public Vector3 eulerAngles { get; set; }
-        public Vector3 localEulerAngles { get; set; }
-        public Vector3 forward => Vector3.forward;
-        public Vector3 right => Vector3.right;
-        public Vector3 up => Vector3.up;
 
         public Transform parent { get => parentInternal; set => SetParent(value); }
         public Transform root => parentInternal == null ? this : parentInternal.root;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -310,7 +263,6 @@ namespace UnityEngine
             parentInternal = p;
             if (p != null) { p.children.Add(this); gameObject.SetScene(p.gameObject.scene); }
         }
-        public int GetSiblingIndex() => parentInternal == null ? 0 : parentInternal.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (parentInternal == null) return;
@@ -318,7 +270,6 @@ namespace UnityEngine
             parentInternal.children.Insert(Math.Clamp(index, 0, parentInternal.children.Count), this);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public Transform Find(string n)
         {
             string[] parts = n.Split('/');
@@ -330,10 +281,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentInternal) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
-        public void Translate(Vector3 translation) => localPosition += translation;
-        public void Rotate(Vector3 eulers) => localEulerAngles += eulers;
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         internal IEnumerable<Transform> SelfAndDescendants()
@@ -347,16 +294,8 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchoredPosition { get; set; }
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin { get; set; }
-        public Vector2 offsetMax { get; set; }
         public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-        public enum Axis { Horizontal, Vertical }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) =>
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
     }
 
     public class MonoBehaviour : Behaviour
@@ -372,7 +311,6 @@ namespace UnityEngine
                     .FirstOrDefault(x => x.Name == name);
             return messages[(type, name)] = m;
         }
-        internal bool HasMessage(string name) => Message(GetType(), name) != null;
 
         /// <summary>Calls a Unity message by name; an exception is logged and ends only this call.</summary>
         internal object CallMessage(string name, object[] args = null)
@@ -421,16 +359,10 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
         }
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine);
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
-        public void StopCoroutine(string methodName) => Coroutines.StopNamed(this, methodName);
         public void StopAllCoroutines() => Coroutines.StopAll(this);
 
-        public void Invoke(string methodName, float time) => Player.Schedule(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Player.Schedule(this, methodName, time, repeatRate);
         public void CancelInvoke() => Player.Unschedule(this, null);
-        public void CancelInvoke(string methodName) => Player.Unschedule(this, methodName);
-        public bool IsInvoking(string methodName) => Player.IsScheduled(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     /// <summary>Copies a GameObject tree with its components, as Instantiate does.</summary>
@@ -450,13 +382,13 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(map.Count == 0 ? source.name + "(Clone)" : source.name) { tag = source.tag, layer = source.layer };
+            var go = new GameObject(map.Count == 0 ? source.name + "(Clone)" : source.name) { tag = source.tag };
             go.SetActiveSilently(source.activeSelf);
             map[source] = go;
             map[source.transform] = go.transform;
             var rt = (RectTransform)go.transform;
             var srt = (RectTransform)source.transform;
-            rt.localPosition = srt.localPosition; rt.localScale = srt.localScale; rt.sizeDelta = srt.sizeDelta;
+            rt.localPosition = srt.localPosition; rt.sizeDelta = srt.sizeDelta;
             rt.SetParentSilently(parent);
             foreach (Component c in source.components.Skip(1).Where(Object.Alive))
             {

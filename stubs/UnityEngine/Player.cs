@@ -74,7 +74,6 @@ namespace UnityEngine
         internal static void After(float seconds, Action action) => timers.Add((null, null, Time.time + seconds, -1f, action));
         internal static void Schedule(MonoBehaviour owner, string method, float time, float repeat) => timers.Add((owner, method, Time.time + time, repeat, null));
         internal static void Unschedule(MonoBehaviour owner, string method) => timers.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method));
-        internal static bool IsScheduled(MonoBehaviour owner, string method) => timers.Any(t => t.owner == (object)owner && t.method == method);
 
         static void RunTimers()
         {
@@ -97,9 +96,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
         internal static void Advance(float dt)
         {
@@ -112,7 +108,7 @@ namespace UnityEngine
         internal static void Reset() { timeScale = 1f; time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -123,14 +119,10 @@ namespace UnityEngine
             Application.RaiseLog(text, type);
         }
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
         public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     }
 
     public static class Application
@@ -141,11 +133,6 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
-        public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static string dataPath => Environment.CurrentDirectory;
-        public static string persistentDataPath => Environment.CurrentDirectory;
-        public static string streamingAssetsPath => System.IO.Path.Combine(Environment.CurrentDirectory, "StreamingAssets");
         /// <summary>Set by Quit; the start ends the run when it sees it.</summary>
         public static bool quitRequested { get; internal set; }
         public static void Quit()
@@ -154,28 +141,21 @@ namespace UnityEngine
             quitRequested = true;
             foreach (MonoBehaviour b in Player.behaviours.ToList()) b.CallMessage("OnApplicationQuit");
         }
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
-
-    public enum RuntimePlatform { WindowsPlayer, WindowsEditor, LinuxPlayer, Android, IPhonePlayer }
 
     public static class QualitySettings { public static int vSyncCount { get; set; } }
     public static class Resources
     {
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1f };
-        public static T Load<T>(string path) where T : Object => null;
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
     }
     public static class SystemInfo
     {
         /// <summary>One id per machine; a setting (UNITY_DEVICE_ID) may name another, as a second device would have.</summary>
         public static string deviceUniqueIdentifier => Environment.GetEnvironmentVariable("UNITY_DEVICE_ID") ?? Environment.MachineName;
-        public static string deviceName => Environment.MachineName;
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForEndOfFrame { }
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -190,8 +170,7 @@ namespace UnityEngine
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         readonly float until;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; until = Time.unscaledTime + time; }
+        public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
         public override bool keepWaiting => Time.unscaledTime < until;
     }
     public sealed class WaitUntil : CustomYieldInstruction
@@ -200,26 +179,16 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { isDone = true; progress = 1f; completed?.Invoke(this); }
+        internal void Complete() { isDone = true; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator root;
         internal object waitingOn;
         internal float waitUntil;
         internal int startedFrame;
@@ -233,7 +202,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, root = routine, startedFrame = Time.frameCount };
+            var co = new Coroutine { owner = owner, startedFrame = Time.frameCount };
             co.stack.Push(routine);
             running.Add(co);
             Advance(co);
@@ -241,14 +210,6 @@ namespace UnityEngine
         }
 
         internal static void Stop(MonoBehaviour owner, Coroutine co) { if (co != null) Finish(co); }
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in running.Where(c => c.owner == owner && c.root == routine).ToList()) Finish(co);
-        }
-        internal static void StopNamed(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine co in running.Where(c => c.owner == owner && c.root.GetType().Name.Contains("<" + name + ">")).ToList()) Finish(co);
-        }
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in running.Where(c => c.owner == owner).ToList()) Finish(co);

@@ -15,7 +15,6 @@ namespace UnityEngine.SceneManagement
         public string name => sceneName;
         public bool isLoaded { get { int h = handle; return SceneManager.loaded.Any(s => s.handle == h); } }
         public bool IsValid() => handle != 0;
-        public int buildIndex => -1;
         public GameObject[] GetRootGameObjects()
         {
             int h = handle;
@@ -36,8 +35,6 @@ namespace UnityEngine.SceneManagement
         static Scene active;
         internal static Scene dontDestroyScene = new Scene { handle = -1, sceneName = "DontDestroyOnLoad" };
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
         public static int sceneCount => loaded.Count;
 
         public static Scene GetActiveScene()
@@ -46,8 +43,6 @@ namespace UnityEngine.SceneManagement
             return active;
         }
         public static Scene GetSceneAt(int index) => loaded[index];
-        public static Scene GetSceneByName(string name) => loaded.FirstOrDefault(s => s.name == name);
-        public static bool SetActiveScene(Scene scene) { active = scene; return true; }
 
         /// <summary>Builds the named scene now (the start uses this to open its first screen).</summary>
         public static Scene Open(string sceneName, LoadSceneMode mode)
@@ -64,7 +59,6 @@ namespace UnityEngine.SceneManagement
             if (builders.TryGetValue(sceneName, out Action build)) build();
             else Debug.Log("Scene '" + sceneName + "' opened (the start builds no screen for it).");
             if (mode == LoadSceneMode.Additive && previous.isLoaded) active = previous;
-            sceneLoaded?.Invoke(scene, mode);
             return scene;
         }
 
@@ -73,26 +67,16 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject g in scene.GetRootGameObjects()) Object.DestroyNow(g);
             loaded.Remove(scene);
             if (active == scene) active = loaded.FirstOrDefault();
-            sceneUnloaded?.Invoke(scene);
         }
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Player.nextFrame.Add(() => Open(sceneName, mode));
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            var op = new AsyncOperation();
-            Player.nextFrame.Add(() => { Open(sceneName, mode); op.Complete(); });
-            return op;
-        }
-        public static bool UnloadScene(Scene scene) { Close(scene); return true; }
-        public static bool UnloadScene(string sceneName) => UnloadScene(GetSceneByName(sceneName));
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             var op = new AsyncOperation();
             Player.nextFrame.Add(() => { Close(scene); op.Complete(); });
             return op;
         }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
 
         internal static void Reset() { loaded.Clear(); active = default; }
     }
