@@ -18,15 +18,8 @@ namespace TMPro
 
     public class TMP_InputField : InputFieldBase { }
 
-    public class TMP_Dropdown : DropdownBase<TMP_Dropdown.OptionData, TMP_Text>
+    public class TMP_Dropdown : DropdownBase<TMP_Text>
     {
-        public class OptionData
-        {
-            public string text { get; set; }
-            public OptionData(string text) { this.text = text; }
-        }
-        protected override OptionData Option(string text) => new OptionData(text);
-        protected override string TextOf(OptionData option) => option.text;
         protected override void Show(TMP_Text caption, string text) => caption.text = text;
     }
 }

@@ -84,15 +84,17 @@ namespace UnityEngine.UI
     }
 
     /// <summary>What the legacy and the TextMeshPro dropdowns share: options, value and its event.</summary>
-    public abstract class DropdownBase<TOption, TText> : Selectable where TText : Component
+    public abstract class DropdownBase<TText> : Selectable where TText : Component
     {
         public class DropdownEvent : UnityEvent<int> { }
+        public class OptionData
+        {
+            public string text { get; set; }
+        }
         int current;
-        public List<TOption> options { get; set; } = new List<TOption>();
+        public List<OptionData> options { get; set; } = new List<OptionData>();
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
         public TText captionText { get; set; }
-        protected abstract TOption Option(string text);
-        protected abstract string TextOf(TOption option);
         protected abstract void Show(TText caption, string text);
 
         int Fit(int v) => options.Count == 0 ? 0 : Math.Clamp(v, 0, options.Count - 1);
@@ -102,22 +104,15 @@ namespace UnityEngine.UI
             set { int v = Fit(value); if (v == current) return; current = v; RefreshShownValue(); onValueChanged.Invoke(v); }
         }
         public void SetValueWithoutNotify(int input) { current = Fit(input); RefreshShownValue(); }
-        public void AddOptions(List<string> texts) { options.AddRange(texts.Select(Option)); RefreshShownValue(); }
+        public void AddOptions(List<string> texts) { options.AddRange(texts.Select(t => new OptionData { text = t })); RefreshShownValue(); }
         public void RefreshShownValue()
         {
-            if (captionText) Show(captionText, options.Count > current ? TextOf(options[current]) : "");
+            if (captionText) Show(captionText, options.Count > current ? options[current].text : "");
         }
     }
 
-    public class Dropdown : DropdownBase<Dropdown.OptionData, Text>
+    public class Dropdown : DropdownBase<Text>
     {
-        public class OptionData
-        {
-            public string text { get; set; }
-            public OptionData(string text) { this.text = text; }
-        }
-        protected override OptionData Option(string text) => new OptionData(text);
-        protected override string TextOf(OptionData option) => option.text;
         protected override void Show(Text caption, string text) => caption.text = text;
     }
 
