@@ -28,6 +28,7 @@ namespace MingoHost
             ["Redirect"] = RedirectScreen.Build,
             ["CustomSceneManager"] = CustomSceneManagerScreen.Build,
             ["ClientBehaviour"] = ClientBehaviourScreen.Build,
+            ["TransportServer"] = TransportServerScreen.Build,
             ["TestScript"] = TestScriptScreen.Build,
             ["QuestionMaker"] = QuestionMakerScreen.Build,
             ["PixelateRoundMaker"] = PixelateRoundMakerScreen.Build,

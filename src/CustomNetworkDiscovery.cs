@@ -18,8 +18,9 @@ public class CustomNetworkDiscovery : NetworkDiscovery<DiscoveryBroadcastData, D
 
     /// <summary>
     /// Waits one frame so the host's ServerBehaviour has started the server, then takes the role the
-    /// NetworkManager has. A tablet broadcasts at once, then the HUD's ReconnectDelay rebroadcasts every
-    /// 5 s until an answer sets ConnectionMade; once the HUD undoes the connection, it searches again.
+    /// NetworkManager has. A tablet broadcasts at once and gives that broadcast a second to be answered;
+    /// with no answer, the HUD's ReconnectDelay rebroadcasts every 5 s until an answer sets
+    /// ConnectionMade. Once the HUD undoes the connection, it searches again.
     /// </summary>
     private IEnumerator Start()
     {
@@ -36,7 +37,9 @@ public class CustomNetworkDiscovery : NetworkDiscovery<DiscoveryBroadcastData, D
         while (IsClient)
         {
             ClientBroadcast(new DiscoveryBroadcastData());
-            yield return m_Hud.StartCoroutine("ReconnectDelay");
+            float asked = Time.unscaledTime;
+            yield return new WaitUntil(() => m_Hud.ConnectionMade || Time.unscaledTime - asked >= 1f);
+            if (!m_Hud.ConnectionMade) yield return m_Hud.StartCoroutine("ReconnectDelay");
             yield return new WaitUntil(() => !m_Hud.ConnectionMade);
         }
     }

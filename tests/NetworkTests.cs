@@ -90,6 +90,7 @@ namespace MingoTests
                 Assert.Equal("\"\"", run["ClientStartup.PlayerText"]);
                 Assert.Equal("0 [Select | ]", run["MingoClient.myDropDown"]);
                 Assert.Equal("true", run["MingoMain.remoteConnected"]);
+                Assert.DoesNotContain(run.Logs, l => l.Contains("Exception"));
 
                 run.Do("key LeftControl Delete");
                 Assert.False(PlayerPrefs.HasKey("TabletCount"));
@@ -152,23 +153,43 @@ namespace MingoTests
                     run.Do("open CustomNetworkDiscoveryHud", "wait 0.1");
                     var from = new IPEndPoint(IPAddress.Any, 0);
                     Assert.Equal(new byte[] { 1 }, server.Receive(ref from));
-                    run.Do("wait 5");
+                    run.Do("wait 6");
                     Assert.Equal("\"Rechecking for Server...\"", run["CustomNetworkDiscoveryHud.errorText"]);
                     Assert.Equal(new byte[] { 1 }, server.Receive(ref from));
-                    byte[] name = Encoding.UTF8.GetBytes("Venue");
-                    var reply = new MemoryStream();
-                    reply.WriteByte(2);
-                    reply.Write(BitConverter.GetBytes((ushort)7790));
-                    reply.Write(BitConverter.GetBytes(name.Length));
-                    reply.Write(name);
-                    server.Send(reply.ToArray(), (int)reply.Length, from);
+                    Answer(server, from);
                     run.Do("wait 0.1");
                 }
                 Assert.Equal("true", run["CustomNetworkDiscoveryHud.ConnectionMade"]);
                 Assert.Equal("127.0.0.1", Transport.ConnectionData.Address);
                 Assert.Equal(7790, Transport.ConnectionData.Port);
                 Assert.True(Manager.IsClient);
+
+                // A first broadcast that is answered leaves no recheck.
+                run.Restart();
+                using (var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 47777)))
+                {
+                    server.Client.ReceiveTimeout = 3000;
+                    run.Do("open CustomNetworkDiscoveryHud", "wait 0.1");
+                    var from = new IPEndPoint(IPAddress.Any, 0);
+                    server.Receive(ref from);
+                    Answer(server, from);
+                    run.Do("wait 6");
+                }
+                Assert.Equal("true", run["CustomNetworkDiscoveryHud.ConnectionMade"]);
+                Assert.Equal("\"\"", run["CustomNetworkDiscoveryHud.errorText"]);
             }
+        }
+
+        /// <summary>A server's discovery answer: game port 7790, name "Venue".</summary>
+        static void Answer(UdpClient server, IPEndPoint to)
+        {
+            byte[] name = Encoding.UTF8.GetBytes("Venue");
+            var reply = new MemoryStream();
+            reply.WriteByte(2);
+            reply.Write(BitConverter.GetBytes((ushort)7790));
+            reply.Write(BitConverter.GetBytes(name.Length));
+            reply.Write(name);
+            server.Send(reply.ToArray(), (int)reply.Length, to);
         }
 
         [Fact]
@@ -200,20 +221,10 @@ namespace MingoTests
         {
             using (var run = new Run())
             {
-                using (var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 9000)))
-                {
-                    server.Client.ReceiveTimeout = 3000;
-                    var from = new IPEndPoint(IPAddress.Any, 0);
-                    run.Do("open ClientBehaviour");
-                    Assert.Equal(new byte[] { 1 }, server.Receive(ref from));
-                    server.Send(new byte[] { 2 }, 1, from);
-                    run.Do("wait 0.1");
-                    byte[] packet;
-                    do packet = server.Receive(ref from); while (packet[0] != 3);
-                    Assert.Equal(new byte[] { 3, 1, 0, 0, 0 }, packet);
-                    server.Send(packet, packet.Length, from);
-                    run.Do("wait 0.1");
-                }
+                // The stand-in server's screen, with the client's screen opened beside it.
+                run.Do("open TransportServer");
+                UnityEngine.SceneManagement.SceneManager.Open("ClientBehaviour", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+                run.Do("wait 0.2");
                 Assert.Equal("\"Got the value = 1 back from the server\"", run["ClientBehaviour.errorText"]);
                 Assert.Equal("true", run["ClientBehaviour.Done"]);
 

@@ -5,8 +5,8 @@
 // connects as soon as the server runs, and goes when its last copy is destroyed. The server does not
 // spawn copies (their OnNetworkSpawn would run on the client's own NetworkManager, which is not here).
 // A ServerRpc called on a copy runs on the server's behaviour, as sent by that client; a ClientRpc called
-// on the server runs where it is called (as every RPC here) and on the copies of each connected client
-// it targets. What crosses to the other side is sent at the end of the frame, as Netcode sends, and
+// on the server runs on the copies of each connected client it targets, and where it is called only
+// when that server is also a client (a host). What crosses to the other side is sent at the end of the frame, as Netcode sends, and
 // runs there (answers sent meanwhile too), after the code that sent it has gone on.
 // Nothing generates code here, so the RPC methods of a joined type are patched (Harmony).
 using System;
@@ -89,6 +89,7 @@ namespace Unity.Netcode
                 foreach (Copy c in copies.Where(c => ReferenceEquals(c.server, self) && c.copy && Connected(c.client)
                              && (targets == null || targets.Contains(c.client))).ToList())
                     Send(c.copy, __originalMethod.Name, 0, __args);
+                return self.IsClient;
             }
             return true;
         }

@@ -1,6 +1,6 @@
 // Stand-in for Unity Transport's low-level client API (Unity.Networking.Transport: NetworkDriver,
 // NetworkConnection, NetworkEndpoint, NetworkEvent, DataStreamWriter/Reader). It really carries data,
-// over UDP on this machine only (127.0.0.1); there is no server side, a test plays the server.
+// over UDP on this machine only (127.0.0.1); the server side is TransportServer.cs, a stand-in too.
 //
 // Wire format: each datagram starts with one type byte.
 //   1 CONNECT     client -> server, no body. Sent on Connect and again every 0.5 s while connecting.
@@ -75,7 +75,7 @@ namespace Unity.Networking.Transport
 
     public struct NetworkDriver : IDisposable
     {
-        const byte PConnect = 1, PAccept = 2, PData = 3, PDisconnect = 4;
+        internal const byte PConnect = 1, PAccept = 2, PData = 3, PDisconnect = 4;
         const float ConnectTimeout = 5f, ResendEvery = 0.5f;
         const int AnswerWaitMicroseconds = 250_000;
 
