@@ -352,7 +352,7 @@ public class MingoMain : MonoBehaviour
     "5",
     "14",
     "19",
-    "23",
+    "13",
     "12",
     "24",
     "11",

@@ -1,7 +1,6 @@
 // Stand-in for Netcode's community NetworkDiscovery<TBroadCast, TResponse> base class
 // (Unity.Netcode): a client sends a broadcast message, a server answers it. Here it is UDP on this
-// machine only: the "broadcast" goes to DiscoveryAddress (127.0.0.1 by default; any address not on
-// loopback is refused), port Port. The socket is polled in Update without blocking, except that the
+// machine only: the "broadcast" goes to 127.0.0.1, port Port. The socket is polled in Update without blocking, except that the
 // first Update after a broadcast waits up to 250 ms of real time for an answer (the simulated clock may
 // run much faster than real time, and the server may be another start on this machine).
 // Wire format: one type byte (1 = broadcast, client -> server; 2 = response, server -> the broadcast's
@@ -20,8 +19,6 @@ namespace Unity.Netcode
         const byte BroadcastMessage = 1, ResponseMessage = 2;
 
         public ushort Port = 47777;
-        /// <summary>Where a client's broadcast goes and where a server listens; loopback only.</summary>
-        public string DiscoveryAddress = "127.0.0.1";
 
         UdpClient socket;
         bool awaitingAnswer;
@@ -46,8 +43,7 @@ namespace Unity.Netcode
                 Debug.LogError("Cannot send a discovery broadcast while not running as a client");
                 return;
             }
-            if (!TryAddress(out IPAddress address)) return;
-            Send(BroadcastMessage, broadCast, new IPEndPoint(address, Port));
+            Send(BroadcastMessage, broadCast, new IPEndPoint(IPAddress.Loopback, Port));
             awaitingAnswer = true;
         }
 
@@ -57,10 +53,9 @@ namespace Unity.Netcode
         void Begin(bool server)
         {
             StopDiscovery();
-            if (!TryAddress(out IPAddress address)) return;
             try
             {
-                socket = new UdpClient(new IPEndPoint(server ? address : IPAddress.Loopback, server ? Port : 0));
+                socket = new UdpClient(new IPEndPoint(IPAddress.Loopback, server ? Port : 0));
             }
             catch (SocketException ex)
             {
@@ -69,13 +64,6 @@ namespace Unity.Netcode
             }
             IsServer = server;
             IsClient = !server;
-        }
-
-        bool TryAddress(out IPAddress address)
-        {
-            if (IPAddress.TryParse(DiscoveryAddress, out address) && IPAddress.IsLoopback(address)) return true;
-            Debug.LogError("Discovery stays on this machine: '" + DiscoveryAddress + "' is not a loopback address");
-            return false;
         }
 
         void Send<T>(byte kind, T message, IPEndPoint to) where T : INetworkSerializable

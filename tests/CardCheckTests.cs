@@ -46,7 +46,6 @@ namespace MingoTests
             {
                 Cleaned(run);
                 run.Do("open MingoMain", "set MingoMain.Line on", "type MingoMain.clipLengthInput 1", "type MingoMain.delayInput 1");
-                Random.InitState(1);
                 run.Do("pick MingoMain.myDropDown 1", "call MingoMain.PlayGame", "wait 30", "call MingoMain.Pause");
                 int[] played = PlayerPrefs.GetString("mingo_played").Split('/').Select(int.Parse).ToArray();
                 int number = Enumerable.Range(1, 1000).First(n => Card(run, n).Intersect(played).Count() >= 2);
@@ -94,6 +93,13 @@ namespace MingoTests
                     "type MingoMain.CardNumberInput 1", "call MingoMain.StartCheckCard", "wait 8");
                 Assert.Equal("0,1,2,3,4", string.Join(",", Cells(run, "FF0000")));
 
+                // The left Crazy T: the left column and the middle row.
+                run.Restart();
+                Saved(files, new[] { 0, 5, 10, 14, 19, 11, 12, 13 }.Select(c => card[c]).ToArray(), 2);
+                run.Do("open MingoMain", "call MingoMain.RecoverSave", "call MingoMain.PlayGame", "wait 0.5", "call MingoMain.Pause",
+                    "set MingoMain.CleanCheck off", "set MingoMain.CrazyT on", "type MingoMain.CardNumberInput 1", "call MingoMain.StartCheckCard", "wait 8");
+                Assert.Equal("0,5,10,11,12,13,14,19,24", string.Join(",", Cells(run, "00FF00")));
+
                 // Coverall with all of card 1 played, the last song on it: green, and stored as a winner.
                 run.Restart();
                 Saved(files, card.Take(23).ToArray(), card[23]);
@@ -114,7 +120,6 @@ namespace MingoTests
                 Cleaned(run);
                 run.Do("open MingoMain", "set MingoMain.Line on", "set MingoMain.Reducer on", "type MingoMain.CardsFrom1 1",
                     "type MingoMain.CardsTo1 50", "call MingoMain.SubmitInput4");
-                Random.InitState(3);
                 run.Do("pick MingoMain.myDropDown 1", "wait 30");
 
                 string[] wins = run["MingoMain.WinningSongIndicator"].Trim('"').Split(", ");
@@ -126,7 +131,6 @@ namespace MingoTests
                 Assert.NotEqual(first[0], first[1]);
 
                 run.Do("type MingoMain.ExcludeCardNumber " + first[0], "call MingoMain.SubmitInput6 AddBtn", "pick MingoMain.myDropDown 0");
-                Random.InitState(3);
                 run.Do("pick MingoMain.myDropDown 1", "wait 30");
                 Assert.DoesNotContain(first[0], Winners(run));
             }
@@ -163,19 +167,16 @@ namespace MingoTests
                 run.Do("call MingoMain.SubmitInput6 ClearAllBtn");
                 Assert.Equal("0 lines", run["MingoMain.ExcludeCardList"]);
 
-                // The winners of this order become previous winners; at 100 percent the same order is reshuffled.
+                // At 100 percent each order that a previous winner wins is reshuffled: with cards 1-35 of
+                // 1-50 previous winners, the order kept has two winners above 35.
                 run.Do("type MingoMain.CardsTo1 50", "call MingoMain.SubmitInput4", "set MingoMain.Line on", "set MingoMain.PreviousWinNerfTgl on",
                     "type MingoMain.PreviousPercentReductionText 100", "call MingoMain.SubmitInput7 1");
-                Random.InitState(5);
-                run.Do("pick MingoMain.myDropDown 1", "wait 30");
-                string[] before = Winners(run);
-                PlayerPrefs.SetString("PreviousWinner", string.Join("/", before));
+                PlayerPrefs.SetString("PreviousWinner", string.Join("/", Enumerable.Range(1, 35)));
                 run.Restart();
-                run.Do("open MingoMain", "set MingoMain.Line on");
-                Random.InitState(5);
-                run.Do("pick MingoMain.myDropDown 1", "wait 30");
-                Assert.Contains("Reshuffling...", run.Logs);
-                Assert.Empty(before.Intersect(Winners(run)));
+                run.Do("open MingoMain", "set MingoMain.Line on", "pick MingoMain.myDropDown 1");
+                for (int second = 0; second < 200 && !run.Logs.Any(l => l.StartsWith("FinalList1")); second++) run.Do("wait 1");
+                Assert.All(Winners(run), card => Assert.True(int.Parse(card) > 35, card));
+                Assert.Equal(run.Logs.Count(l => l.EndsWith("PreviousPercent = 100")), run.Logs.Count(l => l == "Reshuffling..."));
             }
         }
     }

@@ -250,7 +250,7 @@ namespace MingoTests
 
                 run.Restart();
                 run.Do("open TestScript", "call TestScript.StartHost");
-                Assert.True(Manager.IsHost);
+                Assert.True(Manager.IsServer && Manager.IsClient);
                 string shown = run["TestScript.ipAddressText"].Trim('"');
                 Assert.Equal(AddressFamily.InterNetwork, IPAddress.Parse(shown).AddressFamily);
             }

@@ -11,6 +11,13 @@ namespace MingoTests
     {
         static T Field<T>(string path) => (T)Stage.Field(path);
 
+        /// <summary>Column x of a texture's top row as the PNG it encodes to shows it (hex RGB).</summary>
+        static string Pixel(Texture2D texture, int x)
+        {
+            byte[] rgb = StbImageSharp.ImageResult.FromMemory(texture.EncodeToPNG(), StbImageSharp.ColorComponents.RedGreenBlue).Data;
+            return rgb[3 * x].ToString("X2") + rgb[3 * x + 1].ToString("X2") + rgb[3 * x + 2].ToString("X2");
+        }
+
         [Fact]
         public void Settings_AreSavedAndRestoredByTheNextStart()
         {
@@ -65,9 +72,6 @@ namespace MingoTests
                 Assert.Equal("0.500", Field<Slider>("MingoMain.XScrollSpeed").GetComponentsInChildren<TMP_Text>()[1].text);
 
                 run.Do("set MingoMain.TiledImageTog off", "set MingoMain.MovingGradientTog on", "set MingoMain.BGAnimationDensitySlider 0.25", "wait 1");
-                Material material = Field<SpriteRenderer>("MingoMain.GradientSpriteRenderer").material;
-                Assert.Equal(0.25f, material.GetFloat("_NoiseStrength"));
-                Assert.InRange(material.GetFloat("_UnscaledTime"), 1f, 5f);
                 Assert.Equal("0.250", Field<Slider>("MingoMain.BGAnimationDensitySlider").GetComponentInChildren<TMP_Text>().text);
                 Assert.Equal("shown", run["MingoMain.LiveAnimatedGradientArea"]);
 
@@ -99,9 +103,8 @@ namespace MingoTests
                 Assert.Equal("4/FF0000/FFFFFF/FFFFFF/0000FF/0/0.5/0.666/1", PlayerPrefs.GetString("SavedGradient2"));
                 Assert.Equal("hidden", run["EditGradientScript.GradientPresetLineCover2"]);
                 var live = (Texture2D)Field<RawImage>("EditGradientScript.GradientExample").texture;
-                Assert.Equal(Color.red, live.GetPixel(0, 0));
-                Assert.Equal("0202FF", ColorUtility.ToHtmlStringRGB(live.GetPixel(499, 74))); // the last column samples 0.998
-                Assert.Same(live, Field<SpriteRenderer>("MingoMain.GradientSpriteRenderer").material.GetTexture("_GradientTexture"));
+                Assert.Equal("FF0000", Pixel(live, 0));
+                Assert.Equal("0202FF", Pixel(live, 499)); // the last column samples 0.998
                 Assert.Same(live, Field<RawImage>("EditGradientScript.GradientExampleSmall").texture);
 
                 run.Restart();

@@ -33,7 +33,6 @@ namespace Unity.Netcode
 
         public bool IsServer { get; private set; }
         public bool IsClient { get; private set; }
-        public bool IsHost { get; private set; }
         public bool IsListening { get; private set; }
         /// <summary>0 on a server or host; a client started here is given id 1, as a server's first client is.</summary>
         public ulong LocalClientId { get; private set; }
@@ -81,7 +80,6 @@ namespace Unity.Netcode
             }
             IsServer = server;
             IsClient = client;
-            IsHost = server && client;
             IsListening = true;
             LocalClientId = server ? 0UL : 1UL;
             connected.Clear();
@@ -99,7 +97,7 @@ namespace Unity.Netcode
             if (!IsListening) return;
             IsListening = false;
             foreach (NetworkBehaviour b in spawned.ToList()) Despawn(b);
-            IsServer = IsClient = IsHost = false;
+            IsServer = IsClient = false;
             LocalClientId = 0;
             connected.Clear();
         }

@@ -10,8 +10,7 @@
 //   4 DISCONNECT  either way, no body. To the client: a Disconnect event.
 // Each connection has its own UDP socket on 127.0.0.1 (a free port); the server answers to the source
 // of the datagrams it gets. Packets from any other endpoint are ignored. An endpoint of 0.0.0.0
-// (AnyIpv4) means this machine, 127.0.0.1; any address not on loopback is refused (the connection
-// ends with a Disconnect event).
+// (AnyIpv4, the only one made) means this machine, 127.0.0.1.
 // Timing: with no ACCEPT within 5 s of the simulated unscaled clock (UnityEngine.Time.unscaledTime)
 // the connection ends with a Disconnect event. Because the simulated clock may run much faster than
 // real time, the first ScheduleUpdate after a CONNECT or DATA is sent waits up to 250 ms of real
@@ -32,10 +31,8 @@ namespace Unity.Networking.Transport
 
     public struct NetworkEndpoint
     {
-        internal IPAddress address;
         public ushort Port { get; set; }
-        public static NetworkEndpoint AnyIpv4 => new NetworkEndpoint { address = IPAddress.Any };
-        public override string ToString() => (address ?? IPAddress.Any) + ":" + Port;
+        public static NetworkEndpoint AnyIpv4 => new NetworkEndpoint();
     }
 
     public struct NetworkConnection
@@ -101,16 +98,9 @@ namespace Unity.Networking.Transport
         public NetworkConnection Connect(NetworkEndpoint endpoint)
         {
             var link = new Link { started = Time.unscaledTime, lastRequest = Time.unscaledTime };
-            IPAddress address = endpoint.address == null || endpoint.address.Equals(IPAddress.Any) ? IPAddress.Loopback : endpoint.address;
             int id = core.nextId++;
             core.links[id] = link;
-            if (!IPAddress.IsLoopback(address))
-            {
-                Debug.LogWarning("The transport stand-in only reaches this machine; " + address + " is refused");
-                Close(link);
-                return new NetworkConnection { id = id };
-            }
-            link.server = new IPEndPoint(address, endpoint.Port);
+            link.server = new IPEndPoint(IPAddress.Loopback, endpoint.Port);
             link.socket = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
             Send(link, new[] { PConnect });
             link.awaitingAnswer = true;

@@ -67,14 +67,8 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         float current;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get; set; } = 0f;
-        public float maxValue { get; set; } = 1f;
-        public bool wholeNumbers { get; set; }
-        float Fit(float v)
-        {
-            v = Mathf.Clamp(v, minValue, maxValue);
-            return wholeNumbers ? Mathf.Round(v) : v;
-        }
+        /// <summary>A slider's default range, 0 to 1.</summary>
+        static float Fit(float v) => Mathf.Clamp01(v);
         public float value
         {
             get => current;

@@ -39,12 +39,11 @@ namespace UnityEngine
         bool playing, paused;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
         public bool isPlaying
         {
             get
             {
-                if (playing && clip && time >= clip.length && !loop) { playing = false; position = 0f; }
+                if (playing && clip && time >= clip.length) { playing = false; position = 0f; }
                 return playing;
             }
         }
@@ -53,7 +52,7 @@ namespace UnityEngine
             get
             {
                 float t = playing ? position + (Time.time - startedAt) : position;
-                return clip && loop && clip.length > 0 ? t % clip.length : clip ? Math.Min(t, clip.length) : t;
+                return clip ? Math.Min(t, clip.length) : t;
             }
             set { position = value; startedAt = Time.time; }
         }

@@ -133,13 +133,10 @@ namespace UnityEngine
         public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
     }
 
-    public enum GradientMode { Blend, Fixed }
-
     public class Gradient
     {
         public GradientColorKey[] colorKeys { get; set; } = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
         public GradientAlphaKey[] alphaKeys { get; set; } = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
-        public GradientMode mode { get; set; }
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {
             this.colorKeys = (GradientColorKey[])colorKeys.Clone();
@@ -147,7 +144,7 @@ namespace UnityEngine
             Array.Sort(this.colorKeys, (p, q) => p.time.CompareTo(q.time));
             Array.Sort(this.alphaKeys, (p, q) => p.time.CompareTo(q.time));
         }
-        /// <summary>Blends between the keys around time (or takes the key reached, in Fixed mode).</summary>
+        /// <summary>Blends between the keys around time.</summary>
         public Color Evaluate(float time)
         {
             Color c = Pick(colorKeys, k => k.time, k => k.color, time, (p, q, t) => Color.Lerp(p, q, t));
@@ -160,7 +157,6 @@ namespace UnityEngine
             for (int i = 1; i < keys.Length; i++)
             {
                 if (time > at(keys[i])) continue;
-                if (mode == GradientMode.Fixed) return val(keys[i]);
                 float span = at(keys[i]) - at(keys[i - 1]);
                 return lerp(val(keys[i - 1]), val(keys[i]), span <= 0 ? 1 : (time - at(keys[i - 1])) / span);
             }
@@ -171,16 +167,12 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
-        public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
-        public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
     }
 
     public static class Random
     {
-        static System.Random rng = new System.Random();
-        /// <summary>Seeds the stand-in's generator (tests make shuffles repeatable).</summary>
-        public static void InitState(int seed) { rng = new System.Random(seed); }
+        static readonly System.Random rng = new System.Random();
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
     }
 }

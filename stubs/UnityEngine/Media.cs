@@ -2,7 +2,6 @@
 // Texture2D decodes PNG/JPEG (StbImageSharp) and encodes PNG (StbImageWriteSharp); the camera is a
 // stand-in renderer that draws nothing, so ReadPixels copies its blank render target.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -68,7 +67,6 @@ namespace UnityEngine
         {
             if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
         }
-        public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
         public void Apply() { }
 
         /// <summary>Copies from the active render target (blank: the stand-in renderer draws nothing).</summary>
@@ -91,19 +89,15 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public RenderTexture targetTexture { get; set; }
-        public Color backgroundColor { get; set; } = Color.black;
-        /// <summary>The stand-in renderer clears the target to the background colour and draws nothing else.</summary>
-        public void Render() { if (targetTexture != null) targetTexture.pixel = backgroundColor; }
+        /// <summary>The stand-in renderer clears the target to black (the default background) and draws nothing else.</summary>
+        public void Render() { if (targetTexture != null) targetTexture.pixel = Color.black; }
     }
 
+    /// <summary>Nothing renders here, so a material keeps none of its shader's values.</summary>
     public class Material : Object
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetTexture(string name, Texture value) => textures[name] = value;
-        public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
+        public void SetFloat(string name, float value) { }
+        public void SetTexture(string name, Texture value) { }
     }
 
     public class Renderer : Component
