@@ -1,8 +1,9 @@
 // Stand-in for Netcode's community NetworkDiscovery<TBroadCast, TResponse> base class
 // (Unity.Netcode): a client sends a broadcast message, a server answers it. Here it is UDP on this
-// machine only: the "broadcast" goes to 127.0.0.1, port Port. The socket is polled in Update without blocking, except that the
-// first Update after a broadcast waits up to 250 ms of real time for an answer (the simulated clock may
-// run much faster than real time, and the server may be another start on this machine).
+// machine only: the "broadcast" goes to 127.0.0.1, port Port. The socket is polled in Update without
+// blocking, except that the first Update after a broadcast waits up to 250 ms of real time for an
+// answer (the simulated clock may run much faster than real time, and the server may be another start
+// on this machine).
 // Wire format: one type byte (1 = broadcast, client -> server; 2 = response, server -> the broadcast's
 // source), then the message as its NetworkSerialize writes it with MessageWriter (see Serialization.cs).
 using System;

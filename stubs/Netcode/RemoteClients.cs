@@ -6,8 +6,9 @@
 // spawn copies (their OnNetworkSpawn would run on the client's own NetworkManager, which is not here).
 // A ServerRpc called on a copy runs on the server's behaviour, as sent by that client; a ClientRpc called
 // on the server runs on the copies of each connected client it targets, and where it is called only
-// when that server is also a client (a host). What crosses to the other side is sent at the end of the frame, as Netcode sends, and
-// runs there (answers sent meanwhile too), after the code that sent it has gone on.
+// when that server is also a client (a host). What crosses to the other side is sent at the end of
+// the frame, as Netcode sends, and runs there (answers sent meanwhile too), after the code that sent
+// it has gone on.
 // Nothing generates code here, so the RPC methods of a joined type are patched (Harmony).
 using System;
 using System.Collections;

@@ -1,6 +1,6 @@
 // Stand-in for the server that the transport client (ClientBehaviour) talks to: the project holds no
 // such server (ServerBehaviour is the Netcode server for tablets) and it cannot be had. It speaks the
-// transport stand-in's wire format (Transport.cs) on 127.0.0.1, port Port (9000, ClientBehaviour's):
+// transport stand-in's wire format (Transport.cs) on 127.0.0.1, port 9000 (ClientBehaviour's):
 // it accepts each client that sends CONNECT, answers each uint in a client's DATA with the same value,
 // and forgets a client that sends DISCONNECT; when it goes, it says DISCONNECT to those left.
 // It serves while it runs frames. Each frame waits up to one frame's length of real time for a
@@ -14,7 +14,7 @@ namespace Unity.Networking.Transport
 {
     public class TransportServer : MonoBehaviour
     {
-        public ushort Port = 9000;
+        const ushort Port = 9000;
 
         UdpClient socket;
         readonly HashSet<IPEndPoint> clients = new HashSet<IPEndPoint>();

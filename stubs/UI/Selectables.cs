@@ -67,14 +67,12 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         float current;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        /// <summary>A slider's default range, 0 to 1.</summary>
-        static float Fit(float v) => Mathf.Clamp01(v);
         public float value
         {
             get => current;
-            set { float v = Fit(value); if (v == current) return; current = v; onValueChanged.Invoke(v); }
+            set { float v = Mathf.Clamp01(value); if (v == current) return; current = v; onValueChanged.Invoke(v); }
         }
-        public void SetValueWithoutNotify(float input) => current = Fit(input);
+        public void SetValueWithoutNotify(float input) => current = Mathf.Clamp01(input);
     }
 
     /// <summary>What the legacy and the TextMeshPro dropdowns share: options, value and its event.</summary>
