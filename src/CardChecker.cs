@@ -29,7 +29,7 @@ public class CardChecker : MonoBehaviour
 
     public void GetCardFromFile()
     {
-        StreamReader strReader = new StreamReader(@"C:\MusicBingo\SystemFiles\Cards\CardSaver.csv");
+        using StreamReader strReader = new StreamReader(@"C:\MusicBingo\SystemFiles\Cards\CardSaver.csv");
         bool endOfFile = false;
         while (!endOfFile)
         {
@@ -49,18 +49,18 @@ public class CardChecker : MonoBehaviour
 
     public void SubmitInput(string arg0)
     {
-        // Any text typed here is parsed as a number; only values up to 999 show the check button.
-        CardNumber = float.Parse(InputCardNumber.text);
+        // Text that is not a number is ignored; only values up to 999 show the check button.
+        if(!float.TryParse(InputCardNumber.text, out float number)) { return; }
+        CardNumber = number;
         if(CardNumber > 999) { return; }
         CheckItButton.SetActive(true); 
     }
 
     public void CheckCard()
     {
-        StreamReader strReader = new StreamReader(@"C:\MusicBingo\SystemFiles\Cards\CardSaver.csv");
+        using StreamReader strReader = new StreamReader(@"C:\MusicBingo\SystemFiles\Cards\CardSaver.csv");
         bool endOfFile = false;
-        // The text is matched with Contains, so "Card 1" also matches lines for cards 10, 100 and
-        // so on; the first such line in the file wins.
+        // The line's first field must be the card label, so "Card 1" does not match card 10.
         string cardMatch = "Card " + CardNumber.ToString();
 
         while (!endOfFile)
@@ -72,7 +72,7 @@ public class CardChecker : MonoBehaviour
                 break;
             }
 
-            if (data_String.Contains(cardMatch))
+            if (data_String.Split(',')[0] == cardMatch)
             {
                 var data_values = data_String.Split(','); ;
                 // Expects at least 25 comma-separated fields on the matched line; a shorter line

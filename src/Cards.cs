@@ -207,7 +207,7 @@ public class Cards : MonoBehaviour
     {
         directories = Directory
          .GetDirectories(currentDirectory)
-         .Select(Path.GetFileNameWithoutExtension)
+         .Select(Path.GetFileName)
          .ToList();
         if(directories != null)
         {
@@ -567,9 +567,10 @@ public class Cards : MonoBehaviour
                     CardToPrint1 = new List<string>();
                     match = null;
                     s = strReader.ReadLine();
+                    // The file ends before the range does: this pair stops and the next one prints.
                     if(s == null)
                     {
-                        yield break;
+                        break;
                     }
                     // Each line read must match the next expected card number; otherwise a range
                     // error is shown and the card is still saved with the previous contents.
@@ -636,6 +637,7 @@ public class Cards : MonoBehaviour
                     yield return StartCoroutine(SaveCardAsImage(CardNumbers[i], GameNumberTexts[j], GameNumberTexts[j+1]));
                 }
             }
+            strReader.Close();
         }
         Error("Complete");
     }

@@ -350,9 +350,10 @@ public class CardsSingle : MonoBehaviour
                     // Rows are read in sequence, so row k after the skip must hold card numb1 + k.
                     // Otherwise the Contains test below fails.
                     cardNo = strReader.ReadLine();
+                    // The sheet ends before the range does: this game stops and the next one prints.
                     if (cardNo == null)
                     {
-                        yield break;
+                        break;
                     }
 
                     if (cardNo.Contains("Card " + CardNumbers[numb].ToString()))
@@ -415,6 +416,7 @@ public class CardsSingle : MonoBehaviour
                 }
 
             }
+            strReader.Close();
         }
         Error("Complete");
     }
@@ -510,7 +512,7 @@ public class CardsSingle : MonoBehaviour
     {
         // Only folder names are kept. Their order sets the dropdown options that OnChooseSource
         // maps back with x - 1.
-        directories = Directory.GetDirectories(currentDirectory).Select(Path.GetFileNameWithoutExtension).ToList();
+        directories = Directory.GetDirectories(currentDirectory).Select(Path.GetFileName).ToList();
 
         // Only dropdowns on games active at this point are filled.
         if (directories != null)

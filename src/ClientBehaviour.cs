@@ -22,7 +22,7 @@ public class ClientBehaviour : MonoBehaviour
     {
         m_Driver = NetworkDriver.Create();
         m_Connection = default(NetworkConnection);
-        var endpoint = NetworkEndpoint.AnyIpv4;
+        var endpoint = NetworkEndpoint.LoopbackIpv4;
         // Port 9000 has to match the port the server listens on.
         endpoint.Port = 9000;
         m_Connection = m_Driver.Connect(endpoint);

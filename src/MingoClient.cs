@@ -99,7 +99,7 @@ public class MingoClient : MonoBehaviour
             case "44":
                 // The remaining seconds are shown and counted down on a 0.1 s realtime-scaled
                 // wait, so a paused timeScale stops the countdown.
-                StartCoroutine(ClipDelayTimer(float.Parse(split[1])));
+                StartCoroutine(ClipDelayTimer(float.Parse(split[1], System.Globalization.CultureInfo.InvariantCulture)));
                 break;
 
             case "48":

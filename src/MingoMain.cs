@@ -1499,19 +1499,18 @@ public class MingoMain : MonoBehaviour
   }
 
   /// <summary>
-  /// Lists playlist subfolders. Path.GetFileNameWithoutExtension is used to keep just the last
-  /// folder name.
+  /// Lists playlist subfolders. Path.GetFileName keeps just the last folder name, dots and all.
   /// </summary>
   private void GetFolderNames()
   {
-    this.directories = ((IEnumerable<string>) Directory.GetDirectories(this.currentDirectory)).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToList<string>();
+    this.directories = ((IEnumerable<string>) Directory.GetDirectories(this.currentDirectory)).Select<string, string>(new Func<string, string>(Path.GetFileName)).ToList<string>();
     if (this.directories != null)
       this.myDropDown.AddOptions(this.directories);
   }
 
   private void GetAdFolderNames()
   {
-    this.adDirectories = ((IEnumerable<string>) Directory.GetDirectories(this.imageDirectory)).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToList<string>();
+    this.adDirectories = ((IEnumerable<string>) Directory.GetDirectories(this.imageDirectory)).Select<string, string>(new Func<string, string>(Path.GetFileName)).ToList<string>();
     if (this.adDirectories == null)
       return;
     this.myAdDropDown.AddOptions(this.adDirectories);
@@ -1519,20 +1518,15 @@ public class MingoMain : MonoBehaviour
 
   /// <summary>
   /// Loads the playlist chosen in the dropdown, resets all game state, and starts the shuffle and
-  /// optional winner steering. A dropdown change caused by RecoverSave is ignored once, through
-  /// fromSave.
+  /// optional winner steering. A choice made after RecoverSave ends the restored game.
   /// </summary>
   public void OnChooseSource()
   {
     foreach (object item in this.TextLineHolder)
       UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) (Transform) item).gameObject);
-    // RecoverSave sets the dropdown value itself; this consumes that one change without restarting
-    // the game.
-    if (this.fromSave)
-    {
-      this.fromSave = false;
-    }
-    else
+    // RecoverSave sets the dropdown without notify, so a change here is the user's: it ends the
+    // restored game, whose fromSave would keep Loop at the saved loopCount.
+    this.fromSave = false;
     {
       // Steering needs at least one saved card range and at least one pattern or Coverall.
       // Otherwise no card could ever win.
@@ -1806,27 +1800,11 @@ public class MingoMain : MonoBehaviour
         yield return this.StartCheckingCards();
         ++loopCount2;
       }
-      // Exactly two winners: show the list and expose Start. The indicator shows the two win
-      // positions, for example "7, 12".
-      if (this.FinalList.Count == 2)
-      {
-        this.AdPaths2Filter();
-        this.Print();
-        this.ReloadListBtn.gameObject.SetActive(true);
-        this.played = new List<uint>();
-        this.SaveStateButton.SetActive(false);
-        this.StartBtn.gameObject.SetActive(true);
-        this.miniCardToCheckImage.SetActive(false);
-        this.Screen2CardToCheckImage.SetActive(false);
-        this.WinningSongIndicator.text = loopCount3.ToString() + ", " + loopCount2.ToString();
-        if (this.remoteConnected)
-          this.Send("48", loopCount3.ToString() + ", " + loopCount2.ToString());
-        PlayerPrefs.SetInt("WinSongCount1", loopCount3);
-        PlayerPrefs.SetInt("WinSongCount2", loopCount2);
-      }
-      if (this.FinalList.Count > 2)
+      // One winner or none before the playlist ends, or more than two, reshuffles.
+      if (this.FinalList.Count != 2)
       {
         this.StartShuffleAndCheck();
+        yield break;
       }
       else
       {
@@ -1870,6 +1848,24 @@ public class MingoMain : MonoBehaviour
           }
         }
         Debug.Log((object) ("FinalList1 = " + this.FinalList[0].ToString() + ", FinalList2 = " + this.FinalList[1].ToString()));
+      }
+      // Exactly two winners that the rolls above kept: show the list and expose Start. The
+      // indicator shows the two win positions, for example "7, 12".
+      if (this.FinalList.Count == 2)
+      {
+        this.AdPaths2Filter();
+        this.Print();
+        this.ReloadListBtn.gameObject.SetActive(true);
+        this.played = new List<uint>();
+        this.SaveStateButton.SetActive(false);
+        this.StartBtn.gameObject.SetActive(true);
+        this.miniCardToCheckImage.SetActive(false);
+        this.Screen2CardToCheckImage.SetActive(false);
+        this.WinningSongIndicator.text = loopCount3.ToString() + ", " + loopCount2.ToString();
+        if (this.remoteConnected)
+          this.Send("48", loopCount3.ToString() + ", " + loopCount2.ToString());
+        PlayerPrefs.SetInt("WinSongCount1", loopCount3);
+        PlayerPrefs.SetInt("WinSongCount2", loopCount2);
       }
     }
     else
@@ -1922,8 +1918,10 @@ public class MingoMain : MonoBehaviour
     this.NewPreviousWinner.Clear();
     int count1 = 0;
     int count2 = 0;
+    // A restored game resumes at its saved loopCount once; a game after it starts at 0.
     if (!this.fromSave)
       this.loopCount = 0;
+    this.fromSave = false;
     if (this.imagePaths != null)
       count2 = this.imagePaths.Length;
     this.Logos.SetActive(false);
@@ -1957,9 +1955,9 @@ public class MingoMain : MonoBehaviour
       this.clipPlayer.Play();
       if (this.ArtistAndTitle.isOn)
       {
-        // Only the first performer is shown. A file with no performers would fail at [0].
-        this.NowPlayingText.SetText("<color=#" + ColorUtility.ToHtmlStringRGB(this.ArtistTextColorExample.color) + ">" + this.dir.Tag.Performers[0] + "</color> - <color=#" + ColorUtility.ToHtmlStringRGB(this.TitleTextColorExample.color) + ">" + this.dir.Tag.Title + "</color>");
-        this.miniNowPlayingText.SetText("<color=#" + ColorUtility.ToHtmlStringRGB(this.ArtistTextColorExample.color) + ">" + this.dir.Tag.Performers[0] + "</color> - <color=#" + ColorUtility.ToHtmlStringRGB(this.TitleTextColorExample.color) + ">" + this.dir.Tag.Title + "</color>");
+        // Only the first performer is shown. A file with no performers shows an empty artist.
+        this.NowPlayingText.SetText("<color=#" + ColorUtility.ToHtmlStringRGB(this.ArtistTextColorExample.color) + ">" + this.dir.Tag.FirstPerformer + "</color> - <color=#" + ColorUtility.ToHtmlStringRGB(this.TitleTextColorExample.color) + ">" + this.dir.Tag.Title + "</color>");
+        this.miniNowPlayingText.SetText("<color=#" + ColorUtility.ToHtmlStringRGB(this.ArtistTextColorExample.color) + ">" + this.dir.Tag.FirstPerformer + "</color> - <color=#" + ColorUtility.ToHtmlStringRGB(this.TitleTextColorExample.color) + ">" + this.dir.Tag.Title + "</color>");
       }
       else if (this.FullTitle.isOn)
       {
@@ -2048,7 +2046,7 @@ public class MingoMain : MonoBehaviour
       ++this.loopCount;
       // The remote is sent a time 0.2 s shorter than the local countdown.
       if (this.remoteConnected)
-        this.Send("44", (this.delayLength - 0.2f).ToString());
+        this.Send("44", (this.delayLength - 0.2f).ToString(System.Globalization.CultureInfo.InvariantCulture));
       float tempDelay = this.delayLength;
       this.TimeToNextClipText.gameObject.SetActive(true);
       // Each 0.1 s tick takes 0.11 off the shown value. Example: a delay of 5 gives 46 ticks,
@@ -2725,14 +2723,14 @@ public class MingoMain : MonoBehaviour
         if (this.ExcludeCardNumber.text == "" || this.ExcludeCardNumber.text == null)
           return;
         result = int.Parse(this.ExcludeCardNumber.text);
-        if (result >= this.CardRange1.start && result <= this.CardRange1.end)
+        if (result >= this.CardRange1.start && result < this.CardRange1.end)
         {
           if (this.CardsToExclude.Contains(result))
             break;
           this.CardsToExclude.Add(result);
           break;
         }
-        if (result < this.CardRange2.start || result > this.CardRange2.end)
+        if (result < this.CardRange2.start || result >= this.CardRange2.end)
         {
           this.Error("Card to exclude not in range!");
           return;
@@ -2999,7 +2997,7 @@ public class MingoMain : MonoBehaviour
   {
     string str = "Card " + CardNum.ToString();
     this.playedBoxes = new List<string>();
-    this.checker_data_String = this.AllCardsInDatabase[CardNum - 1];
+    this.checker_data_String = CardNum <= this.AllCardsInDatabase.Count ? this.AllCardsInDatabase[CardNum - 1] : null;
     // Lines that are missing or do not mention this card are skipped. Contains("Card 1") also
     // matches "Card 10", so the exact first field is compared below.
     if (this.checker_data_String == null || !this.checker_data_String.Contains(str))
@@ -5051,7 +5049,7 @@ public class MingoMain : MonoBehaviour
     this.BingoSound.volume = 1f;
     // The confirmed winners of this game become the previous winners for the next steering.
     if (this.SavePreviousWinner)
-      this.PreviousWinner = this.NewPreviousWinner;
+      this.PreviousWinner = new List<int>(this.NewPreviousWinner);
     this.CardNumberInput.text = "";
     this.IsPlaying = false;
     this.NowPlayingText.enabled = false;

@@ -34,7 +34,7 @@ namespace MingoTests
         {
             using (var run = new Run())
             {
-                Media.Mp3(run.PathOf("SyteTo/Mingo/MingoPlaylists/Jazz/a.mp3"), 1, "Blue", "Miles", 1);
+                Media.Mp3(run.PathOf("SyteTo/Mingo/MingoPlaylists/Jazz vol.2/a.mp3"), 1, "Blue", "Miles", 1);
                 Open(run, 8);
                 int rock = Option(run, "MingoMain.myDropDown", "Rock80s");
 
@@ -66,11 +66,11 @@ namespace MingoTests
         {
             using (var run = new Run())
             {
-                Directory.CreateDirectory(run.PathOf("SyteTo/Mingo/Images/Empty"));
+                Directory.CreateDirectory(run.PathOf("SyteTo/Mingo/Images/Empty.old"));
                 Open(run, 1);
                 run.Do("pick MingoMain.myDropDown 1");
 
-                int empty = Option(run, "MingoMain.myAdDropDown", "Empty");
+                int empty = Option(run, "MingoMain.myAdDropDown", "Empty.old");
                 run.Do("pick MingoMain.myAdDropDown " + empty);
                 Assert.Equal("\"No images in chosen folder\"", run["MingoMain.errorText"]);
                 // Next, and next again: one of the two steps wraps to option 1.
@@ -224,6 +224,13 @@ namespace MingoTests
                 Assert.Equal(title, run["MingoMain.miniNowPlayingText"]);
                 run.Do("wait 4.6");
                 Assert.Equal("image 32x18, aspect 1.778", run["MingoMain.screenTwoAdImage"]);
+
+                // A playlist chosen after a restore, before Start, is loaded.
+                Media.Playlist(run.PathOf("SyteTo/Mingo/MingoPlaylists/Pop"), 2, 1);
+                run.Restart();
+                run.Do("open MingoMain", "call MingoMain.RecoverSave");
+                run.Do("pick MingoMain.myDropDown " + Option(run, "MingoMain.myDropDown", "Pop"));
+                Assert.StartsWith("2 lines", run[Lines]);
             }
         }
 
@@ -233,6 +240,7 @@ namespace MingoTests
             using (var run = new Run())
             {
                 Media.Mp3(run.PathOf("SyteTo/Mingo/MingoPlaylists/Gone/gone.mp3"), 1, "Gone", "Nobody", 1);
+                Media.Mp3(run.PathOf("SyteTo/Mingo/MingoPlaylists/Solo/a.mp3"), 1, "Alone", null, 1);
                 Open(run, 4, logos: "99");
                 Media.Png(run.PathOf("SyteTo/Mingo/Images/Ads1/square.png"), 20, 20);
                 run.Do("type MingoMain.clipLengthInput 0.5", "type MingoMain.delayInput 0", "type MingoMain.logoIntervalInput -3");
@@ -246,6 +254,10 @@ namespace MingoTests
                 run.Do("call MingoMain.PlayGame", "wait 2");
                 Assert.Equal("\"Cannot connect to destination host\"", run["MingoMain.errorText"]);
                 Assert.Equal("\"0\"", run["MingoMain.countText"]);
+
+                // Artist and title of a clip with no artist tag: an empty artist.
+                run.Do("set MingoMain.ArtistAndTitle on", "pick MingoMain.myDropDown " + Option(run, "MingoMain.myDropDown", "Solo"), "call MingoMain.PlayGame");
+                Assert.Equal("\"<color=#FFFFFF></color> - <color=#FFFFFF>Alone</color>\"", run["MingoMain.miniNowPlayingText"]);
 
                 // The logo after slot 0 only, then the two ads in folder order, wrapping to the first.
                 run.Do("type MingoMain.logoIntervalInput 99", "pick MingoMain.myDropDown " + Option(run, "MingoMain.myDropDown", "Rock80s"),

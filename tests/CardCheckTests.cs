@@ -174,9 +174,19 @@ namespace MingoTests
                 PlayerPrefs.SetString("PreviousWinner", string.Join("/", Enumerable.Range(1, 35)));
                 run.Restart();
                 run.Do("open MingoMain", "set MingoMain.Line on", "pick MingoMain.myDropDown 1");
-                for (int second = 0; second < 200 && !run.Logs.Any(l => l.StartsWith("FinalList1")); second++) run.Do("wait 1");
+                // Start stays hidden until an order is kept.
+                for (int second = 0; second < 200 && !run.Logs.Any(l => l.StartsWith("FinalList1")); second++)
+                {
+                    Assert.Equal("button (hidden)", run["MingoMain.StartBtn"]);
+                    run.Do("wait 1");
+                }
                 Assert.All(Winners(run), card => Assert.True(int.Parse(card) > 35, card));
                 Assert.Equal(run.Logs.Count(l => l.EndsWith("PreviousPercent = 100")), run.Logs.Count(l => l == "Reshuffling..."));
+
+                // One card in range never gives two winners: every order is reshuffled.
+                run.Do("type MingoMain.CardsTo1 1", "call MingoMain.SubmitInput4", "pick MingoMain.myDropDown 0", "pick MingoMain.myDropDown 1", "wait 5");
+                Assert.DoesNotContain(run.Logs, l => l.Contains("Exception"));
+                Assert.Equal("button (hidden)", run["MingoMain.StartBtn"]);
             }
         }
     }

@@ -48,13 +48,13 @@ namespace MingoTests
         {
             using (var run = new Run())
             {
-                Playlist(run, "Rock");
+                Playlist(run, "Rock vol.2");
                 run.Answers.Enqueue(Media.Png(run.PathOf("free.png"), 40, 30));
                 run.Do("open Cards", "type Cards.NumberOfGamesInput 2", "pick Cards.Game1/Playlist 1", "pick Cards.Game2/Playlist 1",
                     "set Cards.MatchCardTops on", "type Cards.Game1/TopText Friday",
                     "set Cards.MatchFreeImages on", "call Cards.OnFreeImageSelect Game2/GameNumber/FreeImageButton",
                     "type Cards.CardRangeStart 1", "type Cards.CardRangeEnd 3", "call Cards.SubmitFrom", "call Cards.SubmitTo");
-                Assert.Equal("shown \"Rock\"", run["Cards.Game2"]);
+                Assert.Equal("shown \"Rock vol.2\"", run["Cards.Game2"]);
                 Assert.Equal("shown", run["Cards.CreateButton"]);
 
                 run.Do("call Cards.StartPrintCards", "wait 1");
@@ -71,6 +71,12 @@ namespace MingoTests
                 // Card 3 is "Card 3,60,55,...,50".
                 Assert.Equal("\"Song 60\"", run["Cards.Boxes1[0]"]);
                 Assert.Equal("\"Song 50\"", run["Cards.Boxes2[23]"]);
+
+                // A range past the file's last card ends each pair there, and every pair is printed.
+                run.Do("type Cards.NumberOfGamesInput 4", "pick Cards.Game3/Playlist 1", "pick Cards.Game4/Playlist 1", "type Cards.CardRangeStart 1000",
+                    "type Cards.CardRangeEnd 1001", "call Cards.SubmitFrom", "call Cards.SubmitTo", "call Cards.StartPrintCards", "wait 1");
+                Assert.True(File.Exists(run.PathOf("SyteTo/Mingo/MingoCards/Card_1000_Game_3&4.png")));
+                Assert.Equal("\"Complete\"", run["Cards.errorText"]);
             }
         }
 
@@ -123,7 +129,7 @@ namespace MingoTests
         {
             using (var run = new Run())
             {
-                Playlist(run, "Rock");
+                Playlist(run, "Rock vol.2");
                 run.Answers.Enqueue(Media.Png(run.PathOf("free.png"), 40, 30));
                 run.Do("open CardsSingle", "type CardsSingle.NumberOfGamesInput 3", "pick CardsSingle.Game1/Playlist 1",
                     "pick CardsSingle.Game2/Playlist 1", "pick CardsSingle.Game3/Playlist 1",
@@ -144,6 +150,9 @@ namespace MingoTests
                 Assert.Equal("\"Good luck\"", run["CardsSingle.G1Bottom"]);
                 Assert.Equal("\"5\"", run["CardsSingle.TopCardNumb"]);
                 Assert.Equal("\"Song 28\"", run["CardsSingle.Boxes1[23]"]);   // card 5 ends with song 28
+                run.Do("type CardsSingle.CardRangeStart 1000", "type CardsSingle.CardRangeEnd 1001", "call CardsSingle.SubmitFrom",
+                    "call CardsSingle.SubmitTo", "call CardsSingle.StartPrintCards", "wait 1");
+                Assert.True(File.Exists(run.PathOf("SyteTo/Mingo/MingoCards/Card_1000_Game_3_Single.png")));
 
                 run.Do("call CardsSingle.SceneLoader Cards");
                 Assert.Equal("hidden", run["Cards.CreateButton"]);
@@ -156,22 +165,24 @@ namespace MingoTests
         {
             using (var run = new Run())
             {
-                var cards = File.ReadLines(run.PathOf("SyteTo/SystemFiles/Mingo/Cards/CardSaver.csv")).Take(3);
-                File.WriteAllLines(run.PathOf(@"C:\MusicBingo\SystemFiles\Cards\CardSaver.csv"), cards);
-                run.Do("open CardChecker", "type CardChecker.InputCardNumber 1000");
+                var lines = File.ReadAllLines(run.PathOf("SyteTo/SystemFiles/Mingo/Cards/CardSaver.csv"));
+                File.WriteAllLines(run.PathOf(@"C:\MusicBingo\SystemFiles\Cards\CardSaver.csv"), lines.Skip(9).Take(1).Concat(lines.Take(3)));
+                run.Do("open CardChecker", "type CardChecker.InputCardNumber 1000", "type CardChecker.InputCardNumber abc");
                 Assert.Equal("hidden", run["CardChecker.CheckItButton"]);
+                Assert.DoesNotContain(run.Logs, l => l.Contains("Exception"));
 
-                run.Do("type CardChecker.InputCardNumber 2", "call CardChecker.CheckCard");
+                // Card 10 is listed first; card 1 is its own line.
+                run.Do("type CardChecker.InputCardNumber 1", "call CardChecker.CheckCard");
                 Assert.Equal("shown", run["CardChecker.CheckItButton"]);
                 var values = run.Logs.Where(l => l.StartsWith("Value: ")).ToList();
                 Assert.Equal(25, values.Count);
-                Assert.Equal("Value: 0 Card 2", values[0]);
-                Assert.Equal("Value: 24 53", values[24]);
+                Assert.Equal("Value: 0 Card 1", values[0]);
+                Assert.Equal("Value: 24 " + lines[0].Split(',')[24], values[24]);
 
                 run.Do("call CardChecker.GetCardFromFile");
                 values = run.Logs.Where(l => l.StartsWith("Value: ")).Skip(25).ToList();
-                Assert.Equal(75, values.Count);
-                Assert.Equal("Value: 0 Card 3", values[50]);
+                Assert.Equal(100, values.Count);
+                Assert.Equal("Value: 0 Card 3", values[75]);
             }
         }
     }

@@ -43,6 +43,12 @@ namespace MingoTests
                 run.Do("call MingoClient.RemoteResumePressed");
                 Assert.Equal(1f, Time.timeScale);
                 Assert.Equal("button", run["MingoMain.PauseBtn"]);
+
+                // The host writes the countdown with a dot; a tablet whose numbers use a comma reads it alike.
+                var culture = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try { run.Do("call MingoClient.OnData 44|0.8"); Assert.Equal("\"0,8\"", run["MingoClient.TimeToNextClipText"]); }
+                finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             }
         }
 

@@ -9,8 +9,8 @@
 //                 (WriteUInt: 4 bytes, little-endian). A DATA to the client is a Data event.
 //   4 DISCONNECT  either way, no body. To the client: a Disconnect event.
 // Each connection has its own UDP socket on 127.0.0.1 (a free port); the server answers to the source
-// of the datagrams it gets. Packets from any other endpoint are ignored. An endpoint of 0.0.0.0
-// (AnyIpv4, the only one made) means this machine, 127.0.0.1.
+// of the datagrams it gets. Packets from any other endpoint are ignored. The only endpoint made is
+// LoopbackIpv4, 127.0.0.1.
 // Timing: with no ACCEPT within 5 s of the simulated unscaled clock (UnityEngine.Time.unscaledTime)
 // the connection ends with a Disconnect event. Because the simulated clock may run much faster than
 // real time, the first ScheduleUpdate after a CONNECT or DATA is sent waits up to 250 ms of real
@@ -32,7 +32,7 @@ namespace Unity.Networking.Transport
     public struct NetworkEndpoint
     {
         public ushort Port { get; set; }
-        public static NetworkEndpoint AnyIpv4 => new NetworkEndpoint();
+        public static NetworkEndpoint LoopbackIpv4 => new NetworkEndpoint();
     }
 
     public struct NetworkConnection
