@@ -319,8 +319,10 @@ public class AudioClipper : MonoBehaviour
         }
 
         // The output is named "Artist - Title.mp3" inside the chosen folder. The clip inputs only
-        // appear after a folder is picked.
-        string destination = destinationFolder + "/" + ClipArtistInput.text + " - " + ClipTitleInput.text + ".mp3";
+        // appear after a folder is picked. Characters not allowed in file names are dropped from the
+        // name only, as the playlist cleaner drops them: a title "Either/Or" gives "... - EitherOr".
+        var invalidChars = new char[] { '/', '\\', ':', '"', '?', '<', '>', '*', '|' };
+        string destination = destinationFolder + "/" + string.Concat((ClipArtistInput.text + " - " + ClipTitleInput.text).Split(invalidChars)) + ".mp3";
         // The length is kept for the next session and refilled when a folder is chosen.
         PlayerPrefs.SetInt("ClipLength", int.Parse(ClipLengthInput.text));
         TrimMp3(clipPath, destination, TimeSpan.FromSeconds(start), TimeSpan.FromSeconds(start + int.Parse(ClipLengthInput.text)));
@@ -442,8 +444,16 @@ public class AudioClipper : MonoBehaviour
                     return;
                 }
 
+                // A file that fails to load leaves the file loaded before, and the controls, as they were.
+                AudioClip clip = LoadClip(filePath[0]);
+                if (clip == null)
+                {
+                    Error("This MP3 file could not be loaded.");
+                    return;
+                }
+
                 clipPath = filePath[0];
-                AudioPlayer.clip = LoadClip(clipPath);
+                AudioPlayer.clip = clip;
                 previousSource = Path.GetDirectoryName(clipPath);
                 PlayerPrefs.SetString("previousSource", previousSource);
 

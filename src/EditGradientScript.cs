@@ -530,6 +530,8 @@ public class EditGradientScript : MonoBehaviour {
 		grad.SetKeys(colorKeys, alphaKeys);
 		
 		Texture2D res = GenerateGradientTexture(grad);
+		// The replaced preview is destroyed unless it is the applied one, still shown small and on the background.
+		if (GradientExample.texture != GradientExampleSmall.texture) Destroy(GradientExample.texture);
 		GradientExample.texture = res;
 
 	}
@@ -677,7 +679,7 @@ public class EditGradientScript : MonoBehaviour {
 				ColorTog3.SetIsOnWithoutNotify(true);
 				ColorTog4.SetIsOnWithoutNotify(true);
 				ColorTog5.SetIsOnWithoutNotify(true);
-				ColorTog6.isOn = true;
+				ColorTog6.SetIsOnWithoutNotify(true);
 				break;
 		}
 
@@ -732,14 +734,14 @@ public class EditGradientScript : MonoBehaviour {
         }
 
 		int SlotToCheck = int.Parse(PresetNumberInput.text);
-		// Remembered before the range check so OverwriteSlot can reuse it after the input is
-		// cleared.
-		attemptedSlotNumber = SlotToCheck;
 		if(SlotToCheck > 6 || SlotToCheck < 1)
         {
 			PresetNumberInput.text = ""; //clean submission
 			return;
         }
+		// Remembered after the range check so OverwriteSlot reuses the last slot in range once the
+		// input is cleared.
+		attemptedSlotNumber = SlotToCheck;
 
 		string PlayerPrefToCheck = "SavedGradient" + SlotToCheck.ToString();
 
@@ -780,7 +782,7 @@ public class EditGradientScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Overwrites the slot last typed in, even though it is in use.
+	/// Overwrites the slot last typed in from 1 to 6, even though it is in use.
 	/// </summary>
 	public void OverwriteSlot() //use number already attempted
     {

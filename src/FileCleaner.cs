@@ -54,9 +54,8 @@ public class FileCleaner : MonoBehaviour
 
     public void GetFolderNames()
     {
-        // GetFileNameWithoutExtension on a folder path returns its last segment. Any text after a
-        // dot in a folder name is dropped.
-        directories = Directory.GetDirectories(currentDirectory).Select(Path.GetFileNameWithoutExtension).ToList();//gets the file names of all directories
+        // GetFileName on a folder path returns its last segment, dots and all.
+        directories = Directory.GetDirectories(currentDirectory).Select(Path.GetFileName).ToList();//gets the file names of all directories
         if (directories != null)
         {
             // Populate the dropdown with files
@@ -97,6 +96,7 @@ public class FileCleaner : MonoBehaviour
         // re-read.
         StopAllCoroutines();
         adPaths1 = null;
+        CleanButton.SetActive(false);//shown again only for a folder of exactly 75
         // Option 0 of the dropdown is a placeholder that returns early, so folder options are
         // offset by one. Dropdown index 1 maps to directories[0].
         finalDirectory = currentDirectory + directories[x - 1] + "/";
@@ -169,10 +169,9 @@ public class FileCleaner : MonoBehaviour
                 }
                 if (fileNameWithoutExtension.Contains(" - "))
                 {
-                    string[] parts = fileNameWithoutExtension.Split(" - ");
-                    // Only the first two pieces are compared. For "A - B - C" the title is checked
-                    // against "B" alone.
-                    if (parts[0] != _tempPerformerName || parts[1] != _tempTitle)
+                    // The whole name is compared, so a title or artist holding " - " itself, as in
+                    // "A - B - C", matches too.
+                    if (fileNameWithoutExtension != _tempPerformerName + " - " + _tempTitle)
                     {
                         OpenPopupOptions(i, filePath, 3);//if data doesn't match meta data and naming convention, then open popup
                         yield break;

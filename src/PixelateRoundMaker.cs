@@ -18,8 +18,8 @@ using System;
 /// </summary>
 public class PixelateRoundMaker : MonoBehaviour
 {
-    //Set the DocsRoot on Startup
-    private string rootDrive = Path.GetPathRoot(Environment.CurrentDirectory);
+    //Set the DocsRoot on Startup: the system drive, where the picture-round menu makes the game folders
+    private string rootDrive = Path.GetPathRoot(Environment.SystemDirectory);
     public TMP_InputField GameName;         //Tab for the game name of the pixelate round
     public TMP_InputField QuestionNumber;   //Tab for the question that is displayed
     public TMP_InputField Category;         //Tab to enter the category of the question/image
@@ -75,6 +75,8 @@ public class PixelateRoundMaker : MonoBehaviour
         }
         if (EventSystem.current.currentSelectedGameObject != null && Input.GetKeyDown(KeyCode.Tab)) //If the current selected game object (input field) isn't null and the Tab key is pressed
         {
+            int clicked = Array.IndexOf(Selectables, EventSystem.current.currentSelectedGameObject);    //A field clicked with the mouse is where Tab goes on from
+            if (clicked >= 0) selectedNumber = clicked;
             if (Selectables[selectedNumber].GetComponent<Selectable>() == null) return; //Get the selectable input field or do nothing
             if ((Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift)) && Input.GetKeyDown(KeyCode.Tab)) //If the left or right shift key is pressed and the Tab key is pressed
             {
@@ -165,6 +167,10 @@ public class PixelateRoundMaker : MonoBehaviour
         StringBuilder content = new StringBuilder();    //StringBuilder to be the stringed content in the .txt file
         // Six fields with no question text; the image stands in for the question.
         submission = new string[] { CategoryText, AnswerAText, AnswerBText, AnswerCText, AnswerDText, CorrectAnswerText };  //String array of the content
+        if (string.Concat(submission).Contains("|")) {    //A pipe in the text would split the line into more fields
+            Error("Error - Text cannot contain |");
+            return;
+        }
         content.AppendLine(string.Join("|", submission));       //Combine the content in a pipe-deliminated manner - easier for reading.
         Directory.CreateDirectory(rootDrive + "SyteTo/Pixelate/GameFiles/" + GameNameText);  //Create a directory in the DocsRoot
         // Saved as question number plus extension, e.g. "3" + ".png" gives "3.png" beside "3.txt".

@@ -19,7 +19,7 @@ using Unity.Netcode;
 
 /// <summary>
 /// Form that saves one trivia question per submit as a text file under a folder named after the
-/// game, on the drive the app runs from.
+/// game, on the system drive, where the trivia menu makes the game folders.
 /// </summary>
 public class QuestionMaker : MonoBehaviour
 {
@@ -52,10 +52,10 @@ public class QuestionMaker : MonoBehaviour
     public TextMeshProUGUI errorText;       //The Error text that is displayed on the screen
     private string[] submission;            //StringArray for the format
     /// <summary>
-    /// Drive root of the working directory, e.g. "C:\", so game files land on the drive the app was
-    /// started from.
+    /// Root of the system drive, e.g. "C:\", as in the trivia menu, so game files land in the game
+    /// folders it makes.
     /// </summary>
-    private string rootDrive = Path.GetPathRoot(Environment.CurrentDirectory);
+    private string rootDrive = Path.GetPathRoot(Environment.SystemDirectory);
 
     void Start()
     {
@@ -75,6 +75,9 @@ public class QuestionMaker : MonoBehaviour
 
         if (EventSystem.current.currentSelectedGameObject != null && Input.GetKeyDown(KeyCode.Tab))    //This is here to determine if the Tab button was pressed and it moves the cursor to a different input field.
         {
+            // A field clicked with the mouse is where Tab goes on from.
+            int clicked = Array.IndexOf(Selectables, EventSystem.current.currentSelectedGameObject);
+            if (clicked >= 0) selectedNumber = clicked;
             // If the element at the current index has no Selectable, Tab does nothing this frame.
             if (Selectables[selectedNumber].GetComponent<Selectable>() == null) return;                 //Hit the end of the line - return out of the method
             if ((Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift)) && Input.GetKeyDown(KeyCode.Tab))     //If left or right shift is selected and Tab key is pressed.
@@ -133,6 +136,11 @@ public class QuestionMaker : MonoBehaviour
         // The line holds seven fields in this fixed order. Game name and question number are not
         // stored here because they form the path.
         submission = new string[] { CategoryText, QuestionText, AnswerAText, AnswerBText, AnswerCText, AnswerDText, CorrectAnswerText }; //Array of the strings
+        if (string.Concat(submission).Contains("|"))    //A pipe in the text would split the line into more fields
+        {
+            Error("Error - Text cannot contain |");
+            return;
+        }
         // Content already ends with a line break; WriteLine below adds one more.
         content.AppendLine(string.Join("|", submission));                      //Append the submission in a pipe-deliminated format.
         // CreateDirectory does nothing if the folder already exists.

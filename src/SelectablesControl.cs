@@ -29,9 +29,8 @@ public class SelectablesControl : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Return))
         {
-            // Assumes something is selected; a null current selection would throw here before the
-            // null check below.
-            if (EventSystem.current.currentSelectedGameObject.CompareTag("Button"))
+            // With nothing selected (after a click on empty space), Return presses EnterKeyButton.
+            if (EventSystem.current.currentSelectedGameObject != null && EventSystem.current.currentSelectedGameObject.CompareTag("Button"))
             {
                 EventSystem.current.currentSelectedGameObject.GetComponent<Button>().onClick.Invoke();
             }

@@ -25,7 +25,9 @@ public class tempTest : MonoBehaviour
 
     IEnumerator ShuffleArray<T>(T[] arr)
     {
-        // All 500 passes run in a single frame because the coroutine only yields at the end.
+        // All 500 passes run in a single frame because the coroutine only yields at the end, so
+        // they are timed by a stopwatch: Update has added no frame time yet.
+        var watch = System.Diagnostics.Stopwatch.StartNew();
         for (int j = 0; j < 500;)
         {
             // Fisher-Yates: r is drawn from 0..i inclusive because integer Random.Range excludes
@@ -43,9 +45,8 @@ public class tempTest : MonoBehaviour
         }
 
         done = true;
+        time = (float)watch.Elapsed.TotalSeconds;
 
-        // time has received at most one frame's deltaTime so far, since the whole shuffle ran in
-        // one frame.
         Debug.Log("Finish " + time);
 
         yield return null;

@@ -18,7 +18,7 @@ namespace MingoTests
         }
 
         [Fact]
-        public void ClipAnMp3_WritesTheChosenSpanAsArtistTitleTagged()
+        public void ClipAnMp3_WritesTheChosenSpanAsArtistTitleTagged_NamedWithoutCharactersFilesCannotHold()
         {
             using (var run = new Run())
             {
@@ -40,6 +40,11 @@ namespace MingoTests
                     Assert.Equal("The Band", clip.Tag.FirstPerformer);
                     Assert.InRange(clip.Properties.Duration.TotalSeconds, 9.9, 10.2);
                 }
+
+                run.Do("type AudioClipper.ClipStartInput 1", "type AudioClipper.ClipTitleInput Either/Or",
+                    "type AudioClipper.ClipArtistInput Elliott Smith", "call AudioClipper.Trim", "wait 1");
+                using (var clip = TagLib.File.Create(Path.Combine(output, "Elliott Smith - EitherOr.mp3")))
+                    Assert.Equal("Either/Or", clip.Tag.Title);
             }
         }
 
@@ -80,7 +85,11 @@ namespace MingoTests
         {
             using (var run = new Run())
             {
-                run.Do("open AudioClipper", "call AudioClipper.Trim");
+                File.WriteAllText(run.PathOf("Broken.mp3"), "not an mp3");
+                run.Answers.Enqueue(run.PathOf("Broken.mp3"));
+                run.Do("open AudioClipper", "call AudioClipper.SelectFileToEdit");
+                Assert.Equal("\"This MP3 file could not be loaded.\"", run["AudioClipper.errorText"]);
+                run.Do("call AudioClipper.Trim");
                 Assert.Equal("\"Please choose an MP3 file to clip from.\"", run["AudioClipper.errorText"]);
                 run.Answers.Enqueue(Media.Mp3(run.PathOf("Music/Song.Mp3"), 1));
                 run.Do("call AudioClipper.SelectFileToEdit");

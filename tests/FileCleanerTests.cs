@@ -14,11 +14,12 @@ namespace MingoTests
         static string Playlist(Run run, string name, int count) => Media.Playlist(run.PathOf(Playlists + name), count, 0.1);
 
         [Fact]
-        public void CleanPlaylist_BadNameStopsAtPopupThenFileRenamedAndTracksNumbered()
+        public void CleanPlaylist_BadNameStopsAtPopupThenFileRenamedAndTracksNumbered_DashInTitleMatches()
         {
             using (var run = new Run())
             {
-                string folder = Playlist(run, "Party", 74);
+                string folder = Playlist(run, "Party", 73);
+                Media.Mp3(Path.Combine(folder, "Artist 74 - Song - Live.mp3"), 0.1, "Song - Live", "Artist 74");
                 Media.Mp3(Path.Combine(folder, "track75.mp3"), 0.1, "Song 75", "Artist 75");
 
                 run.Do("open FileCleaner", "pick FileCleaner.myDropDown1 1");
@@ -74,6 +75,21 @@ namespace MingoTests
                 string[] files = Directory.GetFiles(folder, "*.*3");
                 Assert.Contains(Path.Combine(folder, "odd name.mp3"), files);
                 for (int i = 0; i < files.Length; i++) Assert.Equal((uint)(i + 1), Tags(files[i]).Track);
+            }
+        }
+
+        [Fact]
+        public void ChooseFolder_DottedNameOpens_AndThenAWrongCountHidesClean()
+        {
+            using (var run = new Run())
+            {
+                Playlist(run, "Party Vol.2", 75);
+                Playlist(run, "Short", 74);
+                var names = Directory.GetDirectories(run.PathOf(Playlists)).Select(Path.GetFileName).ToList();
+                run.Do("open FileCleaner", "pick FileCleaner.myDropDown1 " + (names.IndexOf("Party Vol.2") + 1));
+                Assert.StartsWith("shown", run["FileCleaner.CleanButton"]);
+                run.Do("pick FileCleaner.myDropDown1 " + (names.IndexOf("Short") + 1));
+                Assert.StartsWith("hidden", run["FileCleaner.CleanButton"]);
             }
         }
 

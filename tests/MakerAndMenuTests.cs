@@ -1,43 +1,17 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 namespace MingoTests
 {
-    /// <summary>
-    /// A game folder of the trivia or picture-round maker, which write under the working folder's
-    /// drive root ("/" here): a unique game name, and on Dispose that folder and any parent the test
-    /// made (if left empty) are removed.
-    /// </summary>
-    sealed class RootGame : IDisposable
-    {
-        public readonly string Name = "mingo-test-" + Guid.NewGuid().ToString("N");
-        readonly string[] made;
-        readonly string folder;
-
-        public RootGame(string kind)
-        {
-            string root = Path.GetPathRoot(Environment.CurrentDirectory);
-            string[] parents = { root + "SyteTo", root + "SyteTo/" + kind, root + "SyteTo/" + kind + "/GameFiles" };
-            made = parents.Where(p => !Directory.Exists(p)).Reverse().ToArray();
-            folder = parents[2] + "/" + Name;
-        }
-
-        public string File(string name) => folder + "/" + name;
-
-        public void Dispose()
-        {
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
-            foreach (string p in made)
-                if (Directory.Exists(p) && !Directory.EnumerateFileSystemEntries(p).Any()) Directory.Delete(p);
-        }
-    }
-
     public class MakerAndMenuTests
     {
+        /// <summary>A file of game "Quiz" of the trivia or picture-round maker, in the game folders its menu makes.</summary>
+        static string Game(Run run, string kind, string name) => run.PathOf("SyteTo/" + kind + "/GameFiles/Quiz/" + name);
+
         static string[] Form(string maker, string game, params string[] fields) =>
             fields.Select(f => "type " + maker + "." + f.Split(' ', 2)[0] + " " + f.Split(' ', 2)[1]).Prepend("type " + maker + ".GameName " + game).ToArray();
 
@@ -45,19 +19,18 @@ namespace MingoTests
         public void TriviaQuestion_WrittenAsOneFilePerQuestion_TabWalksTheFields()
         {
             using (var run = new Run())
-            using (var game = new RootGame("Trivia"))
             {
-                run.Do("open QuestionMaker");
+                run.Do("open TriviaNav", "call TriviaNav.Open QuestionMaker");
                 Assert.Equal("GameName", run["EventSystem.selected"]);
-                run.Do(Form("QuestionMaker", game.Name, "QuestionNumber 4", "Category Music", "Question Who sang Thriller?",
+                run.Do(Form("QuestionMaker", "Quiz", "QuestionNumber 4", "Category Music", "Question Who sang Thriller?",
                     "AnswerA Michael Jackson", "AnswerB Prince", "AnswerC Madonna", "AnswerD Queen", "CorrectAnswer A"));
                 run.Do("key Return");
-                Assert.Equal("Music|Who sang Thriller?|Michael Jackson|Prince|Madonna|Queen|A", File.ReadAllLines(game.File("4.txt"))[0]);
+                Assert.Equal("Music|Who sang Thriller?|Michael Jackson|Prince|Madonna|Queen|A", File.ReadAllLines(Game(run, "Trivia", "4.txt"))[0]);
 
                 run.Do("key Tab");
-                Assert.Equal("QuestionNumber", run["EventSystem.selected"]);
+                Assert.Equal("GameName", run["EventSystem.selected"]);
                 run.Do("key LeftShift Tab", "key LeftShift Tab");
-                Assert.Equal("CorrectAnswer", run["EventSystem.selected"]);
+                Assert.Equal("AnswerD", run["EventSystem.selected"]);
             }
         }
 
@@ -65,10 +38,9 @@ namespace MingoTests
         public void TriviaQuestion_EmptyFieldOrBadAnswerLetter_RefusedAndErrorClears()
         {
             using (var run = new Run())
-            using (var game = new RootGame("Trivia"))
             {
                 run.Do("open QuestionMaker");
-                run.Do(Form("QuestionMaker", game.Name, "QuestionNumber 1", "Category C", "Question Q",
+                run.Do(Form("QuestionMaker", "Quiz", "QuestionNumber 1", "Category C", "Question Q",
                     "AnswerA a", "AnswerB b", "AnswerC c", "AnswerD d"));
                 run.Do("call QuestionMaker.SubmitButton");
                 Assert.Equal("\"Error - Fill in all data.\"", run["QuestionMaker.errorText"]);
@@ -77,7 +49,7 @@ namespace MingoTests
 
                 run.Do("type QuestionMaker.CorrectAnswer a", "key Return");
                 Assert.Equal("\"Error - Incorrect format at Correct Answer.\"", run["QuestionMaker.errorText"]);
-                Assert.False(Directory.Exists(Path.GetDirectoryName(game.File("1.txt"))));
+                Assert.False(Directory.Exists(Path.GetDirectoryName(Game(run, "Trivia", "1.txt"))));
             }
         }
 
@@ -85,18 +57,17 @@ namespace MingoTests
         public void PictureRound_ImageCopiedAndAnswersWritten_FormClearedButGameName()
         {
             using (var run = new Run())
-            using (var game = new RootGame("Pixelate"))
             {
                 string image = Media.Png(run.PathOf("pic.png"), 4, 2);
                 run.Answers.Enqueue(image);
-                run.Do("open PixelateRoundMaker", "call PixelateRoundMaker.OnImageSelect");
-                run.Do(Form("PixelateRoundMaker", game.Name, "QuestionNumber 3", "Category Places",
+                run.Do("open PixelateNav", "call PixelateNav.Open PixelateRoundMaker", "call PixelateRoundMaker.OnImageSelect");
+                run.Do(Form("PixelateRoundMaker", "Quiz", "QuestionNumber 3", "Category Places",
                     "AnswerA Paris", "AnswerB Rome", "AnswerC Oslo", "AnswerD Bern", "CorrectAnswer B"));
                 run.Do("key Return");
 
-                Assert.Equal(File.ReadAllBytes(image), File.ReadAllBytes(game.File("3.png")));
-                Assert.Equal("Places|Paris|Rome|Oslo|Bern|B", File.ReadAllLines(game.File("3.txt"))[0]);
-                Assert.Equal("input \"" + game.Name + "\"", run["PixelateRoundMaker.GameName"]);
+                Assert.Equal(File.ReadAllBytes(image), File.ReadAllBytes(Game(run, "Pixelate", "3.png")));
+                Assert.Equal("Places|Paris|Rome|Oslo|Bern|B", File.ReadAllLines(Game(run, "Pixelate", "3.txt"))[0]);
+                Assert.Equal("input \"Quiz\"", run["PixelateRoundMaker.GameName"]);
                 Assert.Equal("input \"\"", run["PixelateRoundMaker.Category"]);
                 Assert.Equal("button (hidden)", run["PixelateRoundMaker.SubmitBtn"]);
             }
@@ -106,7 +77,6 @@ namespace MingoTests
         public void PictureRound_NoImageEmptyFieldsUnreadablePickAndBadLetter_Refused()
         {
             using (var run = new Run())
-            using (var game = new RootGame("Pixelate"))
             {
                 run.Do("open PixelateRoundMaker", "call PixelateRoundMaker.SubmitButton");
                 Assert.Equal("\"Error - Please Select an Image\"", run["PixelateRoundMaker.errorText"]);
@@ -115,7 +85,7 @@ namespace MingoTests
 
                 run.Answers.Enqueue(run.PathOf("missing.png"));
                 run.Do("call PixelateRoundMaker.OnImageSelect");
-                run.Do(Form("PixelateRoundMaker", game.Name, "QuestionNumber 1", "Category C",
+                run.Do(Form("PixelateRoundMaker", "Quiz", "QuestionNumber 1", "Category C",
                     "AnswerA a", "AnswerB b", "AnswerC c", "AnswerD d", "CorrectAnswer E"));
                 run.Do("call PixelateRoundMaker.SubmitButton");
                 Assert.Equal("\"Error - Unable to load image.\"", run["PixelateRoundMaker.errorText"]);
@@ -123,7 +93,7 @@ namespace MingoTests
                 run.Answers.Enqueue(Media.Png(run.PathOf("pic.png"), 2, 2));
                 run.Do("call PixelateRoundMaker.OnImageSelect", "call PixelateRoundMaker.SubmitButton");
                 Assert.Equal("\"Error - Incorrect format at Correct Answer.\"", run["PixelateRoundMaker.errorText"]);
-                Assert.False(Directory.Exists(Path.GetDirectoryName(game.File("1.txt"))));
+                Assert.False(Directory.Exists(Path.GetDirectoryName(Game(run, "Pixelate", "1.txt"))));
             }
         }
 
@@ -163,7 +133,9 @@ namespace MingoTests
                 Assert.Equal("OptionToggle", run["EventSystem.selected"]);
                 run.Do("key Return", "key Tab");
                 Assert.Equal("NameInput", run["EventSystem.selected"]);
-                Assert.Equal(new[] { "OkBtn pressed", "EnterKeyButton pressed" }, run.Logs);
+                EventSystem.current.SetSelectedGameObject(null); // a click on empty space
+                run.Do("key Return");
+                Assert.Equal(new[] { "OkBtn pressed", "EnterKeyButton pressed", "EnterKeyButton pressed" }, run.Logs);
             }
         }
 
@@ -185,14 +157,15 @@ namespace MingoTests
         }
 
         [Fact]
-        public void ShuffleTiming_Logs500ShufflesBetweenStartAndFinish()
+        public void ShuffleTiming_Logs500ShufflesBetweenStartAndFinishWithTheirTime()
         {
             using (var run = new Run())
             {
                 run.Do("open tempTest");
                 Assert.Equal(502, run.Logs.Count);
                 Assert.Equal(new[] { "Start", "test 1" }, run.Logs.Take(2));
-                Assert.Equal(new[] { "test 500", "Finish 0" }, run.Logs.Skip(500));
+                Assert.Equal("test 500", run.Logs[500]);
+                Assert.True(float.Parse(run.Logs[501].Substring("Finish ".Length)) > 0, run.Logs[501]);
             }
         }
     }

@@ -124,6 +124,24 @@ namespace MingoTests
         }
 
         [Fact]
+        public void GradientEditor_ReplacedPreviewsDestroyed_SixColourLocationsRestoredByTheNextStart()
+        {
+            using (var run = new Run())
+            {
+                run.Do("open MingoMain", "set EditGradientScript.ColorTog6 on", "set EditGradientScript.ColorSlider2 0.05");
+                Texture preview = Field<RawImage>("EditGradientScript.GradientExample").texture;
+                run.Do("set EditGradientScript.ColorSlider5 0.9");
+                Assert.False((bool)preview);
+                Assert.True((bool)Field<RawImage>("EditGradientScript.GradientExampleSmall").texture); // the applied one
+
+                run.Restart();
+                run.Do("open MingoMain");
+                Assert.Equal("0.05", run["EditGradientScript.ColorSlider2"]);
+                Assert.Equal("0.9", run["EditGradientScript.ColorSlider5"]);
+            }
+        }
+
+        [Fact]
         public void Rules_CoverallAndPatternsExcludeEachOtherTitleModesRestoreAsSetAndNerfOffWipesWinners()
         {
             using (var run = new Run())
@@ -182,8 +200,9 @@ namespace MingoTests
                 Assert.Equal("shown", run["EditGradientScript.NoSlotsAvailableArea"]);
                 Assert.Contains("overwrite slot 2?", run["EditGradientScript.NoneAvailableText"]);
                 Assert.Equal("2/FF0000/0000FF/0/1", PlayerPrefs.GetString("SavedGradient2"));
-                run.Do("call EditGradientScript.OverwriteSlot", "type EditGradientScript.PresetNumberInput 7", "call EditGradientScript.CheckPresetIsClear");
+                run.Do("type EditGradientScript.PresetNumberInput 7", "call EditGradientScript.CheckPresetIsClear", "call EditGradientScript.OverwriteSlot");
                 Assert.Equal("2/FFFFFF/FFFFFF/0/1", PlayerPrefs.GetString("SavedGradient2"));
+                Assert.False(PlayerPrefs.HasKey("SavedGradient7"));
                 Assert.Equal("input \"\"", run["EditGradientScript.PresetNumberInput"]);
             }
         }
