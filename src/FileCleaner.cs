@@ -169,9 +169,10 @@ public class FileCleaner : MonoBehaviour
                 }
                 if (fileNameWithoutExtension.Contains(" - "))
                 {
-                    // The whole name is compared, so a title or artist holding " - " itself, as in
-                    // "A - B - C", matches too.
-                    if (fileNameWithoutExtension != _tempPerformerName + " - " + _tempTitle)
+                    string[] parts = fileNameWithoutExtension.Split(" - ");
+                    // The first two pieces are compared, or the whole name, so a title or artist
+                    // holding " - " itself matches too: "A - B - C" passes for title "B" or "B - C".
+                    if ((parts[0] != _tempPerformerName || parts[1] != _tempTitle) && fileNameWithoutExtension != _tempPerformerName + " - " + _tempTitle)
                     {
                         OpenPopupOptions(i, filePath, 3);//if data doesn't match meta data and naming convention, then open popup
                         yield break;
