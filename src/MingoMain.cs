@@ -1848,11 +1848,8 @@ public class MingoMain : MonoBehaviour
           }
         }
         Debug.Log((object) ("FinalList1 = " + this.FinalList[0].ToString() + ", FinalList2 = " + this.FinalList[1].ToString()));
-      }
-      // Exactly two winners that the rolls above kept: show the list and expose Start. The
-      // indicator shows the two win positions, for example "7, 12".
-      if (this.FinalList.Count == 2)
-      {
+        // Exactly two winners that the rolls above kept: show the list and expose Start. The
+        // indicator shows the two win positions, for example "7, 12".
         this.AdPaths2Filter();
         this.Print();
         this.ReloadListBtn.gameObject.SetActive(true);
