@@ -3020,7 +3020,7 @@ public class MingoMain : MonoBehaviour
     {
       // Intersect gives the distinct marked cells of the pattern. A pattern is complete when that
       // count equals its size, here 4.
-      if (this.FourCorner.isOn && this.combo13.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>().Length == 4)
+      if (this.FourCorner.isOn && this.combo13.Intersect(this.playedBoxes).ToArray().Length == 4)
       {
         this.Checker_Print(CardNum);
       }
@@ -3028,28 +3028,18 @@ public class MingoMain : MonoBehaviour
       {
         if (this.Line.isOn)
         {
-          string[] array1 = ((IEnumerable<string>) this.combo1.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array2 = ((IEnumerable<string>) this.combo2.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array3 = ((IEnumerable<string>) this.combo3.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array4 = ((IEnumerable<string>) this.combo4.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array5 = ((IEnumerable<string>) this.combo5.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array6 = ((IEnumerable<string>) this.combo6.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array7 = ((IEnumerable<string>) this.combo7.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array8 = ((IEnumerable<string>) this.combo8.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array9 = ((IEnumerable<string>) this.combo9.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array10 = ((IEnumerable<string>) this.combo10.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[10][]
           {
-            array1,
-            array2,
-            array3,
-            array4,
-            array5,
-            array6,
-            array7,
-            array8,
-            array9,
-            array10
+            this.combo1.Intersect(this.playedBoxes).ToArray(),
+            this.combo2.Intersect(this.playedBoxes).ToArray(),
+            this.combo3.Intersect(this.playedBoxes).ToArray(),
+            this.combo4.Intersect(this.playedBoxes).ToArray(),
+            this.combo5.Intersect(this.playedBoxes).ToArray(),
+            this.combo6.Intersect(this.playedBoxes).ToArray(),
+            this.combo7.Intersect(this.playedBoxes).ToArray(),
+            this.combo8.Intersect(this.playedBoxes).ToArray(),
+            this.combo9.Intersect(this.playedBoxes).ToArray(),
+            this.combo10.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 5)
@@ -3061,12 +3051,10 @@ public class MingoMain : MonoBehaviour
         }
         if (this.Diagonal.isOn)
         {
-          string[] array11 = ((IEnumerable<string>) this.combo11.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array12 = ((IEnumerable<string>) this.combo12.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[2][]
           {
-            array11,
-            array12
+            this.combo11.Intersect(this.playedBoxes).ToArray(),
+            this.combo12.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 5)
@@ -3078,40 +3066,24 @@ public class MingoMain : MonoBehaviour
         }
         if (this.Stamp.isOn)
         {
-          string[] array13 = ((IEnumerable<string>) this.combo14.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array14 = ((IEnumerable<string>) this.combo15.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array15 = ((IEnumerable<string>) this.combo16.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array16 = ((IEnumerable<string>) this.combo17.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array17 = ((IEnumerable<string>) this.combo18.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array18 = ((IEnumerable<string>) this.combo19.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array19 = ((IEnumerable<string>) this.combo20.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array20 = ((IEnumerable<string>) this.combo21.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array21 = ((IEnumerable<string>) this.combo22.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array22 = ((IEnumerable<string>) this.combo23.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array23 = ((IEnumerable<string>) this.combo24.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array24 = ((IEnumerable<string>) this.combo25.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array25 = ((IEnumerable<string>) this.combo26.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array26 = ((IEnumerable<string>) this.combo27.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array27 = ((IEnumerable<string>) this.combo28.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array28 = ((IEnumerable<string>) this.combo29.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[16][]
           {
-            array13,
-            array14,
-            array15,
-            array16,
-            array17,
-            array18,
-            array19,
-            array20,
-            array21,
-            array22,
-            array23,
-            array24,
-            array25,
-            array26,
-            array27,
-            array28
+            this.combo14.Intersect(this.playedBoxes).ToArray(),
+            this.combo15.Intersect(this.playedBoxes).ToArray(),
+            this.combo16.Intersect(this.playedBoxes).ToArray(),
+            this.combo17.Intersect(this.playedBoxes).ToArray(),
+            this.combo18.Intersect(this.playedBoxes).ToArray(),
+            this.combo19.Intersect(this.playedBoxes).ToArray(),
+            this.combo20.Intersect(this.playedBoxes).ToArray(),
+            this.combo21.Intersect(this.playedBoxes).ToArray(),
+            this.combo22.Intersect(this.playedBoxes).ToArray(),
+            this.combo23.Intersect(this.playedBoxes).ToArray(),
+            this.combo24.Intersect(this.playedBoxes).ToArray(),
+            this.combo25.Intersect(this.playedBoxes).ToArray(),
+            this.combo26.Intersect(this.playedBoxes).ToArray(),
+            this.combo27.Intersect(this.playedBoxes).ToArray(),
+            this.combo28.Intersect(this.playedBoxes).ToArray(),
+            this.combo29.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 4)
@@ -3123,16 +3095,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.CrazyL.isOn)
         {
-          string[] array29 = ((IEnumerable<string>) this.combo39.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array30 = ((IEnumerable<string>) this.combo40.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array31 = ((IEnumerable<string>) this.combo41.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array32 = ((IEnumerable<string>) this.combo42.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[4][]
           {
-            array29,
-            array30,
-            array31,
-            array32
+            this.combo39.Intersect(this.playedBoxes).ToArray(),
+            this.combo40.Intersect(this.playedBoxes).ToArray(),
+            this.combo41.Intersect(this.playedBoxes).ToArray(),
+            this.combo42.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 9)
@@ -3144,16 +3112,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.CrazyT.isOn)
         {
-          string[] array33 = ((IEnumerable<string>) this.combo43.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array34 = ((IEnumerable<string>) this.combo44.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array35 = ((IEnumerable<string>) this.combo45.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array36 = ((IEnumerable<string>) this.combo46.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[4][]
           {
-            array33,
-            array34,
-            array35,
-            array36
+            this.combo43.Intersect(this.playedBoxes).ToArray(),
+            this.combo44.Intersect(this.playedBoxes).ToArray(),
+            this.combo45.Intersect(this.playedBoxes).ToArray(),
+            this.combo46.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 9)
@@ -3165,10 +3129,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.X.isOn)
         {
-          string[] array37 = ((IEnumerable<string>) this.combo47.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array37
+            this.combo47.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 9)
@@ -3180,10 +3143,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.H.isOn)
         {
-          string[] array38 = ((IEnumerable<string>) this.combo48.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array38
+            this.combo48.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 13)
@@ -3195,10 +3157,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.I.isOn)
         {
-          string[] array39 = ((IEnumerable<string>) this.combo49.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array39
+            this.combo49.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 13)
@@ -3210,26 +3171,17 @@ public class MingoMain : MonoBehaviour
         }
         if (this.LargeStamp.isOn)
         {
-          string[] array40 = ((IEnumerable<string>) this.combo50.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array41 = ((IEnumerable<string>) this.combo51.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array42 = ((IEnumerable<string>) this.combo52.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array43 = ((IEnumerable<string>) this.combo53.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array44 = ((IEnumerable<string>) this.combo54.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array45 = ((IEnumerable<string>) this.combo55.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array46 = ((IEnumerable<string>) this.combo56.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array47 = ((IEnumerable<string>) this.combo57.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array48 = ((IEnumerable<string>) this.combo58.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[9][]
           {
-            array40,
-            array41,
-            array42,
-            array43,
-            array44,
-            array45,
-            array46,
-            array47,
-            array48
+            this.combo50.Intersect(this.playedBoxes).ToArray(),
+            this.combo51.Intersect(this.playedBoxes).ToArray(),
+            this.combo52.Intersect(this.playedBoxes).ToArray(),
+            this.combo53.Intersect(this.playedBoxes).ToArray(),
+            this.combo54.Intersect(this.playedBoxes).ToArray(),
+            this.combo55.Intersect(this.playedBoxes).ToArray(),
+            this.combo56.Intersect(this.playedBoxes).ToArray(),
+            this.combo57.Intersect(this.playedBoxes).ToArray(),
+            this.combo58.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 9)
@@ -3241,26 +3193,17 @@ public class MingoMain : MonoBehaviour
         }
         if (this.Box.isOn)
         {
-          string[] array49 = ((IEnumerable<string>) this.combo59.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array50 = ((IEnumerable<string>) this.combo60.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array51 = ((IEnumerable<string>) this.combo61.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array52 = ((IEnumerable<string>) this.combo62.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array53 = ((IEnumerable<string>) this.combo63.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array54 = ((IEnumerable<string>) this.combo64.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array55 = ((IEnumerable<string>) this.combo65.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array56 = ((IEnumerable<string>) this.combo66.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array57 = ((IEnumerable<string>) this.combo67.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[9][]
           {
-            array49,
-            array50,
-            array51,
-            array52,
-            array53,
-            array54,
-            array55,
-            array56,
-            array57
+            this.combo59.Intersect(this.playedBoxes).ToArray(),
+            this.combo60.Intersect(this.playedBoxes).ToArray(),
+            this.combo61.Intersect(this.playedBoxes).ToArray(),
+            this.combo62.Intersect(this.playedBoxes).ToArray(),
+            this.combo63.Intersect(this.playedBoxes).ToArray(),
+            this.combo64.Intersect(this.playedBoxes).ToArray(),
+            this.combo65.Intersect(this.playedBoxes).ToArray(),
+            this.combo66.Intersect(this.playedBoxes).ToArray(),
+            this.combo67.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 8)
@@ -3272,16 +3215,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.LargeBox.isOn)
         {
-          string[] array58 = ((IEnumerable<string>) this.combo68.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array59 = ((IEnumerable<string>) this.combo69.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array60 = ((IEnumerable<string>) this.combo70.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array61 = ((IEnumerable<string>) this.combo71.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[4][]
           {
-            array58,
-            array59,
-            array60,
-            array61
+            this.combo68.Intersect(this.playedBoxes).ToArray(),
+            this.combo69.Intersect(this.playedBoxes).ToArray(),
+            this.combo70.Intersect(this.playedBoxes).ToArray(),
+            this.combo71.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 12)
@@ -3293,10 +3232,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.HugeBox.isOn)
         {
-          string[] array62 = ((IEnumerable<string>) this.combo72.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array62
+            this.combo72.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 16)
@@ -3308,10 +3246,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.HugeDiamond.isOn)
         {
-          string[] array63 = ((IEnumerable<string>) this.combo73.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array63
+            this.combo73.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 8)
@@ -3323,10 +3260,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.HugePlus.isOn)
         {
-          string[] array64 = ((IEnumerable<string>) this.combo74.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array64
+            this.combo74.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 9)
@@ -3338,10 +3274,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.M.isOn)
         {
-          string[] array65 = ((IEnumerable<string>) this.combo75.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array65
+            this.combo75.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 13)
@@ -3353,10 +3288,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.HashTag.isOn)
         {
-          string[] array66 = ((IEnumerable<string>) this.combo76.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array66
+            this.combo76.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 16)
@@ -3368,10 +3302,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.T.isOn)
         {
-          string[] array67 = ((IEnumerable<string>) this.combo77.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array67
+            this.combo77.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 9)
@@ -3383,10 +3316,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.Z.isOn)
         {
-          string[] array68 = ((IEnumerable<string>) this.combo78.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array68
+            this.combo78.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 13)
@@ -3398,10 +3330,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.F.isOn)
         {
-          string[] array69 = ((IEnumerable<string>) this.combo79.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array69
+            this.combo79.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 12)
@@ -3413,10 +3344,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.G.isOn)
         {
-          string[] array70 = ((IEnumerable<string>) this.combo80.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array70
+            this.combo80.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 15)
@@ -3428,10 +3358,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.Heart.isOn)
         {
-          string[] array71 = ((IEnumerable<string>) this.combo81.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array71
+            this.combo81.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 10)
@@ -3443,16 +3372,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.CrazyArrow.isOn)
         {
-          string[] array72 = ((IEnumerable<string>) this.combo82.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array73 = ((IEnumerable<string>) this.combo83.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array74 = ((IEnumerable<string>) this.combo84.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array75 = ((IEnumerable<string>) this.combo85.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[4][]
           {
-            array72,
-            array73,
-            array74,
-            array75
+            this.combo82.Intersect(this.playedBoxes).ToArray(),
+            this.combo83.Intersect(this.playedBoxes).ToArray(),
+            this.combo84.Intersect(this.playedBoxes).ToArray(),
+            this.combo85.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 11)
@@ -3464,16 +3389,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.HugeStamp.isOn)
         {
-          string[] array76 = ((IEnumerable<string>) this.combo86.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array77 = ((IEnumerable<string>) this.combo87.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array78 = ((IEnumerable<string>) this.combo88.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array79 = ((IEnumerable<string>) this.combo89.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[4][]
           {
-            array76,
-            array77,
-            array78,
-            array79
+            this.combo86.Intersect(this.playedBoxes).ToArray(),
+            this.combo87.Intersect(this.playedBoxes).ToArray(),
+            this.combo88.Intersect(this.playedBoxes).ToArray(),
+            this.combo89.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 16)
@@ -3485,10 +3406,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.N.isOn)
         {
-          string[] array80 = ((IEnumerable<string>) this.combo90.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array80
+            this.combo90.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 13)
@@ -3500,10 +3420,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.S.isOn)
         {
-          string[] array81 = ((IEnumerable<string>) this.combo91.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array81
+            this.combo91.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 13)
@@ -3515,12 +3434,10 @@ public class MingoMain : MonoBehaviour
         }
         if (this.R.isOn)
         {
-          string[] array82 = ((IEnumerable<string>) this.combo92.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
-          string[] array83 = ((IEnumerable<string>) this.combo93.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[2][]
           {
-            array82,
-            array83
+            this.combo92.Intersect(this.playedBoxes).ToArray(),
+            this.combo93.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 14)
@@ -3532,10 +3449,9 @@ public class MingoMain : MonoBehaviour
         }
         if (this.W.isOn)
         {
-          string[] array84 = ((IEnumerable<string>) this.combo94.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
           foreach (string[] strArray in new string[1][]
           {
-            array84
+            this.combo94.Intersect(this.playedBoxes).ToArray()
           })
           {
             if (strArray.Length == 13)
@@ -3549,10 +3465,9 @@ public class MingoMain : MonoBehaviour
     }
     else
     {
-      string[] array = ((IEnumerable<string>) this.combo95.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>()).ToArray<string>();
       foreach (string[] strArray in new string[1][]
       {
-        array
+        this.combo95.Intersect(this.playedBoxes).ToArray()
       })
       {
         if (strArray.Length == 25)
@@ -3654,39 +3569,29 @@ public class MingoMain : MonoBehaviour
     {
       if (this.FourCorner.isOn)
       {
-        string[] array = this.combo13.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        if (array.Length == 4)
+        string[] corners = this.combo13.Intersect(this.playedBoxes).ToArray();
+        if (corners.Length == 4)
         {
           // Passes the cell indices of the completed pattern for flashing. Index "24" is the
           // centre, so the box arrays need 25 entries.
-          this.CardWinAnimate4(array[0], array[1], array[2], array[3]);
+          this.CardWinAnimate4(corners[0], corners[1], corners[2], corners[3]);
           yield break;
         }
       }
       if (this.Line.isOn)
       {
-        string[] array1 = this.combo1.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array2 = this.combo2.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array3 = this.combo3.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array4 = this.combo4.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array5 = this.combo5.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array6 = this.combo6.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array7 = this.combo7.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array8 = this.combo8.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array9 = this.combo9.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array10 = this.combo10.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[10][]
         {
-          array1,
-          array2,
-          array3,
-          array4,
-          array5,
-          array6,
-          array7,
-          array8,
-          array9,
-          array10
+          this.combo1.Intersect(this.playedBoxes).ToArray(),
+          this.combo2.Intersect(this.playedBoxes).ToArray(),
+          this.combo3.Intersect(this.playedBoxes).ToArray(),
+          this.combo4.Intersect(this.playedBoxes).ToArray(),
+          this.combo5.Intersect(this.playedBoxes).ToArray(),
+          this.combo6.Intersect(this.playedBoxes).ToArray(),
+          this.combo7.Intersect(this.playedBoxes).ToArray(),
+          this.combo8.Intersect(this.playedBoxes).ToArray(),
+          this.combo9.Intersect(this.playedBoxes).ToArray(),
+          this.combo10.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 5)
@@ -3698,12 +3603,10 @@ public class MingoMain : MonoBehaviour
       }
       if (this.Diagonal.isOn)
       {
-        string[] array11 = this.combo11.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array12 = this.combo12.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[2][]
         {
-          array11,
-          array12
+          this.combo11.Intersect(this.playedBoxes).ToArray(),
+          this.combo12.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 5)
@@ -3715,40 +3618,24 @@ public class MingoMain : MonoBehaviour
       }
       if (this.Stamp.isOn)
       {
-        string[] array13 = this.combo14.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array14 = this.combo15.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array15 = this.combo16.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array16 = this.combo17.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array17 = this.combo18.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array18 = this.combo19.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array19 = this.combo20.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array20 = this.combo21.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array21 = this.combo22.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array22 = this.combo23.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array23 = this.combo24.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array24 = this.combo25.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array25 = this.combo26.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array26 = this.combo27.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array27 = this.combo28.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array28 = this.combo29.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[16][]
         {
-          array13,
-          array14,
-          array15,
-          array16,
-          array17,
-          array18,
-          array19,
-          array20,
-          array21,
-          array22,
-          array23,
-          array24,
-          array25,
-          array26,
-          array27,
-          array28
+          this.combo14.Intersect(this.playedBoxes).ToArray(),
+          this.combo15.Intersect(this.playedBoxes).ToArray(),
+          this.combo16.Intersect(this.playedBoxes).ToArray(),
+          this.combo17.Intersect(this.playedBoxes).ToArray(),
+          this.combo18.Intersect(this.playedBoxes).ToArray(),
+          this.combo19.Intersect(this.playedBoxes).ToArray(),
+          this.combo20.Intersect(this.playedBoxes).ToArray(),
+          this.combo21.Intersect(this.playedBoxes).ToArray(),
+          this.combo22.Intersect(this.playedBoxes).ToArray(),
+          this.combo23.Intersect(this.playedBoxes).ToArray(),
+          this.combo24.Intersect(this.playedBoxes).ToArray(),
+          this.combo25.Intersect(this.playedBoxes).ToArray(),
+          this.combo26.Intersect(this.playedBoxes).ToArray(),
+          this.combo27.Intersect(this.playedBoxes).ToArray(),
+          this.combo28.Intersect(this.playedBoxes).ToArray(),
+          this.combo29.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 4)
@@ -3760,16 +3647,12 @@ public class MingoMain : MonoBehaviour
       }
       if (this.CrazyL.isOn)
       {
-        string[] array29 = this.combo39.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array30 = this.combo40.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array31 = this.combo41.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array32 = this.combo42.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[4][]
         {
-          array29,
-          array30,
-          array31,
-          array32
+          this.combo39.Intersect(this.playedBoxes).ToArray(),
+          this.combo40.Intersect(this.playedBoxes).ToArray(),
+          this.combo41.Intersect(this.playedBoxes).ToArray(),
+          this.combo42.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 9)
@@ -3781,16 +3664,12 @@ public class MingoMain : MonoBehaviour
       }
       if (this.CrazyT.isOn)
       {
-        string[] array33 = this.combo43.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array34 = this.combo44.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array35 = this.combo45.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array36 = this.combo46.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[4][]
         {
-          array33,
-          array34,
-          array35,
-          array36
+          this.combo43.Intersect(this.playedBoxes).ToArray(),
+          this.combo44.Intersect(this.playedBoxes).ToArray(),
+          this.combo45.Intersect(this.playedBoxes).ToArray(),
+          this.combo46.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 9)
@@ -3802,10 +3681,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.X.isOn)
       {
-        string[] array37 = this.combo47.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array37
+          this.combo47.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 9)
@@ -3817,10 +3695,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.H.isOn)
       {
-        string[] array38 = this.combo48.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array38
+          this.combo48.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 13)
@@ -3832,10 +3709,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.I.isOn)
       {
-        string[] array39 = this.combo49.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array39
+          this.combo49.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 13)
@@ -3847,26 +3723,17 @@ public class MingoMain : MonoBehaviour
       }
       if (this.LargeStamp.isOn)
       {
-        string[] array40 = this.combo50.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array41 = this.combo51.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array42 = this.combo52.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array43 = this.combo53.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array44 = this.combo54.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array45 = this.combo55.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array46 = this.combo56.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array47 = this.combo57.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array48 = this.combo58.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[9][]
         {
-          array40,
-          array41,
-          array42,
-          array43,
-          array44,
-          array45,
-          array46,
-          array47,
-          array48
+          this.combo50.Intersect(this.playedBoxes).ToArray(),
+          this.combo51.Intersect(this.playedBoxes).ToArray(),
+          this.combo52.Intersect(this.playedBoxes).ToArray(),
+          this.combo53.Intersect(this.playedBoxes).ToArray(),
+          this.combo54.Intersect(this.playedBoxes).ToArray(),
+          this.combo55.Intersect(this.playedBoxes).ToArray(),
+          this.combo56.Intersect(this.playedBoxes).ToArray(),
+          this.combo57.Intersect(this.playedBoxes).ToArray(),
+          this.combo58.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 9)
@@ -3878,26 +3745,17 @@ public class MingoMain : MonoBehaviour
       }
       if (this.Box.isOn)
       {
-        string[] array49 = this.combo59.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array50 = this.combo60.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array51 = this.combo61.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array52 = this.combo62.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array53 = this.combo63.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array54 = this.combo64.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array55 = this.combo65.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array56 = this.combo66.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array57 = this.combo67.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[9][]
         {
-          array49,
-          array50,
-          array51,
-          array52,
-          array53,
-          array54,
-          array55,
-          array56,
-          array57
+          this.combo59.Intersect(this.playedBoxes).ToArray(),
+          this.combo60.Intersect(this.playedBoxes).ToArray(),
+          this.combo61.Intersect(this.playedBoxes).ToArray(),
+          this.combo62.Intersect(this.playedBoxes).ToArray(),
+          this.combo63.Intersect(this.playedBoxes).ToArray(),
+          this.combo64.Intersect(this.playedBoxes).ToArray(),
+          this.combo65.Intersect(this.playedBoxes).ToArray(),
+          this.combo66.Intersect(this.playedBoxes).ToArray(),
+          this.combo67.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 8)
@@ -3909,16 +3767,12 @@ public class MingoMain : MonoBehaviour
       }
       if (this.LargeBox.isOn)
       {
-        string[] array58 = this.combo68.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array59 = this.combo69.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array60 = this.combo70.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array61 = this.combo71.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[4][]
         {
-          array58,
-          array59,
-          array60,
-          array61
+          this.combo68.Intersect(this.playedBoxes).ToArray(),
+          this.combo69.Intersect(this.playedBoxes).ToArray(),
+          this.combo70.Intersect(this.playedBoxes).ToArray(),
+          this.combo71.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 12)
@@ -3930,10 +3784,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.HugeBox.isOn)
       {
-        string[] array62 = this.combo72.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array62
+          this.combo72.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 16)
@@ -3945,10 +3798,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.HugeDiamond.isOn)
       {
-        string[] array63 = this.combo73.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array63
+          this.combo73.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 8)
@@ -3960,10 +3812,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.HugePlus.isOn)
       {
-        string[] array64 = this.combo74.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array64
+          this.combo74.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 9)
@@ -3975,10 +3826,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.M.isOn)
       {
-        string[] array65 = this.combo75.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array65
+          this.combo75.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 13)
@@ -3990,10 +3840,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.HashTag.isOn)
       {
-        string[] array66 = this.combo76.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array66
+          this.combo76.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 16)
@@ -4005,10 +3854,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.T.isOn)
       {
-        string[] array67 = this.combo77.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array67
+          this.combo77.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 9)
@@ -4020,10 +3868,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.Z.isOn)
       {
-        string[] array68 = this.combo78.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array68
+          this.combo78.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 13)
@@ -4035,10 +3882,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.F.isOn)
       {
-        string[] array69 = this.combo79.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array69
+          this.combo79.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 12)
@@ -4050,10 +3896,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.G.isOn)
       {
-        string[] array70 = this.combo80.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array70
+          this.combo80.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 15)
@@ -4065,10 +3910,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.Heart.isOn)
       {
-        string[] array71 = this.combo81.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array71
+          this.combo81.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 10)
@@ -4080,16 +3924,12 @@ public class MingoMain : MonoBehaviour
       }
       if (this.CrazyArrow.isOn)
       {
-        string[] array72 = this.combo82.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array73 = this.combo83.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array74 = this.combo84.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array75 = this.combo85.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[4][]
         {
-          array72,
-          array73,
-          array74,
-          array75
+          this.combo82.Intersect(this.playedBoxes).ToArray(),
+          this.combo83.Intersect(this.playedBoxes).ToArray(),
+          this.combo84.Intersect(this.playedBoxes).ToArray(),
+          this.combo85.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 11)
@@ -4101,16 +3941,12 @@ public class MingoMain : MonoBehaviour
       }
       if (this.HugeStamp.isOn)
       {
-        string[] array76 = this.combo86.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array77 = this.combo87.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array78 = this.combo88.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array79 = this.combo89.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[4][]
         {
-          array76,
-          array77,
-          array78,
-          array79
+          this.combo86.Intersect(this.playedBoxes).ToArray(),
+          this.combo87.Intersect(this.playedBoxes).ToArray(),
+          this.combo88.Intersect(this.playedBoxes).ToArray(),
+          this.combo89.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 16)
@@ -4122,10 +3958,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.N.isOn)
       {
-        string[] array80 = this.combo90.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array80
+          this.combo90.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 13)
@@ -4137,10 +3972,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.S.isOn)
       {
-        string[] array81 = this.combo91.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array81
+          this.combo91.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 13)
@@ -4152,12 +3986,10 @@ public class MingoMain : MonoBehaviour
       }
       if (this.R.isOn)
       {
-        string[] array82 = this.combo92.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
-        string[] array83 = this.combo93.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[2][]
         {
-          array82,
-          array83
+          this.combo92.Intersect(this.playedBoxes).ToArray(),
+          this.combo93.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 14)
@@ -4169,10 +4001,9 @@ public class MingoMain : MonoBehaviour
       }
       if (this.W.isOn)
       {
-        string[] array84 = this.combo94.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
         foreach (string[] strArray in new string[1][]
         {
-          array84
+          this.combo94.Intersect(this.playedBoxes).ToArray()
         })
         {
           if (strArray.Length == 13)
@@ -4185,10 +4016,9 @@ public class MingoMain : MonoBehaviour
     }
     else
     {
-      string[] array = this.combo95.Intersect<string>((IEnumerable<string>) this.playedBoxes).ToArray<string>();
       foreach (string[] strArray in new string[1][]
       {
-        array
+        this.combo95.Intersect(this.playedBoxes).ToArray()
       })
       {
         if (strArray.Length == 25)
