@@ -1372,9 +1372,9 @@ public class MingoMain : MonoBehaviour
     this.imageDirectory = this.rootDrive + "SyteTo/Mingo/Images/";
     this.directories = new List<string>();
     this.adDirectories = new List<string>();
-    this.black = (Color) new Color32((byte) 0, (byte) 0, (byte) 0, byte.MaxValue);
-    this.blank = (Color) new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, (byte) 0);
-    this.full = (Color) new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+    this.black = new Color32(0, 0, 0, byte.MaxValue);
+    this.blank = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, 0);
+    this.full = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
     this.SolidBGImage.color = this.full;
     this.loopCount = 0;
     this.countText.text = "0";
@@ -1471,9 +1471,9 @@ public class MingoMain : MonoBehaviour
     this.GetUserSettings();
     this.ToggleListener4();
     // Input values are applied when editing ends, not on every keystroke.
-    this.clipLengthInput.onEndEdit.AddListener((UnityAction<string>) (arg0 => this.SubmitInput(arg0)));
-    this.delayInput.onEndEdit.AddListener((UnityAction<string>) (arg1 => this.SubmitInput2(arg1)));
-    this.logoIntervalInput.onEndEdit.AddListener((UnityAction<string>) (arg2 => this.SubmitInput3(arg2)));
+    this.clipLengthInput.onEndEdit.AddListener(this.SubmitInput);
+    this.delayInput.onEndEdit.AddListener(this.SubmitInput2);
+    this.logoIntervalInput.onEndEdit.AddListener(this.SubmitInput3);
     // Stored winners from an earlier game will bias this game's steering. The warning screen lets
     // the operator see that before playing.
     if (this.AllWinNerfTgl.isOn && this.AllWinners.Count > 0)
@@ -1503,14 +1503,14 @@ public class MingoMain : MonoBehaviour
   /// </summary>
   private void GetFolderNames()
   {
-    this.directories = ((IEnumerable<string>) Directory.GetDirectories(this.currentDirectory)).Select<string, string>(new Func<string, string>(Path.GetFileName)).ToList<string>();
+    this.directories = Directory.GetDirectories(this.currentDirectory).Select(Path.GetFileName).ToList();
     if (this.directories != null)
       this.myDropDown.AddOptions(this.directories);
   }
 
   private void GetAdFolderNames()
   {
-    this.adDirectories = ((IEnumerable<string>) Directory.GetDirectories(this.imageDirectory)).Select<string, string>(new Func<string, string>(Path.GetFileName)).ToList<string>();
+    this.adDirectories = Directory.GetDirectories(this.imageDirectory).Select(Path.GetFileName).ToList();
     if (this.adDirectories == null)
       return;
     this.myAdDropDown.AddOptions(this.adDirectories);
@@ -1523,7 +1523,7 @@ public class MingoMain : MonoBehaviour
   public void OnChooseSource()
   {
     foreach (object item in this.TextLineHolder)
-      UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) (Transform) item).gameObject);
+      UnityEngine.Object.Destroy(((Transform) item).gameObject);
     // RecoverSave sets the dropdown without notify, so a change here is the user's: it ends the
     // restored game, whose fromSave would keep Loop at the saved loopCount.
     this.fromSave = false;
@@ -1605,10 +1605,10 @@ public class MingoMain : MonoBehaviour
       this.StartBtn.gameObject.SetActive(false);
       this.finalDirectory = this.currentDirectory + this.directories[index - 1] + "/";
       // The "*.*3" mask matches any file whose extension ends in 3.
-      this.adPaths = ((IEnumerable<string>) Directory.GetFiles(this.finalDirectory, "*.*3")).Select<string, string>(new Func<string, string>(Path.GetFileName)).ToArray<string>();
+      this.adPaths = Directory.GetFiles(this.finalDirectory, "*.*3").Select(Path.GetFileName).ToArray();
       // The listing is read a second time so this copy keeps directory order while adPaths is
       // shuffled.
-      this.adPaths2 = ((IEnumerable<string>) Directory.GetFiles(this.finalDirectory, "*.*3")).Select<string, string>(new Func<string, string>(Path.GetFileName)).ToArray<string>();
+      this.adPaths2 = Directory.GetFiles(this.finalDirectory, "*.*3").Select(Path.GetFileName).ToArray();
       this.StartShuffleAndCheck();
       this.countText.text = "0";
       this.WinningSongIndicator.text = "0";
@@ -1646,7 +1646,7 @@ public class MingoMain : MonoBehaviour
     string path = this.imageDirectory + this.adDirectories[index - 1] + "/";
     // Extensions are matched case-insensitively. Note that EndsWith("jpg") also matches any name
     // ending in those letters, with or without a dot.
-    this.imagePaths = ((IEnumerable<string>) Directory.GetFiles(path, "*.*").Where<string>((Func<string, bool>) (file => file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("png")))).Select<string, string>(new Func<string, string>(Path.GetFullPath)).ToArray<string>();
+    this.imagePaths = Directory.GetFiles(path, "*.*").Where(file => file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("png")).Select(Path.GetFullPath).ToArray();
     if (this.imagePaths.Length >= 1)
       return;
     this.imagePaths = (string[]) null;
@@ -1686,7 +1686,7 @@ public class MingoMain : MonoBehaviour
       this.ResumeBtn.gameObject.SetActive(false);
       this.PauseBtn.gameObject.SetActive(false);
     }
-    else if ((double) this.logoLength > 1.0 && this.imagePaths == null)
+    else if (this.logoLength > 1f && this.imagePaths == null)
     {
       this.Error("Please select an ad folder.");
       this.StartBtn.gameObject.SetActive(true);
@@ -1730,7 +1730,7 @@ public class MingoMain : MonoBehaviour
   private void StartShuffleAndCheck()
   {
     foreach (object item in this.TextLineHolder)
-      UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) (Transform) item).gameObject);
+      UnityEngine.Object.Destroy(((Transform) item).gameObject);
     this.ShuffleArray<string>(this.adPaths);
     this.StartCoroutine(this.MultiWinnerFilter());
   }
@@ -1814,16 +1814,16 @@ public class MingoMain : MonoBehaviour
         bool flag = false;
         if (this.SavePreviousWinner && this.PreviousWinner.Count > 0 && (this.PreviousWinner.Contains(this.FinalList[0]) || this.PreviousWinner.Contains(this.FinalList[1])))
         {
-          Debug.Log((object) "Previous winner match...");
+          Debug.Log("Previous winner match...");
           foreach (int num in this.PreviousWinner)
-            Debug.Log((object) ("Previous Winner = " + num.ToString()));
-          Debug.Log((object) ("Current winner 1 = " + this.FinalList[0].ToString()));
-          Debug.Log((object) ("Current winner 2 = " + this.FinalList[1].ToString()));
+            Debug.Log("Previous Winner = " + num.ToString());
+          Debug.Log("Current winner 1 = " + this.FinalList[0].ToString());
+          Debug.Log("Current winner 2 = " + this.FinalList[1].ToString());
           int num1 = UnityEngine.Random.Range(0, 100);
-          Debug.Log((object) ("Temp = " + num1.ToString() + ", PreviousPercent = " + this.PreviousPercentReduction.ToString()));
+          Debug.Log("Temp = " + num1.ToString() + ", PreviousPercent = " + this.PreviousPercentReduction.ToString());
           if (num1 < this.PreviousPercentReduction)
           {
-            Debug.Log((object) "Reshuffling...");
+            Debug.Log("Reshuffling...");
             this.StartShuffleAndCheck();
             yield break;
           }
@@ -1833,21 +1833,21 @@ public class MingoMain : MonoBehaviour
         }
         if (this.SaveAllWinners && !flag && this.AllWinners.Count > 0 && (this.AllWinners.Contains(this.FinalList[0]) || this.AllWinners.Contains(this.FinalList[1])))
         {
-          Debug.Log((object) "All winners match...");
+          Debug.Log("All winners match...");
           foreach (int allWinner in this.AllWinners)
-            Debug.Log((object) ("All Winners = " + allWinner.ToString()));
-          Debug.Log((object) ("Current winner 1 = " + this.FinalList[0].ToString()));
-          Debug.Log((object) ("Current winner 2 = " + this.FinalList[1].ToString()));
+            Debug.Log("All Winners = " + allWinner.ToString());
+          Debug.Log("Current winner 1 = " + this.FinalList[0].ToString());
+          Debug.Log("Current winner 2 = " + this.FinalList[1].ToString());
           int num2 = UnityEngine.Random.Range(0, 100);
-          Debug.Log((object) ("Temp = " + num2.ToString() + ", AllPercent = " + this.AllPercentReduction.ToString()));
+          Debug.Log("Temp = " + num2.ToString() + ", AllPercent = " + this.AllPercentReduction.ToString());
           if (num2 < this.AllPercentReduction)
           {
-            Debug.Log((object) "Reshuffling...");
+            Debug.Log("Reshuffling...");
             this.StartShuffleAndCheck();
             yield break;
           }
         }
-        Debug.Log((object) ("FinalList1 = " + this.FinalList[0].ToString() + ", FinalList2 = " + this.FinalList[1].ToString()));
+        Debug.Log("FinalList1 = " + this.FinalList[0].ToString() + ", FinalList2 = " + this.FinalList[1].ToString());
         // Exactly two winners that the rolls above kept: show the list and expose Start. The
         // indicator shows the two win positions, for example "7, 12".
         this.AdPaths2Filter();
@@ -1899,9 +1899,9 @@ public class MingoMain : MonoBehaviour
   public void SetTextOutlineColor()
   {
     if (this.OutlineColorToggle.isOn)
-      this.NowPlayingText.outlineColor = (Color32) this.TextOutlineColorExample.color;
+      this.NowPlayingText.outlineColor = this.TextOutlineColorExample.color;
     else
-      this.NowPlayingText.outlineColor = (Color32) Color.clear;
+      this.NowPlayingText.outlineColor = Color.clear;
   }
 
   /// <summary>
@@ -1927,7 +1927,7 @@ public class MingoMain : MonoBehaviour
     {
       this.clipPlayer.clip = this.LoadClip(this.finalDirectory + this.adPaths[this.loopCount]);
       // A failed load ends the loop. The rest of the playlist is not attempted.
-      if ((UnityEngine.Object) this.clipPlayer.clip == (UnityEngine.Object) null)
+      if (this.clipPlayer.clip == null)
         break;
       // Decoded clips are not freed one by one. Unloading after every 11 loads limits memory
       // growth.
@@ -1942,7 +1942,7 @@ public class MingoMain : MonoBehaviour
       this.played.Add(this.dir.Tag.Track);
       this.screenTwoAdImage.gameObject.SetActive(false);
       this.miniAdImage.color = this.blank;
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.tex);
+      UnityEngine.Object.Destroy(this.tex);
       this.Logos.SetActive(false);
       this.MiniLogos.SetActive(false);
       if (this.DefaultBGOption)
@@ -1976,14 +1976,14 @@ public class MingoMain : MonoBehaviour
       }
       // Greys out this clip's line in the printed list. Print names each line by its 1-based
       // position.
-      this.TextLineHolder.Find((this.loopCount + 1).ToString()).GetComponent<TextMeshProUGUI>().color = (Color) new Color32((byte) 20, (byte) 20, (byte) 20, byte.MaxValue);
+      this.TextLineHolder.Find((this.loopCount + 1).ToString()).GetComponent<TextMeshProUGUI>().color = new Color32(20, 20, 20, byte.MaxValue);
       if (this.SongNumbers.isOn)
       {
         this.NowPlayingText.text = this.countText.text + " - " + this.NowPlayingText.text;
         this.miniNowPlayingText.text = this.NowPlayingText.text;
       }
       // The main-screen title can be delayed, but the mini title always shows at once.
-      if (this.DelayToggle.isOn && (double) this.revealDelayLength > 0.0)
+      if (this.DelayToggle.isOn && this.revealDelayLength > 0f)
         this.StartCoroutine(this.DelayReveal());
       else
         this.NowPlayingText.enabled = true;
@@ -1992,12 +1992,12 @@ public class MingoMain : MonoBehaviour
       this.SaveStatePosition(this.loopCount);
       // Fades in at 0.75 volume per second of scaled time, so it takes about 1.33 s. The volume is
       // not changed while paused.
-      while ((double) currentVolume < 1.0)
+      while (currentVolume < 1f)
       {
         if (!this.IsPaused)
         {
           currentVolume += 0.75f * Time.deltaTime;
-          if ((double) currentVolume >= 1.0)
+          if (currentVolume >= 1f)
             currentVolume = 1f;
           this.clipPlayer.volume = currentVolume;
         }
@@ -2007,12 +2007,12 @@ public class MingoMain : MonoBehaviour
       // Scaled wait: Pause (timeScale 0) stretches it until Resume.
       yield return new WaitForSeconds(this.clipLength);
       // Fades out at 0.5 volume per second, so it takes about 2 s.
-      while ((double) currentVolume > 0.0)
+      while (currentVolume > 0f)
       {
         if (!this.IsPaused)
         {
           currentVolume -= 0.5f * Time.deltaTime;
-          if ((double) currentVolume <= 0.0)
+          if (currentVolume <= 0f)
             currentVolume = 0.0f;
           this.clipPlayer.volume = currentVolume;
         }
@@ -2026,7 +2026,7 @@ public class MingoMain : MonoBehaviour
         // Slots whose index is a multiple of logoLength show the logo instead of an ad. Example:
         // with logoLength 3, clips 0, 3, 6 and so on are followed by logos. The float modulo is
         // exact only for whole-number intervals.
-        if ((double) this.loopCount % (double) this.logoLength == 0.0)
+        if (this.loopCount % this.logoLength == 0f)
         {
           this.Logos.SetActive(true);
           this.MiniLogos.SetActive(true);
@@ -2048,7 +2048,7 @@ public class MingoMain : MonoBehaviour
       this.TimeToNextClipText.gameObject.SetActive(true);
       // Each 0.1 s tick takes 0.11 off the shown value. Example: a delay of 5 gives 46 ticks,
       // about 4.6 s of scaled time.
-      while ((double) tempDelay > 0.0)
+      while (tempDelay > 0f)
       {
         this.TimeToNextClipText.text = tempDelay.ToString("0.0");
         tempDelay -= 0.11f;
@@ -2086,7 +2086,7 @@ public class MingoMain : MonoBehaviour
         this.Error("Clip Load Error #1291, please contact Sam.");
       }
     }
-    return (AudioClip) null;
+    return null;
   }
 
   private IEnumerator DelayReveal()
@@ -2108,12 +2108,12 @@ public class MingoMain : MonoBehaviour
     this.tex = new Texture2D(2, 2);
     this.tex.LoadImage(this.fileData1);
     this.screenTwoAdImage.color = this.full;
-    this.screenTwoAdImage.texture = (Texture) this.tex;
-    float num = (float) this.screenTwoAdImage.texture.width / (float) this.screenTwoAdImage.texture.height;
+    this.screenTwoAdImage.texture = this.tex;
+    float num = (float) this.screenTwoAdImage.texture.width / this.screenTwoAdImage.texture.height;
     this.screenTwoAdImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
     this.screenTwoAdImage.gameObject.SetActive(true);
     this.miniAdImage.color = this.full;
-    this.miniAdImage.texture = (Texture) this.tex;
+    this.miniAdImage.texture = this.tex;
     this.miniAdImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
   }
 
@@ -2123,7 +2123,7 @@ public class MingoMain : MonoBehaviour
   /// </summary>
   private void LoadLogo()
   {
-    string[] array1 = ((IEnumerable<string>) Directory.GetFiles(this.rootDrive + "SyteTo/BusinessLogo/", "*.*").Where<string>((Func<string, bool>) (file => file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("png")))).Select<string, string>(new Func<string, string>(Path.GetFullPath)).ToArray<string>();
+    string[] array1 = Directory.GetFiles(this.rootDrive + "SyteTo/BusinessLogo/", "*.*").Where(file => file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("png")).Select(Path.GetFullPath).ToArray();
     this.Screen2LogoImage.gameObject.SetActive(false);
     this.miniLogoImage.gameObject.SetActive(false);
     if (array1.Length != 0 && File.Exists(array1[0]))
@@ -2134,22 +2134,22 @@ public class MingoMain : MonoBehaviour
       // Fallback ratio, close to 16:9. It is used for the mini logo if the screen-two image is
       // missing.
       float num = 1.778f;
-      if ((bool) (UnityEngine.Object) this.Screen2LogoImage)
+      if (this.Screen2LogoImage)
       {
         // The tint has a blue channel of 225, not 255, so the logo is slightly warmed.
-        this.Screen2LogoImage.color = (Color) new Color32(byte.MaxValue, byte.MaxValue, (byte) 225, byte.MaxValue);
-        this.Screen2LogoImage.texture = (Texture) this.tex2;
+        this.Screen2LogoImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
+        this.Screen2LogoImage.texture = this.tex2;
         this.Screen2LogoImage.SizeToParent();
-        float width = (float) this.Screen2LogoImage.texture.width;
-        float height = (float) this.Screen2LogoImage.texture.height;
+        float width = this.Screen2LogoImage.texture.width;
+        float height = this.Screen2LogoImage.texture.height;
         num = width / height;
         this.Screen2LogoImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
         this.Screen2LogoImage.gameObject.SetActive(true);
       }
-      if ((bool) (UnityEngine.Object) this.miniLogoImage)
+      if (this.miniLogoImage)
       {
-        this.miniLogoImage.color = (Color) new Color32(byte.MaxValue, byte.MaxValue, (byte) 225, byte.MaxValue);
-        this.miniLogoImage.texture = (Texture) this.tex2;
+        this.miniLogoImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
+        this.miniLogoImage.texture = this.tex2;
         this.miniLogoImage.SizeToParent();
         this.miniLogoImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
         this.miniLogoImage.gameObject.SetActive(true);
@@ -2195,20 +2195,20 @@ public class MingoMain : MonoBehaviour
       Texture2D texture2D = new Texture2D(2, 2);
       texture2D.LoadImage(data);
       float num = 1.778f;
-      if ((bool) (UnityEngine.Object) this.SolidBGImage)
+      if (this.SolidBGImage)
       {
-        this.SolidBGImage.color = (Color) new Color32(byte.MaxValue, byte.MaxValue, (byte) 225, byte.MaxValue);
-        this.SolidBGImage.texture = (Texture) texture2D;
+        this.SolidBGImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
+        this.SolidBGImage.texture = texture2D;
         this.SolidBGImage.SizeToParent();
-        float width = (float) this.SolidBGImage.texture.width;
-        float height = (float) this.SolidBGImage.texture.height;
+        float width = this.SolidBGImage.texture.width;
+        float height = this.SolidBGImage.texture.height;
         num = width / height;
         this.SolidBGImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
       }
-      if ((bool) (UnityEngine.Object) this.BGPreviewImage)
+      if (this.BGPreviewImage)
       {
-        this.BGPreviewImage.color = (Color) new Color32(byte.MaxValue, byte.MaxValue, (byte) 225, byte.MaxValue);
-        this.BGPreviewImage.texture = (Texture) texture2D;
+        this.BGPreviewImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
+        this.BGPreviewImage.texture = texture2D;
         this.BGPreviewImage.SizeToParent();
         this.BGPreviewImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
       }
@@ -2233,19 +2233,19 @@ public class MingoMain : MonoBehaviour
       texture2D.wrapMode = TextureWrapMode.Repeat;
       texture2D.LoadImage(data);
       float num = 1.778f;
-      if ((bool) (UnityEngine.Object) this.TiledBGImage)
+      if (this.TiledBGImage)
       {
-        this.TiledBGImage.color = (Color) new Color32(byte.MaxValue, byte.MaxValue, (byte) 225, byte.MaxValue);
-        this.TiledBGImage.texture = (Texture) texture2D;
+        this.TiledBGImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
+        this.TiledBGImage.texture = texture2D;
         this.TiledBGImage.SizeToParent();
-        float width = (float) this.TiledBGImage.texture.width;
-        float height = (float) this.TiledBGImage.texture.height;
+        float width = this.TiledBGImage.texture.width;
+        float height = this.TiledBGImage.texture.height;
         num = width / height;
       }
-      if ((bool) (UnityEngine.Object) this.TiledBGPreviewImage)
+      if (this.TiledBGPreviewImage)
       {
-        this.TiledBGPreviewImage.color = (Color) new Color32(byte.MaxValue, byte.MaxValue, (byte) 225, byte.MaxValue);
-        this.TiledBGPreviewImage.texture = (Texture) texture2D;
+        this.TiledBGPreviewImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
+        this.TiledBGPreviewImage.texture = texture2D;
         this.TiledBGPreviewImage.SizeToParent();
         this.TiledBGPreviewImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
       }
@@ -2296,7 +2296,7 @@ public class MingoMain : MonoBehaviour
       gameObject.GetComponent<TextMeshProUGUI>().text = lineNumber.ToString() + ". " + title;
       ++lineNumber;
     }
-    string text = string.Join("~", (IEnumerable<string>) titles);
+    string text = string.Join("~", titles);
     if (!this.remoteConnected)
       return;
     this.Send("38", text);
@@ -2310,8 +2310,8 @@ public class MingoMain : MonoBehaviour
   {
     if (this.LoadDefaultImageTgl.isOn)
     {
-      this.BGPreviewImage.texture = (Texture) this.defaultBGTexture;
-      this.SolidBGImage.texture = (Texture) this.defaultBGTexture;
+      this.BGPreviewImage.texture = this.defaultBGTexture;
+      this.SolidBGImage.texture = this.defaultBGTexture;
       // The aspect ratio of the built-in background is taken from the second canvas, so it fills
       // that screen.
       float height = this.Screen2Canvas.GetComponent<RectTransform>().rect.width / this.Screen2Canvas.GetComponent<RectTransform>().rect.height;
@@ -2346,7 +2346,7 @@ public class MingoMain : MonoBehaviour
     foreach (Toggle bingoPatternToggle in this.BingoPatternToggles)
     {
       bingoPatternToggle.SetIsOnWithoutNotify(false);
-      PlayerPrefs.SetString(((UnityEngine.Object) bingoPatternToggle).name, "off");
+      PlayerPrefs.SetString(bingoPatternToggle.name, "off");
     }
     PlayerPrefs.SetString("CoverAllTgl", "on");
   }
@@ -2375,11 +2375,11 @@ public class MingoMain : MonoBehaviour
     this.JustTitleColorOptions.SetActive(false);
     this.ArtistTitleColorOptions.SetActive(false);
     this.FullColorOptions.SetActive(false);
-    if (((UnityEngine.Object) tog).name == "JustTitleTgl" && tog.isOn)
+    if (tog.name == "JustTitleTgl" && tog.isOn)
       this.JustTitleColorOptions.SetActive(true);
-    if (((UnityEngine.Object) tog).name == "ArtistTitleTgl" && tog.isOn)
+    if (tog.name == "ArtistTitleTgl" && tog.isOn)
       this.ArtistTitleColorOptions.SetActive(true);
-    if (!(((UnityEngine.Object) tog).name == "FullFileNameTgl") || !tog.isOn)
+    if (!(tog.name == "FullFileNameTgl") || !tog.isOn)
       return;
     this.FullColorOptions.SetActive(true);
   }
@@ -2393,7 +2393,7 @@ public class MingoMain : MonoBehaviour
     this.errorText.text = "";
     this.UpdateUnscaledTime = false;
     this.SaveToggleState(tog);
-    if (((UnityEngine.Object) tog).name == "StaticBGTgl" && tog.isOn)
+    if (tog.name == "StaticBGTgl" && tog.isOn)
     {
       this.UpdateUnscaledTime = false;
       this.DefaultBGOption = true;
@@ -2404,7 +2404,7 @@ public class MingoMain : MonoBehaviour
       this.TiledBGImage.gameObject.SetActive(false);
       this.LiveAnimatedGradientArea.SetActive(false);
     }
-    if (((UnityEngine.Object) tog).name == "TiledBGTgl" && tog.isOn)
+    if (tog.name == "TiledBGTgl" && tog.isOn)
     {
       this.UpdateUnscaledTime = false;
       this.DefaultBGOption = false;
@@ -2415,7 +2415,7 @@ public class MingoMain : MonoBehaviour
       this.TiledBGImage.gameObject.SetActive(true);
       this.LiveAnimatedGradientArea.SetActive(false);
     }
-    if (!(((UnityEngine.Object) tog).name == "GradientBGTgl") || !tog.isOn)
+    if (!(tog.name == "GradientBGTgl") || !tog.isOn)
       return;
     this.UpdateUnscaledTime = true;
     this.DefaultBGOption = false;
@@ -2439,7 +2439,7 @@ public class MingoMain : MonoBehaviour
       this.PreviousWinNerfTgl.gameObject.SetActive(true);
       this.AllWinNerfTgl.gameObject.SetActive(true);
       this.CardRangeArea.SetActive(true);
-      PlayerPrefs.SetString(((UnityEngine.Object) this.Reducer).name, "on");
+      PlayerPrefs.SetString(this.Reducer.name, "on");
       this.WinningSongIndicator.gameObject.SetActive(true);
     }
     else
@@ -2450,7 +2450,7 @@ public class MingoMain : MonoBehaviour
       this.CardsTo2.text = "";
       this.ExcludeCardNumber.text = "";
       foreach (object item in this.ExcludeCardList)
-        UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) (Transform) item).gameObject);
+        UnityEngine.Object.Destroy(((Transform) item).gameObject);
       PlayerPrefs.DeleteKey("ExcludeCardList");
       this.CardsToExclude = new List<int>();
       this.Dot1.SetActive(false);
@@ -2460,7 +2460,7 @@ public class MingoMain : MonoBehaviour
       this.PreviousWinNerfTgl.gameObject.SetActive(false);
       this.AllWinNerfTgl.gameObject.SetActive(false);
       this.CardRangeArea.SetActive(false);
-      PlayerPrefs.SetString(((UnityEngine.Object) this.Reducer).name, "off");
+      PlayerPrefs.SetString(this.Reducer.name, "off");
       this.WinningSongIndicator.gameObject.SetActive(false);
     }
   }
@@ -2477,7 +2477,7 @@ public class MingoMain : MonoBehaviour
   /// </summary>
   public void ToggleListener6(Toggle tog)
   {
-    if (((UnityEngine.Object) tog).name == "LastWinnerNerfTgl")
+    if (tog.name == "LastWinnerNerfTgl")
     {
       if (tog.isOn)
       {
@@ -2492,7 +2492,7 @@ public class MingoMain : MonoBehaviour
         PlayerPrefs.SetString("PreviousWinner", "");
       }
     }
-    if (((UnityEngine.Object) tog).name == "AllWinnerNerfTgl")
+    if (tog.name == "AllWinnerNerfTgl")
     {
       if (tog.isOn)
       {
@@ -2516,9 +2516,9 @@ public class MingoMain : MonoBehaviour
   public void SaveToggleState(Toggle Tog)
   {
     if (Tog.isOn)
-      PlayerPrefs.SetString(((UnityEngine.Object) Tog).name, "on");
+      PlayerPrefs.SetString(Tog.name, "on");
     else
-      PlayerPrefs.SetString(((UnityEngine.Object) Tog).name, "off");
+      PlayerPrefs.SetString(Tog.name, "off");
   }
 
   /// <summary>
@@ -2529,7 +2529,7 @@ public class MingoMain : MonoBehaviour
   {
     this.errorText.text = "";
     float result = float.Parse(this.clipLengthInput.text);
-    if ((double) result < 1.0)
+    if (result < 1f)
     {
       this.clipLengthInput.text = "1";
       this.clipLength = 1f;
@@ -2538,7 +2538,7 @@ public class MingoMain : MonoBehaviour
     {
       this.clipLength = result;
       this.SaveUserSettings("1");
-      if ((double) this.revealDelayLength <= (double) this.clipLength)
+      if (this.revealDelayLength <= this.clipLength)
         return;
       this.revealDelayLength = this.clipLength;
       this.RevealDelayInput.text = this.revealDelayLength.ToString();
@@ -2553,7 +2553,7 @@ public class MingoMain : MonoBehaviour
   {
     this.errorText.text = "";
     float result = float.Parse(this.delayInput.text);
-    if ((double) result < 1.0)
+    if (result < 1f)
     {
       this.delayInput.text = "1";
       this.delayLength = 1f;
@@ -2572,7 +2572,7 @@ public class MingoMain : MonoBehaviour
   {
     this.errorText.text = "";
     float result = float.Parse(this.logoIntervalInput.text);
-    if ((double) result < 1.0)
+    if (result < 1f)
     {
       this.logoIntervalInput.text = "1";
       this.logoLength = 1f;
@@ -2712,7 +2712,7 @@ public class MingoMain : MonoBehaviour
   public void SubmitInput6(Button Pressedbtn)
   {
     this.errorText.text = "";
-    string name = ((UnityEngine.Object) Pressedbtn).name;
+    string name = Pressedbtn.name;
     int result;
     switch (name)
     {
@@ -2750,7 +2750,7 @@ public class MingoMain : MonoBehaviour
     }
     this.ExcludeCardNumber.text = "";
     foreach (object item in this.ExcludeCardList)
-      UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) (Transform) item).gameObject);
+      UnityEngine.Object.Destroy(((Transform) item).gameObject);
     PlayerPrefs.DeleteKey("ExcludeCardList");
     if (this.CardsToExclude.Count <= 0)
       return;
@@ -2760,7 +2760,7 @@ public class MingoMain : MonoBehaviour
     {
       GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.ExcludeLinePrefab, this.ExcludeCardList);
       string text = num.ToString();
-      ((UnityEngine.Object) gameObject).name = text;
+      gameObject.name = text;
       gameObject.GetComponent<TextMeshProUGUI>().text = text;
       str = str + text + ",";
     }
@@ -2802,7 +2802,7 @@ public class MingoMain : MonoBehaviour
     PlayerPrefs.DeleteKey("mingo_card1To");
     PlayerPrefs.DeleteKey("mingo_card1From");
     this.Range1Ready = false;
-    ((Component) Dot).gameObject.SetActive(false);
+    Dot.gameObject.SetActive(false);
   }
 
   public void CancelReducerList2(Image Dot)
@@ -2812,7 +2812,7 @@ public class MingoMain : MonoBehaviour
     PlayerPrefs.DeleteKey("mingo_card2To");
     PlayerPrefs.DeleteKey("mingo_card2From");
     this.Range2Ready = false;
-    ((Component) Dot).gameObject.SetActive(false);
+    Dot.gameObject.SetActive(false);
   }
 
   /// <summary>
@@ -2849,7 +2849,7 @@ public class MingoMain : MonoBehaviour
   public void CheckDelay()
   {
     this.revealDelayLength = float.Parse(this.RevealDelayInput.text);
-    if ((double) this.revealDelayLength > (double) this.clipLength)
+    if (this.revealDelayLength > this.clipLength)
     {
       this.revealDelayLength = this.clipLength;
       this.RevealDelayInput.text = this.revealDelayLength.ToString();
@@ -4562,12 +4562,12 @@ public class MingoMain : MonoBehaviour
       {
         this.NewPreviousWinner.Add(int.Parse(this.CardNumberInput.text));
         // Winners are stored "/"-separated, matching what GetUserSettings splits on.
-        PlayerPrefs.SetString("PreviousWinner", string.Join<int>("/", (IEnumerable<int>) this.NewPreviousWinner));
+        PlayerPrefs.SetString("PreviousWinner", string.Join("/", this.NewPreviousWinner));
       }
       if (this.AllWinNerfTgl.isOn)
       {
         this.AllWinners.Add(int.Parse(this.CardNumberInput.text));
-        PlayerPrefs.SetString("AllWinners", string.Join<int>("/", (IEnumerable<int>) this.AllWinners));
+        PlayerPrefs.SetString("AllWinners", string.Join("/", this.AllWinners));
       }
     }
     int i = 0;
@@ -4613,7 +4613,7 @@ public class MingoMain : MonoBehaviour
     List<uint> source = new List<uint>();
     foreach (uint num in this.played)
       source.Add(num);
-    PlayerPrefs.SetString("mingo_played", string.Join<uint>("/", (IEnumerable<uint>) source));
+    PlayerPrefs.SetString("mingo_played", string.Join("/", source));
   }
 
   /// <summary>
@@ -4693,7 +4693,7 @@ public class MingoMain : MonoBehaviour
     this.myAdDropDown.SetValueWithoutNotify(PlayerPrefs.GetInt("mingo_myAdDropDownValue"));
     this.Print();
     for (int index = 0; index < this.loopCount; ++index)
-      this.TextLineHolder.Find((index + 1).ToString()).GetComponent<TextMeshProUGUI>().color = (Color) new Color32((byte) 20, (byte) 20, (byte) 20, byte.MaxValue);
+      this.TextLineHolder.Find((index + 1).ToString()).GetComponent<TextMeshProUGUI>().color = new Color32(20, 20, 20, byte.MaxValue);
     int key1 = PlayerPrefs.GetInt("WinSongCount1");
     int key2 = PlayerPrefs.GetInt("WinSongCount2");
     // A stored 0 means no steering was used, so the indicator is left unchanged.
@@ -4713,7 +4713,7 @@ public class MingoMain : MonoBehaviour
     {
       // Patterns are set without notify, so their listener cannot turn Coverall off during
       // restore.
-      if (PlayerPrefs.GetString(((UnityEngine.Object) bingoPatternToggle).name) == "on")
+      if (PlayerPrefs.GetString(bingoPatternToggle.name) == "on")
         bingoPatternToggle.SetIsOnWithoutNotify(true);
       else
         bingoPatternToggle.SetIsOnWithoutNotify(false);
@@ -4724,23 +4724,23 @@ public class MingoMain : MonoBehaviour
     {
       // Non-pattern toggles are set normally, so their listeners apply the saved mode. Those
       // listeners also re-save the same value.
-      if (PlayerPrefs.GetString(((UnityEngine.Object) nonBingoToggle).name) == "on")
+      if (PlayerPrefs.GetString(nonBingoToggle.name) == "on")
         nonBingoToggle.isOn = true;
       else
         nonBingoToggle.isOn = false;
       // Only the first saved title mode that is on is applied. A later one would hide the options
       // the first one showed.
-      if ((((UnityEngine.Object) nonBingoToggle).name == "JustTitleTgl" || ((UnityEngine.Object) nonBingoToggle).name == "ArtistTitleTgl" || ((UnityEngine.Object) nonBingoToggle).name == "FullFileNameTgl") && !flag1 && nonBingoToggle.isOn)
+      if ((nonBingoToggle.name == "JustTitleTgl" || nonBingoToggle.name == "ArtistTitleTgl" || nonBingoToggle.name == "FullFileNameTgl") && !flag1 && nonBingoToggle.isOn)
       {
         this.ToggleListener3(nonBingoToggle);
         flag1 = true;
       }
-      if ((((UnityEngine.Object) nonBingoToggle).name == "StaticBGTgl" || ((UnityEngine.Object) nonBingoToggle).name == "TiledBGTgl" || ((UnityEngine.Object) nonBingoToggle).name == "GradientBGTgl") && !flag2 && nonBingoToggle.isOn)
+      if ((nonBingoToggle.name == "StaticBGTgl" || nonBingoToggle.name == "TiledBGTgl" || nonBingoToggle.name == "GradientBGTgl") && !flag2 && nonBingoToggle.isOn)
       {
         this.ToggleListener3BG(nonBingoToggle);
         flag2 = true;
       }
-      if (((UnityEngine.Object) nonBingoToggle).name == "LastWinnerNerfTgl" || ((UnityEngine.Object) nonBingoToggle).name == "AllWinnerNerfTgl")
+      if (nonBingoToggle.name == "LastWinnerNerfTgl" || nonBingoToggle.name == "AllWinnerNerfTgl")
         this.ToggleListener6(nonBingoToggle);
     }
     if (PlayerPrefs.GetString("CoverAllTgl") == "on")
@@ -4775,7 +4775,7 @@ public class MingoMain : MonoBehaviour
       {
         GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.ExcludeLinePrefab, this.ExcludeCardList);
         string text = key.ToString();
-        ((UnityEngine.Object) gameObject).name = text;
+        gameObject.name = text;
         gameObject.GetComponent<TextMeshProUGUI>().text = text;
       }
     }
@@ -4900,7 +4900,7 @@ public class MingoMain : MonoBehaviour
     this.Logos.SetActive(false);
     this.MiniLogos.SetActive(false);
     // A win called while paused unfreezes time, so the 12 s and 2 s scaled waits below can finish.
-    if ((double) Time.timeScale == 0.0)
+    if (Time.timeScale == 0f)
       Time.timeScale = 1f;
     this.BingoSound.Play();
     this.fireworks2.Play();
@@ -4930,10 +4930,10 @@ public class MingoMain : MonoBehaviour
   /// </summary>
   private IEnumerator SendRemoteInitData()
   {
-    string message = string.Join("~", (IEnumerable<string>) this.directories);
+    string message = string.Join("~", this.directories);
     this.Send("32", message);
     yield return new WaitForSecondsRealtime(0.5f);
-    string message2 = string.Join("~", (IEnumerable<string>) this.adDirectories);
+    string message2 = string.Join("~", this.adDirectories);
     this.Send("34", message2);
   }
 
