@@ -1354,17 +1354,17 @@ public class MingoMain : MonoBehaviour
     QualitySettings.vSyncCount = 0;
     Application.targetFrameRate = 30;
     string path = this.rootDrive + "SyteTo/";
-    string str1 = this.rootDrive + "SyteTo/Mingo";
-    string str2 = this.rootDrive + "SyteTo/Mingo/Images";
-    string str3 = this.rootDrive + "SyteTo/Mingo/MingoPlaylists";
+    string mingoFolder = this.rootDrive + "SyteTo/Mingo";
+    string imagesFolder = this.rootDrive + "SyteTo/Mingo/Images";
+    string playlistsFolder = this.rootDrive + "SyteTo/Mingo/MingoPlaylists";
     if (!Directory.Exists(path))
       Directory.CreateDirectory(path);
-    if (!Directory.Exists(str1))
-      Directory.CreateDirectory(str1);
-    if (!Directory.Exists(str2))
-      Directory.CreateDirectory(str2);
-    if (!Directory.Exists(str3))
-      Directory.CreateDirectory(str3);
+    if (!Directory.Exists(mingoFolder))
+      Directory.CreateDirectory(mingoFolder);
+    if (!Directory.Exists(imagesFolder))
+      Directory.CreateDirectory(imagesFolder);
+    if (!Directory.Exists(playlistsFolder))
+      Directory.CreateDirectory(playlistsFolder);
     // Scaled time stays frozen until PlayGame, so fades and waits cannot run before a game starts.
     Time.timeScale = 0.0f;
     this.LoadLogo();
@@ -1540,18 +1540,18 @@ public class MingoMain : MonoBehaviour
           this.myDropDown.value = 0;
           return;
         }
-        bool flag = true;
+        bool noPatternOn = true;
         foreach (Toggle bingoPatternToggle in this.BingoPatternToggles)
         {
-          if (bingoPatternToggle.isOn && flag)
+          if (bingoPatternToggle.isOn && noPatternOn)
           {
-            flag = false;
+            noPatternOn = false;
             break;
           }
         }
         if (this.CoverallToggle.isOn)
-          flag = false;
-        if (flag)
+          noPatternOn = false;
+        if (noPatternOn)
         {
           this.Error("Select at least one Winning Pattern");
           this.myDropDown.SetValueWithoutNotify(0);
@@ -1742,14 +1742,14 @@ public class MingoMain : MonoBehaviour
   /// </summary>
   public void ShuffleArray<T>(T[] arr)
   {
-    for (int index1 = 0, passes = UnityEngine.Random.Range(1, 11); index1 < passes; ++index1)
+    for (int pass = 0, passes = UnityEngine.Random.Range(1, 11); pass < passes; ++pass)
     {
-      for (int index2 = arr.Length - 1; index2 > 0; --index2)
+      for (int i = arr.Length - 1; i > 0; --i)
       {
-        int index3 = UnityEngine.Random.Range(0, index2 + 1);
-        T obj = arr[index2];
-        arr[index2] = arr[index3];
-        arr[index3] = obj;
+        int j = UnityEngine.Random.Range(0, i + 1);
+        T swap = arr[i];
+        arr[i] = arr[j];
+        arr[j] = swap;
       }
     }
   }
@@ -1767,12 +1767,12 @@ public class MingoMain : MonoBehaviour
       this.firstWinnerNumber = 0;
       this.FinalList = new List<int>();
       this.playedSongNumbers = new List<string>();
-      int loopCount2 = 0;
-      int loopCount3 = 0;
+      int songsPlayed = 0;
+      int firstWinSong = 0;
       // Phase one: play forward until at least one card wins.
-      while (loopCount2 < this.adPaths.Length && this.FinalList.Count == 0)
+      while (songsPlayed < this.adPaths.Length && this.FinalList.Count == 0)
       {
-        this.dir = TagLib.File.Create(this.finalDirectory + this.adPaths[loopCount2]);
+        this.dir = TagLib.File.Create(this.finalDirectory + this.adPaths[songsPlayed]);
         this.playedSongNumbers.Add(this.dir.Tag.Track.ToString());
         // Checking starts only once a win is possible. With the free centre, a line needs at least
         // 4 songs. Coverall needs all 24 song cells, so it starts from 33 songs onward.
@@ -1780,10 +1780,10 @@ public class MingoMain : MonoBehaviour
           yield return this.StartCheckingCards();
         else if (this.playedSongNumbers.Count > 3)
           yield return this.StartCheckingCards();
-        ++loopCount2;
-        // loopCount3 records the song count at which the first winner appeared. Example: a win on
+        ++songsPlayed;
+        // firstWinSong records the song count at which the first winner appeared. Example: a win on
         // the 7th song gives 7.
-        loopCount3 = loopCount2;
+        firstWinSong = songsPlayed;
       }
       // Two or more cards winning on the same song is a tie, so this order is rejected.
       if (this.FinalList.Count > 1)
@@ -1793,12 +1793,12 @@ public class MingoMain : MonoBehaviour
       }
       // Phase two: continue from the next song until a second winner appears. The first winner is
       // skipped by StartCheckingCards.
-      while (loopCount2 < this.adPaths.Length && this.FinalList.Count == 1)
+      while (songsPlayed < this.adPaths.Length && this.FinalList.Count == 1)
       {
-        this.dir = TagLib.File.Create(this.finalDirectory + this.adPaths[loopCount2]);
+        this.dir = TagLib.File.Create(this.finalDirectory + this.adPaths[songsPlayed]);
         this.playedSongNumbers.Add(this.dir.Tag.Track.ToString());
         yield return this.StartCheckingCards();
-        ++loopCount2;
+        ++songsPlayed;
       }
       // One winner or none before the playlist ends, or more than two, reshuffles.
       if (this.FinalList.Count != 2)
@@ -1811,17 +1811,17 @@ public class MingoMain : MonoBehaviour
         // A match with a stored winner reshuffles with the given percent chance. Random.Range(0,
         // 100) yields 0-99, so a setting of 30 rejects about 30% of matching orders. A setting of
         // 0 never rejects, and 100 always rejects.
-        bool flag = false;
+        bool previousWinnerRolled = false;
         if (this.SavePreviousWinner && this.PreviousWinner.Count > 0 && (this.PreviousWinner.Contains(this.FinalList[0]) || this.PreviousWinner.Contains(this.FinalList[1])))
         {
           Debug.Log("Previous winner match...");
-          foreach (int num in this.PreviousWinner)
-            Debug.Log("Previous Winner = " + num.ToString());
+          foreach (int previousWinner in this.PreviousWinner)
+            Debug.Log("Previous Winner = " + previousWinner.ToString());
           Debug.Log("Current winner 1 = " + this.FinalList[0].ToString());
           Debug.Log("Current winner 2 = " + this.FinalList[1].ToString());
-          int num1 = UnityEngine.Random.Range(0, 100);
-          Debug.Log("Temp = " + num1.ToString() + ", PreviousPercent = " + this.PreviousPercentReduction.ToString());
-          if (num1 < this.PreviousPercentReduction)
+          int roll = UnityEngine.Random.Range(0, 100);
+          Debug.Log("Temp = " + roll.ToString() + ", PreviousPercent = " + this.PreviousPercentReduction.ToString());
+          if (roll < this.PreviousPercentReduction)
           {
             Debug.Log("Reshuffling...");
             this.StartShuffleAndCheck();
@@ -1829,18 +1829,18 @@ public class MingoMain : MonoBehaviour
           }
           // Once the previous-winner roll has passed, the all-winners check is skipped. A card
           // found in both lists is rolled only once.
-          flag = true;
+          previousWinnerRolled = true;
         }
-        if (this.SaveAllWinners && !flag && this.AllWinners.Count > 0 && (this.AllWinners.Contains(this.FinalList[0]) || this.AllWinners.Contains(this.FinalList[1])))
+        if (this.SaveAllWinners && !previousWinnerRolled && this.AllWinners.Count > 0 && (this.AllWinners.Contains(this.FinalList[0]) || this.AllWinners.Contains(this.FinalList[1])))
         {
           Debug.Log("All winners match...");
           foreach (int allWinner in this.AllWinners)
             Debug.Log("All Winners = " + allWinner.ToString());
           Debug.Log("Current winner 1 = " + this.FinalList[0].ToString());
           Debug.Log("Current winner 2 = " + this.FinalList[1].ToString());
-          int num2 = UnityEngine.Random.Range(0, 100);
-          Debug.Log("Temp = " + num2.ToString() + ", AllPercent = " + this.AllPercentReduction.ToString());
-          if (num2 < this.AllPercentReduction)
+          int roll = UnityEngine.Random.Range(0, 100);
+          Debug.Log("Temp = " + roll.ToString() + ", AllPercent = " + this.AllPercentReduction.ToString());
+          if (roll < this.AllPercentReduction)
           {
             Debug.Log("Reshuffling...");
             this.StartShuffleAndCheck();
@@ -1858,11 +1858,11 @@ public class MingoMain : MonoBehaviour
         this.StartBtn.gameObject.SetActive(true);
         this.miniCardToCheckImage.SetActive(false);
         this.Screen2CardToCheckImage.SetActive(false);
-        this.WinningSongIndicator.text = loopCount3.ToString() + ", " + loopCount2.ToString();
+        this.WinningSongIndicator.text = firstWinSong.ToString() + ", " + songsPlayed.ToString();
         if (this.remoteConnected)
-          this.Send("48", loopCount3.ToString() + ", " + loopCount2.ToString());
-        PlayerPrefs.SetInt("WinSongCount1", loopCount3);
-        PlayerPrefs.SetInt("WinSongCount2", loopCount2);
+          this.Send("48", firstWinSong.ToString() + ", " + songsPlayed.ToString());
+        PlayerPrefs.SetInt("WinSongCount1", firstWinSong);
+        PlayerPrefs.SetInt("WinSongCount2", songsPlayed);
       }
     }
     else
@@ -1913,14 +1913,14 @@ public class MingoMain : MonoBehaviour
   {
     this.errorText.text = "";
     this.NewPreviousWinner.Clear();
-    int count1 = 0;
-    int count2 = 0;
+    int imageIndex = 0;
+    int imageCount = 0;
     // A restored game resumes at its saved loopCount once; a game after it starts at 0.
     if (!this.fromSave)
       this.loopCount = 0;
     this.fromSave = false;
     if (this.imagePaths != null)
-      count2 = this.imagePaths.Length;
+      imageCount = this.imagePaths.Length;
     this.Logos.SetActive(false);
     this.MiniLogos.SetActive(false);
     while (this.loopCount < this.adPaths.Length)
@@ -2021,8 +2021,8 @@ public class MingoMain : MonoBehaviour
       if (this.imagePaths != null)
       {
         // Ad images are cycled in order and wrap back to the first after the last.
-        if (count1 >= count2)
-          count1 = 0;
+        if (imageIndex >= imageCount)
+          imageIndex = 0;
         // Slots whose index is a multiple of logoLength show the logo instead of an ad. Example:
         // with logoLength 3, clips 0, 3, 6 and so on are followed by logos. The float modulo is
         // exact only for whole-number intervals.
@@ -2033,8 +2033,8 @@ public class MingoMain : MonoBehaviour
         }
         else
         {
-          this.LoadImg(this.imagePaths[count1]);
-          ++count1;
+          this.LoadImg(this.imagePaths[imageIndex]);
+          ++imageIndex;
         }
       }
       this.NowPlayingText.enabled = false;
@@ -2109,12 +2109,12 @@ public class MingoMain : MonoBehaviour
     this.tex.LoadImage(this.fileData1);
     this.screenTwoAdImage.color = this.full;
     this.screenTwoAdImage.texture = this.tex;
-    float num = (float) this.screenTwoAdImage.texture.width / this.screenTwoAdImage.texture.height;
-    this.screenTwoAdImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
+    float aspectRatio = (float) this.screenTwoAdImage.texture.width / this.screenTwoAdImage.texture.height;
+    this.screenTwoAdImage.GetComponent<AspectRatioFitter>().aspectRatio = aspectRatio;
     this.screenTwoAdImage.gameObject.SetActive(true);
     this.miniAdImage.color = this.full;
     this.miniAdImage.texture = this.tex;
-    this.miniAdImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
+    this.miniAdImage.GetComponent<AspectRatioFitter>().aspectRatio = aspectRatio;
   }
 
   /// <summary>
@@ -2123,17 +2123,17 @@ public class MingoMain : MonoBehaviour
   /// </summary>
   private void LoadLogo()
   {
-    string[] array1 = Directory.GetFiles(this.rootDrive + "SyteTo/BusinessLogo/", "*.*").Where(file => file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("png")).Select(Path.GetFullPath).ToArray();
+    string[] logoFiles = Directory.GetFiles(this.rootDrive + "SyteTo/BusinessLogo/", "*.*").Where(file => file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("png")).Select(Path.GetFullPath).ToArray();
     this.Screen2LogoImage.gameObject.SetActive(false);
     this.miniLogoImage.gameObject.SetActive(false);
-    if (array1.Length != 0 && File.Exists(array1[0]))
+    if (logoFiles.Length != 0 && File.Exists(logoFiles[0]))
     {
-      this.fileData1 = File.ReadAllBytes(array1[0]);
+      this.fileData1 = File.ReadAllBytes(logoFiles[0]);
       this.tex2 = new Texture2D(2, 2);
       this.tex2.LoadImage(this.fileData1);
       // Fallback ratio, close to 16:9. It is used for the mini logo if the screen-two image is
       // missing.
-      float num = 1.778f;
+      float aspectRatio = 1.778f;
       if (this.Screen2LogoImage)
       {
         // The tint has a blue channel of 225, not 255, so the logo is slightly warmed.
@@ -2142,8 +2142,8 @@ public class MingoMain : MonoBehaviour
         this.Screen2LogoImage.SizeToParent();
         float width = this.Screen2LogoImage.texture.width;
         float height = this.Screen2LogoImage.texture.height;
-        num = width / height;
-        this.Screen2LogoImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
+        aspectRatio = width / height;
+        this.Screen2LogoImage.GetComponent<AspectRatioFitter>().aspectRatio = aspectRatio;
         this.Screen2LogoImage.gameObject.SetActive(true);
       }
       if (this.miniLogoImage)
@@ -2151,7 +2151,7 @@ public class MingoMain : MonoBehaviour
         this.miniLogoImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
         this.miniLogoImage.texture = this.tex2;
         this.miniLogoImage.SizeToParent();
-        this.miniLogoImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
+        this.miniLogoImage.GetComponent<AspectRatioFitter>().aspectRatio = aspectRatio;
         this.miniLogoImage.gameObject.SetActive(true);
       }
     }
@@ -2194,7 +2194,7 @@ public class MingoMain : MonoBehaviour
       byte[] data = File.ReadAllBytes(this.imgLocation);
       Texture2D texture2D = new Texture2D(2, 2);
       texture2D.LoadImage(data);
-      float num = 1.778f;
+      float aspectRatio = 1.778f;
       if (this.SolidBGImage)
       {
         this.SolidBGImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
@@ -2202,15 +2202,15 @@ public class MingoMain : MonoBehaviour
         this.SolidBGImage.SizeToParent();
         float width = this.SolidBGImage.texture.width;
         float height = this.SolidBGImage.texture.height;
-        num = width / height;
-        this.SolidBGImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
+        aspectRatio = width / height;
+        this.SolidBGImage.GetComponent<AspectRatioFitter>().aspectRatio = aspectRatio;
       }
       if (this.BGPreviewImage)
       {
         this.BGPreviewImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
         this.BGPreviewImage.texture = texture2D;
         this.BGPreviewImage.SizeToParent();
-        this.BGPreviewImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
+        this.BGPreviewImage.GetComponent<AspectRatioFitter>().aspectRatio = aspectRatio;
       }
       if (this.SolidImageTog.isOn)
         this.BGPreviewImage.gameObject.SetActive(true);
@@ -2232,7 +2232,7 @@ public class MingoMain : MonoBehaviour
       // Repeat wrap is set so that the UV scrolling elsewhere can tile the texture.
       texture2D.wrapMode = TextureWrapMode.Repeat;
       texture2D.LoadImage(data);
-      float num = 1.778f;
+      float aspectRatio = 1.778f;
       if (this.TiledBGImage)
       {
         this.TiledBGImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
@@ -2240,14 +2240,14 @@ public class MingoMain : MonoBehaviour
         this.TiledBGImage.SizeToParent();
         float width = this.TiledBGImage.texture.width;
         float height = this.TiledBGImage.texture.height;
-        num = width / height;
+        aspectRatio = width / height;
       }
       if (this.TiledBGPreviewImage)
       {
         this.TiledBGPreviewImage.color = new Color32(byte.MaxValue, byte.MaxValue, 225, byte.MaxValue);
         this.TiledBGPreviewImage.texture = texture2D;
         this.TiledBGPreviewImage.SizeToParent();
-        this.TiledBGPreviewImage.GetComponent<AspectRatioFitter>().aspectRatio = num;
+        this.TiledBGPreviewImage.GetComponent<AspectRatioFitter>().aspectRatio = aspectRatio;
       }
       if (this.TiledImageTog.isOn)
         this.TiledBGPreviewImage.gameObject.SetActive(true);
@@ -2291,9 +2291,9 @@ public class MingoMain : MonoBehaviour
     {
       string title = TagLib.File.Create(this.finalDirectory + path).Tag.Title;
       titles.Add(title);
-      GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.TextLinePrefab, this.TextLineHolder);
-      gameObject.name = lineNumber.ToString();
-      gameObject.GetComponent<TextMeshProUGUI>().text = lineNumber.ToString() + ". " + title;
+      GameObject textLine = UnityEngine.Object.Instantiate<GameObject>(this.TextLinePrefab, this.TextLineHolder);
+      textLine.name = lineNumber.ToString();
+      textLine.GetComponent<TextMeshProUGUI>().text = lineNumber.ToString() + ". " + title;
       ++lineNumber;
     }
     string text = string.Join("~", titles);
@@ -2713,36 +2713,36 @@ public class MingoMain : MonoBehaviour
   {
     this.errorText.text = "";
     string name = Pressedbtn.name;
-    int result;
+    int cardNumber;
     switch (name)
     {
       case "AddBtn":
         if (this.ExcludeCardNumber.text == "" || this.ExcludeCardNumber.text == null)
           return;
-        result = int.Parse(this.ExcludeCardNumber.text);
-        if (result >= this.CardRange1.start && result < this.CardRange1.end)
+        cardNumber = int.Parse(this.ExcludeCardNumber.text);
+        if (cardNumber >= this.CardRange1.start && cardNumber < this.CardRange1.end)
         {
-          if (this.CardsToExclude.Contains(result))
+          if (this.CardsToExclude.Contains(cardNumber))
             break;
-          this.CardsToExclude.Add(result);
+          this.CardsToExclude.Add(cardNumber);
           break;
         }
-        if (result < this.CardRange2.start || result >= this.CardRange2.end)
+        if (cardNumber < this.CardRange2.start || cardNumber >= this.CardRange2.end)
         {
           this.Error("Card to exclude not in range!");
           return;
         }
-        if (this.CardsToExclude.Contains(result))
+        if (this.CardsToExclude.Contains(cardNumber))
           break;
-        this.CardsToExclude.Add(result);
+        this.CardsToExclude.Add(cardNumber);
         break;
       case "RemoveBtn":
         if (this.ExcludeCardNumber.text == "" || this.ExcludeCardNumber.text == null)
           return;
-        result = int.Parse(this.ExcludeCardNumber.text);
-        if (!this.CardsToExclude.Contains(result))
+        cardNumber = int.Parse(this.ExcludeCardNumber.text);
+        if (!this.CardsToExclude.Contains(cardNumber))
           break;
-        this.CardsToExclude.Remove(result);
+        this.CardsToExclude.Remove(cardNumber);
         break;
       case "ClearAllBtn":
         this.CardsToExclude = new List<int>();
@@ -2754,20 +2754,18 @@ public class MingoMain : MonoBehaviour
     PlayerPrefs.DeleteKey("ExcludeCardList");
     if (this.CardsToExclude.Count <= 0)
       return;
-    string str = "";
+    string savedList = "";
     this.CardsToExclude.Sort();
-    foreach (int num in this.CardsToExclude)
+    foreach (int excludedCard in this.CardsToExclude)
     {
-      GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.ExcludeLinePrefab, this.ExcludeCardList);
-      string text = num.ToString();
-      gameObject.name = text;
-      gameObject.GetComponent<TextMeshProUGUI>().text = text;
-      str = str + text + ",";
+      GameObject excludeLine = UnityEngine.Object.Instantiate<GameObject>(this.ExcludeLinePrefab, this.ExcludeCardList);
+      string text = excludedCard.ToString();
+      excludeLine.name = text;
+      excludeLine.GetComponent<TextMeshProUGUI>().text = text;
+      savedList = savedList + text + ",";
     }
-    string s = str;
     // Drops the trailing comma. The list is known to be non-empty here.
-    string key = s.Substring(0, s.Length - 1);
-    PlayerPrefs.SetString("ExcludeCardList", key);
+    PlayerPrefs.SetString("ExcludeCardList", savedList.Substring(0, savedList.Length - 1));
   }
 
   /// <summary>
@@ -2916,7 +2914,7 @@ public class MingoMain : MonoBehaviour
         boxes.GetComponent<Image>().color = Color.white;
       foreach (GameObject boxes in this.Screen2BoxesColor)
         boxes.GetComponent<Image>().color = Color.white;
-      foreach (bool flag in new bool[30]
+      foreach (bool patternOn in new bool[30]
       {
         this.Line.isOn,
         this.Diagonal.isOn,
@@ -2950,7 +2948,7 @@ public class MingoMain : MonoBehaviour
         this.CoverallToggle.isOn
       })
       {
-        if (flag)
+        if (patternOn)
         {
           this.StartCoroutine(this.CheckCard(this.CardNumber));
           return;
@@ -2992,15 +2990,15 @@ public class MingoMain : MonoBehaviour
   /// </summary>
   private void CheckWinnerCount(int CardNum)
   {
-    string str = "Card " + CardNum.ToString();
+    string card = "Card " + CardNum.ToString();
     this.playedBoxes = new List<string>();
     this.checker_data_String = CardNum <= this.AllCardsInDatabase.Count ? this.AllCardsInDatabase[CardNum - 1] : null;
     // Lines that are missing or do not mention this card are skipped. Contains("Card 1") also
     // matches "Card 10", so the exact first field is compared below.
-    if (this.checker_data_String == null || !this.checker_data_String.Contains(str))
+    if (this.checker_data_String == null || !this.checker_data_String.Contains(card))
       return;
     this.cardSongNumber = this.checker_data_String.Split(',');
-    if (this.cardSongNumber[0] == str)
+    if (this.cardSongNumber[0] == card)
     {
       // The centre is always marked.
       this.playedBoxes.Add("24");
@@ -3010,9 +3008,9 @@ public class MingoMain : MonoBehaviour
         // the first cell after the centre.
         for (int index = 1; index < 25; ++index)
         {
-          int num = index - 1;
+          int cell = index - 1;
           if (this.cardSongNumber[index] == playedSongNumber)
-            this.playedBoxes.Add(num.ToString());
+            this.playedBoxes.Add(cell.ToString());
         }
       }
     }
@@ -3509,22 +3507,22 @@ public class MingoMain : MonoBehaviour
     this.playedBoxes = new List<string>();
     for (int lineIndex = 0; lineIndex < 1001; ++lineIndex)
     {
-      string text = this.strReader.ReadLine();
-      if (text == null)
+      string line = this.strReader.ReadLine();
+      if (line == null)
         yield break;
-      if (!text.Contains(card))
+      if (!line.Contains(card))
         continue;
-      this.cardSongNumber = text.Split(',');
+      this.cardSongNumber = line.Split(',');
       if (this.cardSongNumber[0] != card)
         continue;
       for (int index = 1; index < 25; ++index)
         this.CardToCheck.Add(this.cardSongNumber[index].ToString());
       for (int index = 0; index < this.Boxes.Length; ++index)
       {
-        int key = int.Parse(this.CardToCheck[index]);
+        int songNumber = int.Parse(this.CardToCheck[index]);
         // Song number k is looked up at index k - 1 of adPaths2b. The track numbers must match
         // positions in that filtered listing.
-        TagLib.File file = TagLib.File.Create(this.adPaths2b[key - 1]);
+        TagLib.File file = TagLib.File.Create(this.adPaths2b[songNumber - 1]);
         if (file.Tag.Title != null && file.Tag.Track != 0U)
         {
           this.Boxes[index].text = file.Tag.Title;
@@ -3538,13 +3536,13 @@ public class MingoMain : MonoBehaviour
         boxes.GetComponent<Image>().color = Color.white;
       foreach (GameObject boxes in this.Screen2BoxesColor)
         boxes.GetComponent<Image>().color = Color.white;
-      foreach (uint num1 in this.played)
+      foreach (uint playedSong in this.played)
       {
         for (int index = 1; index < 25; ++index)
         {
-          int num2 = index - 1;
-          if (this.cardSongNumber[index] == num1.ToString())
-            this.playedBoxes.Add(num2.ToString());
+          int cell = index - 1;
+          if (this.cardSongNumber[index] == playedSong.ToString())
+            this.playedBoxes.Add(cell.ToString());
         }
       }
       bool CleanWin = false;
@@ -4573,16 +4571,16 @@ public class MingoMain : MonoBehaviour
     int i = 0;
     while (i < 4)
     {
-      foreach (int num in ia)
+      foreach (int box in ia)
       {
-        this.BoxesColor[num].GetComponent<Image>().color = Color.white;
-        this.Screen2BoxesColor[num].GetComponent<Image>().color = Color.white;
+        this.BoxesColor[box].GetComponent<Image>().color = Color.white;
+        this.Screen2BoxesColor[box].GetComponent<Image>().color = Color.white;
       }
       yield return new WaitForSecondsRealtime(0.5f);
-      foreach (int num in ia)
+      foreach (int box in ia)
       {
-        this.BoxesColor[num].GetComponent<Image>().color = this.FlashColor;
-        this.Screen2BoxesColor[num].GetComponent<Image>().color = this.FlashColor;
+        this.BoxesColor[box].GetComponent<Image>().color = this.FlashColor;
+        this.Screen2BoxesColor[box].GetComponent<Image>().color = this.FlashColor;
       }
       yield return new WaitForSecondsRealtime(0.5f);
       ++i;
@@ -4610,10 +4608,7 @@ public class MingoMain : MonoBehaviour
   private void SaveStatePosition(int _i)
   {
     PlayerPrefs.SetInt("mingo_loopCount", _i);
-    List<uint> source = new List<uint>();
-    foreach (uint num in this.played)
-      source.Add(num);
-    PlayerPrefs.SetString("mingo_played", string.Join("/", source));
+    PlayerPrefs.SetString("mingo_played", string.Join("/", this.played));
   }
 
   /// <summary>
@@ -4677,12 +4672,12 @@ public class MingoMain : MonoBehaviour
     this.adPaths = PlayerPrefs.GetString("mingo_adPaths").Split('/');
     this.adPaths2b = PlayerPrefs.GetString("mingo_adPaths2b").Split('|');
     this.imagePaths = PlayerPrefs.GetString("mingo_imagePaths").Split('|');
-    foreach (string str in PlayerPrefs.GetString("mingo_played").Split('/'))
+    foreach (string entry in PlayerPrefs.GetString("mingo_played").Split('/'))
     {
-      uint index = Convert.ToUInt32(str);
+      uint track = Convert.ToUInt32(entry);
       // Duplicates are skipped so that a repeated restore does not list a track twice.
-      if (!this.played.Contains(index))
-        this.played.Add(index);
+      if (!this.played.Contains(track))
+        this.played.Add(track);
     }
     this.finalDirectory = PlayerPrefs.GetString("mingo_finalDirectory");
     this.loopCount = PlayerPrefs.GetInt("mingo_loopCount");
@@ -4694,11 +4689,11 @@ public class MingoMain : MonoBehaviour
     this.Print();
     for (int index = 0; index < this.loopCount; ++index)
       this.TextLineHolder.Find((index + 1).ToString()).GetComponent<TextMeshProUGUI>().color = new Color32(20, 20, 20, byte.MaxValue);
-    int key1 = PlayerPrefs.GetInt("WinSongCount1");
-    int key2 = PlayerPrefs.GetInt("WinSongCount2");
+    int winSong1 = PlayerPrefs.GetInt("WinSongCount1");
+    int winSong2 = PlayerPrefs.GetInt("WinSongCount2");
     // A stored 0 means no steering was used, so the indicator is left unchanged.
-    if (key1 != 0)
-      this.WinningSongIndicator.text = key1.ToString() + ", " + key2.ToString();
+    if (winSong1 != 0)
+      this.WinningSongIndicator.text = winSong1.ToString() + ", " + winSong2.ToString();
     this.SaveStateButton.SetActive(false);
     this.StartBtn.gameObject.SetActive(true);
   }
@@ -4718,8 +4713,8 @@ public class MingoMain : MonoBehaviour
       else
         bingoPatternToggle.SetIsOnWithoutNotify(false);
     }
-    bool flag1 = false;
-    bool flag2 = false;
+    bool titleModeApplied = false;
+    bool backgroundModeApplied = false;
     foreach (Toggle nonBingoToggle in this.NonBingoToggles)
     {
       // Non-pattern toggles are set normally, so their listeners apply the saved mode. Those
@@ -4730,15 +4725,15 @@ public class MingoMain : MonoBehaviour
         nonBingoToggle.isOn = false;
       // Only the first saved title mode that is on is applied. A later one would hide the options
       // the first one showed.
-      if ((nonBingoToggle.name == "JustTitleTgl" || nonBingoToggle.name == "ArtistTitleTgl" || nonBingoToggle.name == "FullFileNameTgl") && !flag1 && nonBingoToggle.isOn)
+      if ((nonBingoToggle.name == "JustTitleTgl" || nonBingoToggle.name == "ArtistTitleTgl" || nonBingoToggle.name == "FullFileNameTgl") && !titleModeApplied && nonBingoToggle.isOn)
       {
         this.ToggleListener3(nonBingoToggle);
-        flag1 = true;
+        titleModeApplied = true;
       }
-      if ((nonBingoToggle.name == "StaticBGTgl" || nonBingoToggle.name == "TiledBGTgl" || nonBingoToggle.name == "GradientBGTgl") && !flag2 && nonBingoToggle.isOn)
+      if ((nonBingoToggle.name == "StaticBGTgl" || nonBingoToggle.name == "TiledBGTgl" || nonBingoToggle.name == "GradientBGTgl") && !backgroundModeApplied && nonBingoToggle.isOn)
       {
         this.ToggleListener3BG(nonBingoToggle);
-        flag2 = true;
+        backgroundModeApplied = true;
       }
       if (nonBingoToggle.name == "LastWinnerNerfTgl" || nonBingoToggle.name == "AllWinnerNerfTgl")
         this.ToggleListener6(nonBingoToggle);
@@ -4766,17 +4761,14 @@ public class MingoMain : MonoBehaviour
     {
       // The saved exclusion list is comma-separated; an entry that is not a number makes int.Parse
       // throw.
-      foreach (string str in PlayerPrefs.GetString("ExcludeCardList").Split(','))
+      foreach (string entry in PlayerPrefs.GetString("ExcludeCardList").Split(','))
+        this.CardsToExclude.Add(int.Parse(entry));
+      foreach (int excludedCard in this.CardsToExclude)
       {
-        int num = int.Parse(str);
-        this.CardsToExclude.Add(num);
-      }
-      foreach (int key in this.CardsToExclude)
-      {
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.ExcludeLinePrefab, this.ExcludeCardList);
-        string text = key.ToString();
-        gameObject.name = text;
-        gameObject.GetComponent<TextMeshProUGUI>().text = text;
+        GameObject excludeLine = UnityEngine.Object.Instantiate<GameObject>(this.ExcludeLinePrefab, this.ExcludeCardList);
+        string text = excludedCard.ToString();
+        excludeLine.name = text;
+        excludeLine.GetComponent<TextMeshProUGUI>().text = text;
       }
     }
     Color color;
