@@ -215,18 +215,18 @@ public class ServerBehaviour : NetworkBehaviour
         // start at 1 and are never reused, even after disconnects.
         if (!PlayerPrefs.HasKey("Tablet" + _uID))
          {
-            int Numb = 0;
+            int tabletNumber = 0;
             if (PlayerPrefs.HasKey("TabletCount"))
             {
-                Numb = PlayerPrefs.GetInt("TabletCount");
+                tabletNumber = PlayerPrefs.GetInt("TabletCount");
             }
 
-            Numb += 1;
+            tabletNumber += 1;
             
-            PlayerPrefs.SetInt("TabletCount",Numb);
-            PlayerPrefs.SetInt("Tablet"+_uID,Numb);
+            PlayerPrefs.SetInt("TabletCount",tabletNumber);
+            PlayerPrefs.SetInt("Tablet"+_uID,tabletNumber);
             // The "1|" prefix marks the message as a tablet number assignment.
-            Messaging.SendDirectMessageToClient("1|"+Numb.ToString(),clientID);
+            Messaging.SendDirectMessageToClient("1|"+tabletNumber.ToString(),clientID);
             if (!PlayerPrefs.HasKey("TabletMasterList"))
             {
                 PlayerPrefs.SetString("TabletMasterList",_uID);
@@ -241,8 +241,8 @@ public class ServerBehaviour : NetworkBehaviour
         }
         else
          {
-             int name = PlayerPrefs.GetInt("Tablet"+_uID);
-             Messaging.SendDirectMessageToClient("1|"+name.ToString(),clientID);
+             int tabletNumber = PlayerPrefs.GetInt("Tablet"+_uID);
+             Messaging.SendDirectMessageToClient("1|"+tabletNumber.ToString(),clientID);
          }
 
         // A state of 0 is never pushed, so a newly joined client only syncs once a game has
