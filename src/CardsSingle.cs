@@ -97,12 +97,12 @@ public class CardsSingle : MonoBehaviour
 			new ExtensionFilter("All Files", "*"),
 			};
 
-			string[] File = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions, false);
+			string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions, false);
 
 			foreach (GameObject game in Games)
             {
                 if(game.activeSelf)
-					LoadImg1(File, game.GetComponentsInChildren<TMP_InputField>()[0]);
+					LoadImg1(paths, game.GetComponentsInChildren<TMP_InputField>()[0]);
 
 			}
 		}
@@ -115,9 +115,9 @@ public class CardsSingle : MonoBehaviour
 			new ExtensionFilter("All Files", "*"),
 			};
 
-			string[] File = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions, false);
+			string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions, false);
 
-			LoadImg1(File, temp);
+			LoadImg1(paths, temp);
 		}
         
 	}
