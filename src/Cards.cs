@@ -654,7 +654,7 @@ public class Cards : MonoBehaviour
             arr[j] = temp;
         }
     }
-    private IEnumerator SaveCardAsImage(float g, string GN1, string GN2)
+    private IEnumerator SaveCardAsImage(float cardNumber, string gameNumber1, string gameNumber2)
     {
         RenderTexture currentRT = RenderTexture.active;
         // The camera renders into its target texture, which is made active so ReadPixels copies
@@ -668,7 +668,7 @@ public class Cards : MonoBehaviour
         byte[] bytes = image.EncodeToPNG();
         // Card number and both game numbers go into the file name, so different game pairs do not
         // overwrite each other; the same card and pair do.
-        var dstPath = $"{rootDrive}SyteTo/Mingo/MingoCards/Card_" + g + "_Game_" + GN1 + "&" + GN2 + ".png";
+        var dstPath = $"{rootDrive}SyteTo/Mingo/MingoCards/Card_" + cardNumber + "_Game_" + gameNumber1 + "&" + gameNumber2 + ".png";
         FileStream fs = System.IO.File.Open(dstPath, FileMode.Create);
         BinaryWriter writer = new BinaryWriter(fs);
         writer.Write(bytes);

@@ -453,7 +453,7 @@ public class CardsSingle : MonoBehaviour
             }
         }
     }
-    IEnumerator SaveCardAsImage(float g, string GN1)
+    IEnumerator SaveCardAsImage(float cardNumber, string gameNumber)
     {
         // Saves the active RenderTexture so ReadPixels can read from the camera's target, then
         // restores it afterwards.
@@ -469,7 +469,7 @@ public class CardsSingle : MonoBehaviour
 
         // The name is built from the card and game numbers. For example, card 12 of game 3 gives
         // Card_12_Game_3_Single.png. Saving the same pair again overwrites the earlier file.
-        FileStream file = System.IO.File.Open(rootDrive + "SyteTo/Mingo/MingoCards/Card_" + g.ToString() + "_Game_" + GN1 + "_Single.png", FileMode.Create);
+        FileStream file = System.IO.File.Open(rootDrive + "SyteTo/Mingo/MingoCards/Card_" + cardNumber.ToString() + "_Game_" + gameNumber + "_Single.png", FileMode.Create);
         BinaryWriter file1 = new BinaryWriter(file);
         file1.Write(bytes);
         file.Close();
