@@ -320,7 +320,7 @@ public class CardsSingle : MonoBehaviour
 	IEnumerator PrintCards()
     {
         //Read File
-        string cardNo = null;
+        string row = null;
         adPaths = new string[][] { adPaths1, adPaths2, adPaths3, adPaths4, adPaths5, adPaths6, adPaths7, adPaths8, adPaths9, adPaths10 };
 
         for (int i = 0; i < NumOfGames; i++)
@@ -341,40 +341,38 @@ public class CardsSingle : MonoBehaviour
             {
                 if (numb < CardNumbers.Count)
                 {
-                    cardNo = "Card " + CardNumbers[numb].ToString();
-
                     CardToPrint1 = new List<string>();
 
                     string[] CardBoxNumbs = null;
 
                     // Rows are read in sequence, so row k after the skip must hold card numb1 + k.
                     // Otherwise the Contains test below fails.
-                    cardNo = strReader.ReadLine();
+                    row = strReader.ReadLine();
                     // The sheet ends before the range does: this game stops and the next one prints.
-                    if (cardNo == null)
+                    if (row == null)
                     {
                         break;
                     }
 
-                    if (cardNo.Contains("Card " + CardNumbers[numb].ToString()))
+                    if (row.Contains("Card " + CardNumbers[numb].ToString()))
                     {
                         // Field 0 holds the card label. Fields 1 to 24 are 1-based song numbers
                         // into this game's file list. For example, "Card 7,3,..." puts
                         // adPaths[i][2] in the first square. A row with fewer than 25 fields
                         // throws here.
-                        string[] t = cardNo.Split(',');
+                        string[] fields = row.Split(',');
                         for (int num = 1; num <= 24; num++)
                         {
-                            CardToPrint1.Add(t[num]);
+                            CardToPrint1.Add(fields[num]);
                         }
 
-                        int CardNo = 0;
+                        int songNumber = 0;
                         for (int i2 = 0; i2 < Boxes1.Length; i2++)
                         {
                             // Boxes1 must have no more than 24 entries, one per field taken above.
-                            CardNo = int.Parse(CardToPrint1[i2]);
+                            songNumber = int.Parse(CardToPrint1[i2]);
                             //Check for meta
-                            TagLib.File data = TagLib.File.Create(adPaths[i][CardNo - 1]);
+                            TagLib.File data = TagLib.File.Create(adPaths[i][songNumber - 1]);
 
                             // Songs without a title or track number are reported, and that square
                             // keeps whatever text it had before.
