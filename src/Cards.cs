@@ -523,11 +523,11 @@ public class Cards : MonoBehaviour
     {
         int i; // card index
         int j; // game index
-        int h;
+        int songNumber;
         int b;
-        string s;
+        string line;
         string card;
-        string[] match;
+        string[] fields;
 
         adPaths = new string[10][];        // loading paths for use
         adPaths[0] = adPaths1;
@@ -565,33 +565,33 @@ public class Cards : MonoBehaviour
                 {
                     card = "Card " + CardNumbers[i].ToString();
                     CardToPrint1 = new List<string>();
-                    match = null;
-                    s = strReader.ReadLine();
+                    fields = null;
+                    line = strReader.ReadLine();
                     // The file ends before the range does: this pair stops and the next one prints.
-                    if(s == null)
+                    if(line == null)
                     {
                         break;
                     }
                     // Each line read must match the next expected card number; otherwise a range
                     // error is shown and the card is still saved with the previous contents.
-                    if(s.Contains(card))
+                    if(line.Contains(card))
                     {
-                        match = s.Split(',');
+                        fields = line.Split(',');
                         // Field 0 holds the card label; fields 1-24 are the song numbers for the
                         // squares.
                         for (int a = 1; a <= 24; ++a)
                         {
-                            CardToPrint1.Add(match[a]);
+                            CardToPrint1.Add(fields[a]);
                         }
                         
                         for (b = 0; b < Boxes1.Length; ++b)             // iterating through each object to change it
                         {
-                            // A square's value is a 1-based song number, so h-1 indexes the path
+                            // A square's value is a 1-based song number, so songNumber-1 indexes the path
                             // array. This relies on the track order checked when the folder was
                             // chosen.
-                            h = int.Parse(CardToPrint1[b]);
-                            var tagFile1 = TagLib.File.Create(adPaths[j][h-1]);
-                            var tagFile2 = TagLib.File.Create(adPaths[j+1][h-1]);
+                            songNumber = int.Parse(CardToPrint1[b]);
+                            var tagFile1 = TagLib.File.Create(adPaths[j][songNumber-1]);
+                            var tagFile2 = TagLib.File.Create(adPaths[j+1][songNumber-1]);
                             // A missing title or a zero track number leaves the square unchanged
                             // and shows an error for a second.
                             if(tagFile1.Tag.Title != null && tagFile1.Tag.Track != 0) 
