@@ -158,7 +158,7 @@ public class MingoClient : MonoBehaviour
             // The clip's line is found by its object name, which Print sets to its 1-based list
             // number; the same number becomes the played count.
             case "40":
-                ((TextMeshProUGUI)TextLineHolder.Find(split[1]).GetComponent(typeof(TextMeshProUGUI))).color = new Color32(20, 20, 20, 255);
+                TextLineHolder.Find(split[1]).GetComponent<TextMeshProUGUI>().color = new Color32(20, 20, 20, 255);
                 countText.text = split[1];
                 break;
 
