@@ -180,26 +180,20 @@ public class MingoClient : MonoBehaviour
     private void SetPlaylistNames(string list)
     {
         // Names arrive joined by '~'; each one is added after any options already in the dropdown.
-        var myString = list.Split('~');
-        List<string> myTitles = myString.ToList();
-        myDropDown.AddOptions(myTitles);
+        myDropDown.AddOptions(list.Split('~').ToList());
     }
 
     private void SetAdFolderNames(string list)
     {
-        var myString = list.Split('~');
-        List<string> myTitles = myString.ToList();
-        myAdDropDown.AddOptions(myTitles);
+        myAdDropDown.AddOptions(list.Split('~').ToList());
     }
 
     public void Print(string allTitles)
     {
         LoadingText.SetActive(false);
         // Clips arrive joined by '~' and are numbered from 1 in arrival order.
-        var allClips = allTitles.Split('~');
-        List<string> myClips = allClips.ToList();
         int j = 1;
-        foreach (string justTitle in myClips)
+        foreach (string justTitle in allTitles.Split('~'))
         {
             GameObject textLineItem = Instantiate(TextLinePrefab, TextLineHolder);
             // Naming each line by its number lets the "40" command find it later.
