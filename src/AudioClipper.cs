@@ -324,8 +324,8 @@ public class AudioClipper : MonoBehaviour
         var invalidChars = new char[] { '/', '\\', ':', '"', '?', '<', '>', '*', '|' };
         string destination = destinationFolder + "/" + string.Concat((ClipArtistInput.text + " - " + ClipTitleInput.text).Split(invalidChars)) + ".mp3";
         // The length is kept for the next session and refilled when a folder is chosen.
-        PlayerPrefs.SetInt("ClipLength", int.Parse(ClipLengthInput.text));
-        TrimMp3(clipPath, destination, TimeSpan.FromSeconds(start), TimeSpan.FromSeconds(start + int.Parse(ClipLengthInput.text)));
+        PlayerPrefs.SetInt("ClipLength", length);
+        TrimMp3(clipPath, destination, TimeSpan.FromSeconds(start), TimeSpan.FromSeconds(start + length));
     }
 
     /// <summary>
