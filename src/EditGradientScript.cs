@@ -553,18 +553,18 @@ public class EditGradientScript : MonoBehaviour {
 		Texture2D tex;
 		
 		//const var
-		float res = 500f;
-		float res2 = 75f;
+		float width = 500f;
+		float height = 75f;
 		
 		// Texture is 500 wide by 75 high; only the horizontal axis carries colour, every row in a
 		// column is identical.
-		tex = new Texture2D((int)res, (int)res2);
+		tex = new Texture2D((int)width, (int)height);
 		
-		for (int i = 0; i < res; i++){
-			for (int j = 0; j < res2; j++){
+		for (int i = 0; i < width; i++){
+			for (int j = 0; j < height; j++){
 				// Column i samples the gradient at i/500, so the last column (499) reads 0.998 and
 				// the exact 1.0 end is never sampled.
-				Color gradcol = grad.Evaluate(0f + (float)i/res);
+				Color gradcol = grad.Evaluate(i/width);
 				tex.SetPixel(i, j, gradcol);
 			}
 		}
