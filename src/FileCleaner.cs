@@ -268,10 +268,10 @@ public class FileCleaner : MonoBehaviour
                 Error("Title and Artist cannot contain / \\ ? : * \" < > |");
                 return;
             }
-            TagLib.File dirr = TagLib.File.Create(currentPath);
-            dirr.Tag.Title = PopupTitle.text;//sets title and artist for future cleaning
-            dirr.Tag.Performers = new[] { PopupArtist.text };
-            dirr.Save();
+            TagLib.File tagFile = TagLib.File.Create(currentPath);
+            tagFile.Tag.Title = PopupTitle.text;//sets title and artist for future cleaning
+            tagFile.Tag.Performers = new[] { PopupArtist.text };
+            tagFile.Save();
             // The new name always ends in .mp3, whatever the file's original extension was.
             string newFileName = PopupArtist.text + " - " + PopupTitle.text + ".mp3";//sets standard naming convention for file
             RenameFile(currentPath, newFileName);//renames the file to the new name in the same directory.
