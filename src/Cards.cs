@@ -152,18 +152,18 @@ public class Cards : MonoBehaviour
         }
         else
         { 
-            var _temp = GameNumber.GetComponentsInParent<TMP_InputField>()[0];
+            var gameNumberField = GameNumber.GetComponentsInParent<TMP_InputField>()[0];
             var extensions1 = new[] 
             {
                 new ExtensionFilter("Image Files", "png", "jpg", "jpeg" ),
                 new ExtensionFilter("All Files", "*" ),
             };
             var paths1 = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions1, false);
-            LoadImg1(paths1, _temp);
+            LoadImg1(paths1, gameNumberField);
         }
     }
 
-    private void LoadImg1(string[] filePath, TMP_InputField temp)
+    private void LoadImg1(string[] filePath, TMP_InputField gameNumberField)
         {
             if (filePath.Length > 0)
             {
@@ -172,7 +172,7 @@ public class Cards : MonoBehaviour
                     fileData1 = System.IO.File.ReadAllBytes(filePath[0]);
                     tex = new Texture2D(2, 2);
                     tex.LoadImage(fileData1);
-                    temp.GetComponentsInChildren<RawImage>()[0].texture = tex;
+                    gameNumberField.GetComponentsInChildren<RawImage>()[0].texture = tex;
                 }
             }
         }

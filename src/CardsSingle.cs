@@ -108,7 +108,7 @@ public class CardsSingle : MonoBehaviour
 		}
         else
         {
-			TMP_InputField temp = GameNumber.GetComponentsInParent<TMP_InputField>()[0];
+			TMP_InputField gameNumberField = GameNumber.GetComponentsInParent<TMP_InputField>()[0];
 
 			var extensions = new[] {
 			new ExtensionFilter("Image Files", "png", "jpg", "jpeg"),
@@ -117,7 +117,7 @@ public class CardsSingle : MonoBehaviour
 
 			string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions, false);
 
-			LoadImg1(paths, temp);
+			LoadImg1(paths, gameNumberField);
 		}
         
 	}
@@ -434,7 +434,7 @@ public class CardsSingle : MonoBehaviour
         }
     }
 
-    void LoadImg1(string[] filePath, TMP_InputField temp)
+    void LoadImg1(string[] filePath, TMP_InputField gameNumberField)
     {
         // A cancelled file dialog returns an empty array, which leaves the image unchanged.
         if (filePath.Length > 0)
@@ -447,7 +447,7 @@ public class CardsSingle : MonoBehaviour
                 tex = new Texture2D(2, 2);
                 tex.LoadImage(fileData1);  //..this will auto-resize the texture dimensions.
 
-                temp.GetComponentsInChildren<RawImage>()[0].texture = tex;
+                gameNumberField.GetComponentsInChildren<RawImage>()[0].texture = tex;
             }
         }
     }
