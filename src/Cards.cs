@@ -256,7 +256,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths1.Length; i++)
 		{
 			string filePath = adPaths1[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             // The check stops at the first mismatch, but the paths stay assigned; an error message
             // is the only signal.
@@ -281,7 +280,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths2.Length; i++)
 		{
 			string filePath = adPaths2[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -307,7 +305,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths3.Length; i++)
 		{
 			string filePath = adPaths3[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -330,7 +327,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths4.Length; i++)
 		{
 			string filePath = adPaths4[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
            dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -353,7 +349,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths5.Length; i++)
 		{
 			string filePath = adPaths5[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -376,7 +371,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths6.Length; i++)
 		{
 			string filePath = adPaths6[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -399,7 +393,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths7.Length; i++)
 		{
 			string filePath = adPaths7[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -422,7 +415,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths8.Length; i++)
 		{
 			string filePath = adPaths8[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
            dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -445,7 +437,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths9.Length; i++)
 		{
 			string filePath = adPaths9[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -468,7 +459,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths10.Length; i++)
 		{
 			string filePath = adPaths10[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
