@@ -39,7 +39,7 @@ public class CardChecker : MonoBehaviour
                 endOfFile = true;
                 break;
             }
-            var data_values = data_String.Split(','); ;
+            var data_values = data_String.Split(',');
             for(int i =0; i<25; i++)
             {
                 Debug.Log("Value: " + i + " " + data_values[i]);
@@ -74,7 +74,7 @@ public class CardChecker : MonoBehaviour
 
             if (data_String.Split(',')[0] == cardMatch)
             {
-                var data_values = data_String.Split(','); ;
+                var data_values = data_String.Split(',');
                 // Expects at least 25 comma-separated fields on the matched line; a shorter line
                 // makes the loop throw.
                 for (int i = 0; i < 25; i++)
