@@ -152,18 +152,18 @@ public class Cards : MonoBehaviour
         }
         else
         { 
-            var _temp = GameNumber.GetComponentsInParent<TMP_InputField>()[0];
+            var gameNumberField = GameNumber.GetComponentsInParent<TMP_InputField>()[0];
             var extensions1 = new[] 
             {
                 new ExtensionFilter("Image Files", "png", "jpg", "jpeg" ),
                 new ExtensionFilter("All Files", "*" ),
             };
             var paths1 = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions1, false);
-            LoadImg1(paths1, _temp);
+            LoadImg1(paths1, gameNumberField);
         }
     }
 
-    private void LoadImg1(string[] filePath, TMP_InputField temp)
+    private void LoadImg1(string[] filePath, TMP_InputField gameNumberField)
         {
             if (filePath.Length > 0)
             {
@@ -172,7 +172,7 @@ public class Cards : MonoBehaviour
                     fileData1 = System.IO.File.ReadAllBytes(filePath[0]);
                     tex = new Texture2D(2, 2);
                     tex.LoadImage(fileData1);
-                    temp.GetComponentsInChildren<RawImage>()[0].texture = tex;
+                    gameNumberField.GetComponentsInChildren<RawImage>()[0].texture = tex;
                 }
             }
         }
@@ -256,7 +256,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths1.Length; i++)
 		{
 			string filePath = adPaths1[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             // The check stops at the first mismatch, but the paths stay assigned; an error message
             // is the only signal.
@@ -281,7 +280,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths2.Length; i++)
 		{
 			string filePath = adPaths2[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -307,7 +305,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths3.Length; i++)
 		{
 			string filePath = adPaths3[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -330,7 +327,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths4.Length; i++)
 		{
 			string filePath = adPaths4[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
            dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -353,7 +349,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths5.Length; i++)
 		{
 			string filePath = adPaths5[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -376,7 +371,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths6.Length; i++)
 		{
 			string filePath = adPaths6[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -399,7 +393,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths7.Length; i++)
 		{
 			string filePath = adPaths7[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -422,7 +415,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths8.Length; i++)
 		{
 			string filePath = adPaths8[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
            dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -445,7 +437,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths9.Length; i++)
 		{
 			string filePath = adPaths9[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -468,7 +459,6 @@ public class Cards : MonoBehaviour
         for (int i =0; i < adPaths10.Length; i++)
 		{
 			string filePath = adPaths10[i];
-			var fileName = Path.GetFileNameWithoutExtension(filePath);
             dir = TagLib.File.Create(filePath);
             if(dir.Tag.Track != (uint)(i+1))
             {
@@ -523,11 +513,11 @@ public class Cards : MonoBehaviour
     {
         int i; // card index
         int j; // game index
-        int h;
+        int songNumber;
         int b;
-        string s;
+        string line;
         string card;
-        string[] match;
+        string[] fields;
 
         adPaths = new string[10][];        // loading paths for use
         adPaths[0] = adPaths1;
@@ -565,33 +555,33 @@ public class Cards : MonoBehaviour
                 {
                     card = "Card " + CardNumbers[i].ToString();
                     CardToPrint1 = new List<string>();
-                    match = null;
-                    s = strReader.ReadLine();
+                    fields = null;
+                    line = strReader.ReadLine();
                     // The file ends before the range does: this pair stops and the next one prints.
-                    if(s == null)
+                    if(line == null)
                     {
                         break;
                     }
                     // Each line read must match the next expected card number; otherwise a range
                     // error is shown and the card is still saved with the previous contents.
-                    if(s.Contains(card))
+                    if(line.Contains(card))
                     {
-                        match = s.Split(',');
+                        fields = line.Split(',');
                         // Field 0 holds the card label; fields 1-24 are the song numbers for the
                         // squares.
                         for (int a = 1; a <= 24; ++a)
                         {
-                            CardToPrint1.Add(match[a]);
+                            CardToPrint1.Add(fields[a]);
                         }
                         
                         for (b = 0; b < Boxes1.Length; ++b)             // iterating through each object to change it
                         {
-                            // A square's value is a 1-based song number, so h-1 indexes the path
+                            // A square's value is a 1-based song number, so songNumber-1 indexes the path
                             // array. This relies on the track order checked when the folder was
                             // chosen.
-                            h = int.Parse(CardToPrint1[b]);
-                            var tagFile1 = TagLib.File.Create(adPaths[j][h-1]);
-                            var tagFile2 = TagLib.File.Create(adPaths[j+1][h-1]);
+                            songNumber = int.Parse(CardToPrint1[b]);
+                            var tagFile1 = TagLib.File.Create(adPaths[j][songNumber-1]);
+                            var tagFile2 = TagLib.File.Create(adPaths[j+1][songNumber-1]);
                             // A missing title or a zero track number leaves the square unchanged
                             // and shows an error for a second.
                             if(tagFile1.Tag.Title != null && tagFile1.Tag.Track != 0) 
@@ -654,7 +644,7 @@ public class Cards : MonoBehaviour
             arr[j] = temp;
         }
     }
-    private IEnumerator SaveCardAsImage(float g, string GN1, string GN2)
+    private IEnumerator SaveCardAsImage(float cardNumber, string gameNumber1, string gameNumber2)
     {
         RenderTexture currentRT = RenderTexture.active;
         // The camera renders into its target texture, which is made active so ReadPixels copies
@@ -668,7 +658,7 @@ public class Cards : MonoBehaviour
         byte[] bytes = image.EncodeToPNG();
         // Card number and both game numbers go into the file name, so different game pairs do not
         // overwrite each other; the same card and pair do.
-        var dstPath = $"{rootDrive}SyteTo/Mingo/MingoCards/Card_" + g + "_Game_" + GN1 + "&" + GN2 + ".png";
+        var dstPath = $"{rootDrive}SyteTo/Mingo/MingoCards/Card_" + cardNumber + "_Game_" + gameNumber1 + "&" + gameNumber2 + ".png";
         FileStream fs = System.IO.File.Open(dstPath, FileMode.Create);
         BinaryWriter writer = new BinaryWriter(fs);
         writer.Write(bytes);

@@ -97,27 +97,27 @@ public class CardsSingle : MonoBehaviour
 			new ExtensionFilter("All Files", "*"),
 			};
 
-			string[] File = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions, false);
+			string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions, false);
 
 			foreach (GameObject game in Games)
             {
                 if(game.activeSelf)
-					LoadImg1(File, game.GetComponentsInChildren<TMP_InputField>()[0]);
+					LoadImg1(paths, game.GetComponentsInChildren<TMP_InputField>()[0]);
 
 			}
 		}
         else
         {
-			TMP_InputField temp = GameNumber.GetComponentsInParent<TMP_InputField>()[0];
+			TMP_InputField gameNumberField = GameNumber.GetComponentsInParent<TMP_InputField>()[0];
 
 			var extensions = new[] {
 			new ExtensionFilter("Image Files", "png", "jpg", "jpeg"),
 			new ExtensionFilter("All Files", "*"),
 			};
 
-			string[] File = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions, false);
+			string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", "", extensions, false);
 
-			LoadImg1(File, temp);
+			LoadImg1(paths, gameNumberField);
 		}
         
 	}
@@ -320,7 +320,7 @@ public class CardsSingle : MonoBehaviour
 	IEnumerator PrintCards()
     {
         //Read File
-        string cardNo = null;
+        string row = null;
         adPaths = new string[][] { adPaths1, adPaths2, adPaths3, adPaths4, adPaths5, adPaths6, adPaths7, adPaths8, adPaths9, adPaths10 };
 
         for (int i = 0; i < NumOfGames; i++)
@@ -341,40 +341,38 @@ public class CardsSingle : MonoBehaviour
             {
                 if (numb < CardNumbers.Count)
                 {
-                    cardNo = "Card " + CardNumbers[numb].ToString();
-
                     CardToPrint1 = new List<string>();
 
                     string[] CardBoxNumbs = null;
 
                     // Rows are read in sequence, so row k after the skip must hold card numb1 + k.
                     // Otherwise the Contains test below fails.
-                    cardNo = strReader.ReadLine();
+                    row = strReader.ReadLine();
                     // The sheet ends before the range does: this game stops and the next one prints.
-                    if (cardNo == null)
+                    if (row == null)
                     {
                         break;
                     }
 
-                    if (cardNo.Contains("Card " + CardNumbers[numb].ToString()))
+                    if (row.Contains("Card " + CardNumbers[numb].ToString()))
                     {
                         // Field 0 holds the card label. Fields 1 to 24 are 1-based song numbers
                         // into this game's file list. For example, "Card 7,3,..." puts
                         // adPaths[i][2] in the first square. A row with fewer than 25 fields
                         // throws here.
-                        string[] t = cardNo.Split(',');
+                        string[] fields = row.Split(',');
                         for (int num = 1; num <= 24; num++)
                         {
-                            CardToPrint1.Add(t[num]);
+                            CardToPrint1.Add(fields[num]);
                         }
 
-                        int CardNo = 0;
+                        int songNumber = 0;
                         for (int i2 = 0; i2 < Boxes1.Length; i2++)
                         {
                             // Boxes1 must have no more than 24 entries, one per field taken above.
-                            CardNo = int.Parse(CardToPrint1[i2]);
+                            songNumber = int.Parse(CardToPrint1[i2]);
                             //Check for meta
-                            TagLib.File data = TagLib.File.Create(adPaths[i][CardNo - 1]);
+                            TagLib.File data = TagLib.File.Create(adPaths[i][songNumber - 1]);
 
                             // Songs without a title or track number are reported, and that square
                             // keeps whatever text it had before.
@@ -436,7 +434,7 @@ public class CardsSingle : MonoBehaviour
         }
     }
 
-    void LoadImg1(string[] filePath, TMP_InputField temp)
+    void LoadImg1(string[] filePath, TMP_InputField gameNumberField)
     {
         // A cancelled file dialog returns an empty array, which leaves the image unchanged.
         if (filePath.Length > 0)
@@ -449,11 +447,11 @@ public class CardsSingle : MonoBehaviour
                 tex = new Texture2D(2, 2);
                 tex.LoadImage(fileData1);  //..this will auto-resize the texture dimensions.
 
-                temp.GetComponentsInChildren<RawImage>()[0].texture = tex;
+                gameNumberField.GetComponentsInChildren<RawImage>()[0].texture = tex;
             }
         }
     }
-    IEnumerator SaveCardAsImage(float g, string GN1)
+    IEnumerator SaveCardAsImage(float cardNumber, string gameNumber)
     {
         // Saves the active RenderTexture so ReadPixels can read from the camera's target, then
         // restores it afterwards.
@@ -469,7 +467,7 @@ public class CardsSingle : MonoBehaviour
 
         // The name is built from the card and game numbers. For example, card 12 of game 3 gives
         // Card_12_Game_3_Single.png. Saving the same pair again overwrites the earlier file.
-        FileStream file = System.IO.File.Open(rootDrive + "SyteTo/Mingo/MingoCards/Card_" + g.ToString() + "_Game_" + GN1 + "_Single.png", FileMode.Create);
+        FileStream file = System.IO.File.Open(rootDrive + "SyteTo/Mingo/MingoCards/Card_" + cardNumber.ToString() + "_Game_" + gameNumber + "_Single.png", FileMode.Create);
         BinaryWriter file1 = new BinaryWriter(file);
         file1.Write(bytes);
         file.Close();
