@@ -3026,7 +3026,7 @@ public class MingoMain : MonoBehaviour
       {
         if (this.Line.isOn)
         {
-          foreach (string[] strArray in new string[10][]
+          foreach (string[] markedCells in new string[10][]
           {
             this.combo1.Intersect(this.playedBoxes).ToArray(),
             this.combo2.Intersect(this.playedBoxes).ToArray(),
@@ -3040,7 +3040,7 @@ public class MingoMain : MonoBehaviour
             this.combo10.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 5)
+            if (markedCells.Length == 5)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3049,13 +3049,13 @@ public class MingoMain : MonoBehaviour
         }
         if (this.Diagonal.isOn)
         {
-          foreach (string[] strArray in new string[2][]
+          foreach (string[] markedCells in new string[2][]
           {
             this.combo11.Intersect(this.playedBoxes).ToArray(),
             this.combo12.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 5)
+            if (markedCells.Length == 5)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3064,7 +3064,7 @@ public class MingoMain : MonoBehaviour
         }
         if (this.Stamp.isOn)
         {
-          foreach (string[] strArray in new string[16][]
+          foreach (string[] markedCells in new string[16][]
           {
             this.combo14.Intersect(this.playedBoxes).ToArray(),
             this.combo15.Intersect(this.playedBoxes).ToArray(),
@@ -3084,7 +3084,7 @@ public class MingoMain : MonoBehaviour
             this.combo29.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 4)
+            if (markedCells.Length == 4)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3093,7 +3093,7 @@ public class MingoMain : MonoBehaviour
         }
         if (this.CrazyL.isOn)
         {
-          foreach (string[] strArray in new string[4][]
+          foreach (string[] markedCells in new string[4][]
           {
             this.combo39.Intersect(this.playedBoxes).ToArray(),
             this.combo40.Intersect(this.playedBoxes).ToArray(),
@@ -3101,7 +3101,7 @@ public class MingoMain : MonoBehaviour
             this.combo42.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 9)
+            if (markedCells.Length == 9)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3110,7 +3110,7 @@ public class MingoMain : MonoBehaviour
         }
         if (this.CrazyT.isOn)
         {
-          foreach (string[] strArray in new string[4][]
+          foreach (string[] markedCells in new string[4][]
           {
             this.combo43.Intersect(this.playedBoxes).ToArray(),
             this.combo44.Intersect(this.playedBoxes).ToArray(),
@@ -3118,7 +3118,7 @@ public class MingoMain : MonoBehaviour
             this.combo46.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 9)
+            if (markedCells.Length == 9)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3127,12 +3127,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.X.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo47.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 9)
+            if (markedCells.Length == 9)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3141,12 +3141,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.H.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo48.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 13)
+            if (markedCells.Length == 13)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3155,12 +3155,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.I.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo49.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 13)
+            if (markedCells.Length == 13)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3169,7 +3169,7 @@ public class MingoMain : MonoBehaviour
         }
         if (this.LargeStamp.isOn)
         {
-          foreach (string[] strArray in new string[9][]
+          foreach (string[] markedCells in new string[9][]
           {
             this.combo50.Intersect(this.playedBoxes).ToArray(),
             this.combo51.Intersect(this.playedBoxes).ToArray(),
@@ -3182,7 +3182,7 @@ public class MingoMain : MonoBehaviour
             this.combo58.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 9)
+            if (markedCells.Length == 9)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3191,7 +3191,7 @@ public class MingoMain : MonoBehaviour
         }
         if (this.Box.isOn)
         {
-          foreach (string[] strArray in new string[9][]
+          foreach (string[] markedCells in new string[9][]
           {
             this.combo59.Intersect(this.playedBoxes).ToArray(),
             this.combo60.Intersect(this.playedBoxes).ToArray(),
@@ -3204,7 +3204,7 @@ public class MingoMain : MonoBehaviour
             this.combo67.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 8)
+            if (markedCells.Length == 8)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3213,7 +3213,7 @@ public class MingoMain : MonoBehaviour
         }
         if (this.LargeBox.isOn)
         {
-          foreach (string[] strArray in new string[4][]
+          foreach (string[] markedCells in new string[4][]
           {
             this.combo68.Intersect(this.playedBoxes).ToArray(),
             this.combo69.Intersect(this.playedBoxes).ToArray(),
@@ -3221,7 +3221,7 @@ public class MingoMain : MonoBehaviour
             this.combo71.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 12)
+            if (markedCells.Length == 12)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3230,12 +3230,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.HugeBox.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo72.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 16)
+            if (markedCells.Length == 16)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3244,12 +3244,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.HugeDiamond.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo73.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 8)
+            if (markedCells.Length == 8)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3258,12 +3258,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.HugePlus.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo74.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 9)
+            if (markedCells.Length == 9)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3272,12 +3272,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.M.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo75.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 13)
+            if (markedCells.Length == 13)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3286,12 +3286,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.HashTag.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo76.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 16)
+            if (markedCells.Length == 16)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3300,12 +3300,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.T.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo77.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 9)
+            if (markedCells.Length == 9)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3314,12 +3314,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.Z.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo78.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 13)
+            if (markedCells.Length == 13)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3328,12 +3328,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.F.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo79.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 12)
+            if (markedCells.Length == 12)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3342,12 +3342,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.G.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo80.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 15)
+            if (markedCells.Length == 15)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3356,12 +3356,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.Heart.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo81.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 10)
+            if (markedCells.Length == 10)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3370,7 +3370,7 @@ public class MingoMain : MonoBehaviour
         }
         if (this.CrazyArrow.isOn)
         {
-          foreach (string[] strArray in new string[4][]
+          foreach (string[] markedCells in new string[4][]
           {
             this.combo82.Intersect(this.playedBoxes).ToArray(),
             this.combo83.Intersect(this.playedBoxes).ToArray(),
@@ -3378,7 +3378,7 @@ public class MingoMain : MonoBehaviour
             this.combo85.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 11)
+            if (markedCells.Length == 11)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3387,7 +3387,7 @@ public class MingoMain : MonoBehaviour
         }
         if (this.HugeStamp.isOn)
         {
-          foreach (string[] strArray in new string[4][]
+          foreach (string[] markedCells in new string[4][]
           {
             this.combo86.Intersect(this.playedBoxes).ToArray(),
             this.combo87.Intersect(this.playedBoxes).ToArray(),
@@ -3395,7 +3395,7 @@ public class MingoMain : MonoBehaviour
             this.combo89.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 16)
+            if (markedCells.Length == 16)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3404,12 +3404,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.N.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo90.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 13)
+            if (markedCells.Length == 13)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3418,12 +3418,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.S.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo91.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 13)
+            if (markedCells.Length == 13)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3432,13 +3432,13 @@ public class MingoMain : MonoBehaviour
         }
         if (this.R.isOn)
         {
-          foreach (string[] strArray in new string[2][]
+          foreach (string[] markedCells in new string[2][]
           {
             this.combo92.Intersect(this.playedBoxes).ToArray(),
             this.combo93.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 14)
+            if (markedCells.Length == 14)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3447,12 +3447,12 @@ public class MingoMain : MonoBehaviour
         }
         if (this.W.isOn)
         {
-          foreach (string[] strArray in new string[1][]
+          foreach (string[] markedCells in new string[1][]
           {
             this.combo94.Intersect(this.playedBoxes).ToArray()
           })
           {
-            if (strArray.Length == 13)
+            if (markedCells.Length == 13)
             {
               this.Checker_Print(CardNum);
               return;
@@ -3463,12 +3463,12 @@ public class MingoMain : MonoBehaviour
     }
     else
     {
-      foreach (string[] strArray in new string[1][]
+      foreach (string[] markedCells in new string[1][]
       {
         this.combo95.Intersect(this.playedBoxes).ToArray()
       })
       {
-        if (strArray.Length == 25)
+        if (markedCells.Length == 25)
         {
           this.Checker_Print(CardNum);
           return;
@@ -3578,7 +3578,7 @@ public class MingoMain : MonoBehaviour
       }
       if (this.Line.isOn)
       {
-        foreach (string[] strArray in new string[10][]
+        foreach (string[] markedCells in new string[10][]
         {
           this.combo1.Intersect(this.playedBoxes).ToArray(),
           this.combo2.Intersect(this.playedBoxes).ToArray(),
@@ -3592,31 +3592,31 @@ public class MingoMain : MonoBehaviour
           this.combo10.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 5)
+          if (markedCells.Length == 5)
           {
-            this.CardWinAnimate5(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4]);
+            this.CardWinAnimate5(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4]);
             yield break;
           }
         }
       }
       if (this.Diagonal.isOn)
       {
-        foreach (string[] strArray in new string[2][]
+        foreach (string[] markedCells in new string[2][]
         {
           this.combo11.Intersect(this.playedBoxes).ToArray(),
           this.combo12.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 5)
+          if (markedCells.Length == 5)
           {
-            this.CardWinAnimate5(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4]);
+            this.CardWinAnimate5(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4]);
             yield break;
           }
         }
       }
       if (this.Stamp.isOn)
       {
-        foreach (string[] strArray in new string[16][]
+        foreach (string[] markedCells in new string[16][]
         {
           this.combo14.Intersect(this.playedBoxes).ToArray(),
           this.combo15.Intersect(this.playedBoxes).ToArray(),
@@ -3636,16 +3636,16 @@ public class MingoMain : MonoBehaviour
           this.combo29.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 4)
+          if (markedCells.Length == 4)
           {
-            this.CardWinAnimate4(strArray[0], strArray[1], strArray[2], strArray[3]);
+            this.CardWinAnimate4(markedCells[0], markedCells[1], markedCells[2], markedCells[3]);
             yield break;
           }
         }
       }
       if (this.CrazyL.isOn)
       {
-        foreach (string[] strArray in new string[4][]
+        foreach (string[] markedCells in new string[4][]
         {
           this.combo39.Intersect(this.playedBoxes).ToArray(),
           this.combo40.Intersect(this.playedBoxes).ToArray(),
@@ -3653,16 +3653,16 @@ public class MingoMain : MonoBehaviour
           this.combo42.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 9)
+          if (markedCells.Length == 9)
           {
-            this.CardWinAnimate9(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8]);
+            this.CardWinAnimate9(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8]);
             yield break;
           }
         }
       }
       if (this.CrazyT.isOn)
       {
-        foreach (string[] strArray in new string[4][]
+        foreach (string[] markedCells in new string[4][]
         {
           this.combo43.Intersect(this.playedBoxes).ToArray(),
           this.combo44.Intersect(this.playedBoxes).ToArray(),
@@ -3670,58 +3670,58 @@ public class MingoMain : MonoBehaviour
           this.combo46.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 9)
+          if (markedCells.Length == 9)
           {
-            this.CardWinAnimate9(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8]);
+            this.CardWinAnimate9(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8]);
             yield break;
           }
         }
       }
       if (this.X.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo47.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 9)
+          if (markedCells.Length == 9)
           {
-            this.CardWinAnimate9(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8]);
+            this.CardWinAnimate9(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8]);
             yield break;
           }
         }
       }
       if (this.H.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo48.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 13)
+          if (markedCells.Length == 13)
           {
-            this.CardWinAnimate13(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12]);
+            this.CardWinAnimate13(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12]);
             yield break;
           }
         }
       }
       if (this.I.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo49.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 13)
+          if (markedCells.Length == 13)
           {
-            this.CardWinAnimate13(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12]);
+            this.CardWinAnimate13(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12]);
             yield break;
           }
         }
       }
       if (this.LargeStamp.isOn)
       {
-        foreach (string[] strArray in new string[9][]
+        foreach (string[] markedCells in new string[9][]
         {
           this.combo50.Intersect(this.playedBoxes).ToArray(),
           this.combo51.Intersect(this.playedBoxes).ToArray(),
@@ -3734,16 +3734,16 @@ public class MingoMain : MonoBehaviour
           this.combo58.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 9)
+          if (markedCells.Length == 9)
           {
-            this.CardWinAnimate9(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8]);
+            this.CardWinAnimate9(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8]);
             yield break;
           }
         }
       }
       if (this.Box.isOn)
       {
-        foreach (string[] strArray in new string[9][]
+        foreach (string[] markedCells in new string[9][]
         {
           this.combo59.Intersect(this.playedBoxes).ToArray(),
           this.combo60.Intersect(this.playedBoxes).ToArray(),
@@ -3756,16 +3756,16 @@ public class MingoMain : MonoBehaviour
           this.combo67.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 8)
+          if (markedCells.Length == 8)
           {
-            this.CardWinAnimate8(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7]);
+            this.CardWinAnimate8(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7]);
             yield break;
           }
         }
       }
       if (this.LargeBox.isOn)
       {
-        foreach (string[] strArray in new string[4][]
+        foreach (string[] markedCells in new string[4][]
         {
           this.combo68.Intersect(this.playedBoxes).ToArray(),
           this.combo69.Intersect(this.playedBoxes).ToArray(),
@@ -3773,156 +3773,156 @@ public class MingoMain : MonoBehaviour
           this.combo71.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 12)
+          if (markedCells.Length == 12)
           {
-            this.CardWinAnimate12(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11]);
+            this.CardWinAnimate12(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11]);
             yield break;
           }
         }
       }
       if (this.HugeBox.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo72.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 16)
+          if (markedCells.Length == 16)
           {
-            this.CardWinAnimate16(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12], strArray[13], strArray[14], strArray[15]);
+            this.CardWinAnimate16(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12], markedCells[13], markedCells[14], markedCells[15]);
             yield break;
           }
         }
       }
       if (this.HugeDiamond.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo73.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 8)
+          if (markedCells.Length == 8)
           {
-            this.CardWinAnimate8(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7]);
+            this.CardWinAnimate8(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7]);
             yield break;
           }
         }
       }
       if (this.HugePlus.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo74.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 9)
+          if (markedCells.Length == 9)
           {
-            this.CardWinAnimate9(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8]);
+            this.CardWinAnimate9(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8]);
             yield break;
           }
         }
       }
       if (this.M.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo75.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 13)
+          if (markedCells.Length == 13)
           {
-            this.CardWinAnimate13(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12]);
+            this.CardWinAnimate13(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12]);
             yield break;
           }
         }
       }
       if (this.HashTag.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo76.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 16)
+          if (markedCells.Length == 16)
           {
-            this.CardWinAnimate16(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12], strArray[13], strArray[14], strArray[15]);
+            this.CardWinAnimate16(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12], markedCells[13], markedCells[14], markedCells[15]);
             yield break;
           }
         }
       }
       if (this.T.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo77.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 9)
+          if (markedCells.Length == 9)
           {
-            this.CardWinAnimate9(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8]);
+            this.CardWinAnimate9(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8]);
             yield break;
           }
         }
       }
       if (this.Z.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo78.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 13)
+          if (markedCells.Length == 13)
           {
-            this.CardWinAnimate13(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12]);
+            this.CardWinAnimate13(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12]);
             yield break;
           }
         }
       }
       if (this.F.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo79.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 12)
+          if (markedCells.Length == 12)
           {
-            this.CardWinAnimate12(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11]);
+            this.CardWinAnimate12(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11]);
             yield break;
           }
         }
       }
       if (this.G.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo80.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 15)
+          if (markedCells.Length == 15)
           {
-            this.CardWinAnimate15(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12], strArray[13], strArray[14]);
+            this.CardWinAnimate15(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12], markedCells[13], markedCells[14]);
             yield break;
           }
         }
       }
       if (this.Heart.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo81.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 10)
+          if (markedCells.Length == 10)
           {
-            this.CardWinAnimate10(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9]);
+            this.CardWinAnimate10(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9]);
             yield break;
           }
         }
       }
       if (this.CrazyArrow.isOn)
       {
-        foreach (string[] strArray in new string[4][]
+        foreach (string[] markedCells in new string[4][]
         {
           this.combo82.Intersect(this.playedBoxes).ToArray(),
           this.combo83.Intersect(this.playedBoxes).ToArray(),
@@ -3930,16 +3930,16 @@ public class MingoMain : MonoBehaviour
           this.combo85.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 11)
+          if (markedCells.Length == 11)
           {
-            this.CardWinAnimate11(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10]);
+            this.CardWinAnimate11(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10]);
             yield break;
           }
         }
       }
       if (this.HugeStamp.isOn)
       {
-        foreach (string[] strArray in new string[4][]
+        foreach (string[] markedCells in new string[4][]
         {
           this.combo86.Intersect(this.playedBoxes).ToArray(),
           this.combo87.Intersect(this.playedBoxes).ToArray(),
@@ -3947,66 +3947,66 @@ public class MingoMain : MonoBehaviour
           this.combo89.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 16)
+          if (markedCells.Length == 16)
           {
-            this.CardWinAnimate16(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12], strArray[13], strArray[14], strArray[15]);
+            this.CardWinAnimate16(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12], markedCells[13], markedCells[14], markedCells[15]);
             yield break;
           }
         }
       }
       if (this.N.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo90.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 13)
+          if (markedCells.Length == 13)
           {
-            this.CardWinAnimate13(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12]);
+            this.CardWinAnimate13(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12]);
             yield break;
           }
         }
       }
       if (this.S.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo91.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 13)
+          if (markedCells.Length == 13)
           {
-            this.CardWinAnimate13(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12]);
+            this.CardWinAnimate13(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12]);
             yield break;
           }
         }
       }
       if (this.R.isOn)
       {
-        foreach (string[] strArray in new string[2][]
+        foreach (string[] markedCells in new string[2][]
         {
           this.combo92.Intersect(this.playedBoxes).ToArray(),
           this.combo93.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 14)
+          if (markedCells.Length == 14)
           {
-            this.CardWinAnimate14(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12], strArray[13]);
+            this.CardWinAnimate14(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12], markedCells[13]);
             yield break;
           }
         }
       }
       if (this.W.isOn)
       {
-        foreach (string[] strArray in new string[1][]
+        foreach (string[] markedCells in new string[1][]
         {
           this.combo94.Intersect(this.playedBoxes).ToArray()
         })
         {
-          if (strArray.Length == 13)
+          if (markedCells.Length == 13)
           {
-            this.CardWinAnimate13(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12]);
+            this.CardWinAnimate13(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12]);
             yield break;
           }
         }
@@ -4014,14 +4014,14 @@ public class MingoMain : MonoBehaviour
     }
     else
     {
-      foreach (string[] strArray in new string[1][]
+      foreach (string[] markedCells in new string[1][]
       {
         this.combo95.Intersect(this.playedBoxes).ToArray()
       })
       {
-        if (strArray.Length == 25)
+        if (markedCells.Length == 25)
         {
-          this.CardWinAnimate25(strArray[0], strArray[1], strArray[2], strArray[3], strArray[4], strArray[5], strArray[6], strArray[7], strArray[8], strArray[9], strArray[10], strArray[11], strArray[12], strArray[13], strArray[14], strArray[15], strArray[16], strArray[17], strArray[18], strArray[19], strArray[20], strArray[21], strArray[22], strArray[23], strArray[24]);
+          this.CardWinAnimate25(markedCells[0], markedCells[1], markedCells[2], markedCells[3], markedCells[4], markedCells[5], markedCells[6], markedCells[7], markedCells[8], markedCells[9], markedCells[10], markedCells[11], markedCells[12], markedCells[13], markedCells[14], markedCells[15], markedCells[16], markedCells[17], markedCells[18], markedCells[19], markedCells[20], markedCells[21], markedCells[22], markedCells[23], markedCells[24]);
           yield break;
         }
       }
@@ -4935,8 +4935,8 @@ public class MingoMain : MonoBehaviour
   /// </summary>
   public void OnData(string msg)
   {
-    string[] strArray = msg.Split('|');
-    switch (strArray[0])
+    string[] markedCells = msg.Split('|');
+    switch (markedCells[0])
     {
       case "31":
         this.remoteConnected = true;
@@ -4945,12 +4945,12 @@ public class MingoMain : MonoBehaviour
       case "33":
         this.fromRemote = true;
         // fromRemote stops the change handler from echoing the choice back to the remote.
-        this.myDropDown.value = int.Parse(strArray[1]);
+        this.myDropDown.value = int.Parse(markedCells[1]);
         this.myDropDown.RefreshShownValue();
         break;
       case "35":
         this.fromRemote = true;
-        this.myAdDropDown.value = int.Parse(strArray[1]);
+        this.myAdDropDown.value = int.Parse(markedCells[1]);
         this.myAdDropDown.RefreshShownValue();
         break;
       case "41":
@@ -4966,7 +4966,7 @@ public class MingoMain : MonoBehaviour
         this.CheckCardBtn.onClick.Invoke();
         break;
       case "53":
-        this.CardNumberInput.text = strArray[1];
+        this.CardNumberInput.text = markedCells[1];
         break;
       case "55":
         this.SubmitCardBtn.onClick.Invoke();
